@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Assets.CydaVex.Scripts.TalkSystem
+{
+    public class TalkFaceTypeMgr
+    {
+      
+    }
+}

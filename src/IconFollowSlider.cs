@@ -1,0 +1,14 @@
+using DG.Tweening;
+using UnityEngine;
+
+public class IconFollowSlider : MonoBehaviour
+{
+	void Start()
+	{
+	}
+
+	void Update()
+	{
+
+	}
+}

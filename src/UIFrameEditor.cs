@@ -1,0 +1,9 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Declares no members and has no behaviour.
+/// </summary>
+public class UIFrameEditor
+{
+}
