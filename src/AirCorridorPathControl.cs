@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UniRx;
 using UnityEngine;
-using UnitTrans = BRARENEX.MapModule.AirCorridor.UnitTrans;
 
 /// <summary>
 /// Builds the walkway pieces for one move path at a time. Each path index gets its own "Air_" root

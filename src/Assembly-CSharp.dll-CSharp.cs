@@ -244,7 +244,7 @@ public class MapPanel : BasePanel
 		ViewChangeHourse.Value = MAutoMoveView.Points[num - 1];
 		AudioController.Stop("BGM2");
 		AudioPlay.Play("MapBgm");
-		Singlton<MainGame>.Instance.IsShowAirbubbleCanvas(v: false);
+		Singlton<MainGame>.Instance.IsShowAirbubbleCanvas(isShow: false);
 	}
 
 	public override void OnSume()
@@ -272,10 +272,10 @@ public class MapPanel : BasePanel
 					.gameObject.SetActive(value: false);
 			}
 		}
-		GameAdControl.Instance.ShowIntAd("jz_half_int", isCloseBanner: false);
+		GameAdControl.Instance.ShowIntAd("jz_half_int", isBanPin: false);
 		AudioController.Stop("MapBgm");
 		AudioPlay.Play("BGM2");
-		Singlton<MainGame>.Instance.IsShowAirbubbleCanvas(v: true);
+		Singlton<MainGame>.Instance.IsShowAirbubbleCanvas(isShow: true);
 	}
 
 	private void HideShowingEffect()

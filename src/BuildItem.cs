@@ -4,7 +4,6 @@ using UniRx;
 using System;
 using BayatGames.SaveGamePro;
 using UnityEngine.EventSystems;
-using Beyond;
 using System.Data.Common;
 
 public class BuildItem : MonoBehaviour

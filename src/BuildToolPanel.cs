@@ -1,6 +1,4 @@
 using System;
-using SelraLix.Core;
-using SelraLix.UI;
 using UnityEngine;
 using DG.Tweening;
 using UniRx;

@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
-using GameData;
-using Tool;
 
 public class CamerPosTransfrom
 {

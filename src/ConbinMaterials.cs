@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using GameData;
 using System;
-using Tools;
-using Game;
 using DG.Tweening;
 //拼接材质
 public class ConbinMaterials
@@ -82,7 +79,7 @@ public class ConbinMaterials
                 mf.mesh.CombineMeshes(cArr, true, true);
                 MeshRenderer mr = mat_go.AddComponent<MeshRenderer>();
                 mr.sharedMaterial = item.Value;
-                mr.castShadows = true;
+                mr.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.On;
                 mr.receiveShadows = true;
             }
         }

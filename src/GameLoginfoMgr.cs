@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using BayatGames.SaveGamePro.DataTypes;
-using PushNoti;
 
 /// <summary>
 /// Keeps two persisted logs, analytics and ad events, each grouped by key with a running index.

@@ -17,12 +17,12 @@ public class LoadScensePanel : BasePanel
     /// </summary>
     protected override void MAwake()
     {
-        canvasGroup = transform.GetComponent<CanvasGroup>();
-        if (canvasGroup== null)
+        yt = transform.GetComponent<CanvasGroup>();
+        if (yt== null)
         {
-            canvasGroup = gameObject.AddComponent<CanvasGroup>();
+            yt = gameObject.AddComponent<CanvasGroup>();
         }
-        canvasGroup.alpha = 0;
+        yt.alpha = 0;
     }
     /// <summary>
     /// The tween path cleanup is skipped on the first entry only. Later entries clear paths left
@@ -103,15 +103,15 @@ public class LoadScensePanel : BasePanel
     {
         if (isShow)
         {
-            canvasGroup.alpha = 1;
-            canvasGroup.interactable = true;
-            canvasGroup.blocksRaycasts = true;
+            yt.alpha = 1;
+            yt.interactable = true;
+            yt.blocksRaycasts = true;
         }
         else
         {
-            canvasGroup.alpha = 0;
-            canvasGroup.interactable = false;
-            canvasGroup.blocksRaycasts = false;
+            yt.alpha = 0;
+            yt.interactable = false;
+            yt.blocksRaycasts = false;
         }
     }
 }

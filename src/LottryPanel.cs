@@ -1,5 +1,4 @@
 using DG.Tweening;
-using GB.GameAD;
 using System;
 using UniRx;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using System;
-using Security;
 using UniRx;
 using UnityEngine;
 using UnityEngine.SceneManagement;

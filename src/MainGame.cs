@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UniRx;
 using PathologicalGames;
-using Easy.Excel;
 using Assets.TelroBex.QMHDUIModel.Cunqianguang;
 using GameTime;
 using UnityEngine.UI;
@@ -1035,7 +1034,7 @@ public class MainGame : Singlton<MainGame>
         // Income is truncated to int before the buff multiplier: 12.7 with a ratio of 2 shows 24,
         // not 25.
         var addCoinValue = Singlton<MainGame>.Instance.WorkerIncome.Value;
-        if (VideoCoinBuff.Instance.mListenBuffType.Value != VideoCoinBuff.CoinBuff.None)
+        if (VideoCoinBuff.Instance.mListenBuffType.Value != VideoCoinBuff.BuffType.None)
         {
             Singlton<MainGame>.Instance.ShowCoinUIAni(pos, ((int)addCoinValue * VideoCoinBuff.Instance.mRotios));
         }

@@ -1,5 +1,4 @@
 #region 命名空间
-using Assets.TelroBex.ObservationMode;
 using Assets.TelroBex.QMHDUIModel.Cunqianguang;
 using Assets.CydaVex.Scripts.UI.UIWithdrawLog;
 using DG.Tweening;

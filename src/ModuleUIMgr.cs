@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Lonely.UI;
 
 public class ModuleUIMgr<T>
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Tools;
 using UnityEngine;
 using UnityEngine.UI;
 public class PublickIEnumerator : MonoBehaviour

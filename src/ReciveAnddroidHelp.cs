@@ -1,9 +1,7 @@
 using UnityEngine;
 using UnityEngine.Networking;
 using Newtonsoft.Json;
-using Util;
 using UnityEngine.Events;
-using Game;
 
 public class ReciveAnddroidHelp:MonoBehaviour
 {

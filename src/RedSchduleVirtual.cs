@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using EasyExcelGenerated;
-using EasyExcelExtension;
+using static EasyExcelExtension;
 using UnityEngine;
 
 public class RedSchduleVirtual
@@ -46,7 +46,7 @@ public class RedSchduleVirtual
     /// </summary>
     public static void RedSchdulePanel_QuestionBtnLogic()
     {
-        GameObject mGameObject =  Singlton<UIStackOnRedSchdule>.Instance.PushPanelAndGetThis(UIStackOnRedSchdule.Type.rule, false, null);
+        GameObject mGameObject =  Singlton<UIStackOnRedSchdule>.Instance.PushPanelAndGetThis(UIStackOnRedSchdule.Type.rule, false, null).gameObject;
         mGameObject.GetComponent<RedSchdule_Rule>().EnterPanelUpdate(mRedSchduleRule, clickTpye =>{
             Singlton<UIStackOnRedSchdule>.Instance.Pop();
         });
@@ -93,7 +93,7 @@ public class RedSchduleVirtual
 
     public static void ShareSchdule_QuestionBtn()
     {
-        GameObject mGameObject = Singlton<UIStackOnShareSchdule>.Instance.PushPanelAndGetThis(UIStackOnShareSchdule.Type.rule, true, null);
+        GameObject mGameObject = Singlton<UIStackOnShareSchdule>.Instance.PushPanelAndGetThis(UIStackOnShareSchdule.Type.rule, true, null).gameObject;
         mGameObject.GetComponent<RedSchdule_Rule>().EnterPanelUpdate(mShareRuleInfo, clickTpye => {
             Singlton<UIStackOnShareSchdule>.Instance.Pop();
         });

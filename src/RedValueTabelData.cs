@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using EasyExcelGenerated;
-using EasyExcelExtension;
+using static EasyExcelExtension;
 using System;
 
 /// <summary>

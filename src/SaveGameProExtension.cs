@@ -1,5 +1,4 @@
 using UnityEngine;
-using SaveGamePro;
 /// <summary>
 /// Declares no members; it only references the SaveGamePro namespace.
 /// </summary>

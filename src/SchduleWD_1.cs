@@ -107,7 +107,7 @@ public class SchduleWD_1 : MonoBehaviour
     {
 		 // Pushes window 1 on the red-schedule stack and configures it right away. The handler is
 		 // read only at click time, so setting it before Start runs works.
-		 GameObject mGameObject =  Singlton<UIStackOnRedSchdule>.Instance.PushPanelAndGetThis(UIStackOnRedSchdule.Type.Windows_1);
+		 GameObject mGameObject =  Singlton<UIStackOnRedSchdule>.Instance.PushPanelAndGetThis(UIStackOnRedSchdule.Type.Windows_1).gameObject;
 		mGameObject.GetComponent<SchduleWD_1>().SetPanelInfo(closeDelayShowTIme, isVideoOpen, showType, btnClickType);
     }
 

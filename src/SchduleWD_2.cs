@@ -1,5 +1,4 @@
 using UnityEngine;
-using msg.sk.model;
 using System;
 using UnityEngine.UI;
 

@@ -2,12 +2,10 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using GameMsg;
 using System;
 using UniRx;
 using UIDayReward;
 using Assets.CydaVex.Scripts.UI.UIWithdrawLog;
-using Ricimi;
 
 /// <summary>
 /// Milestone withdrawal panel: daily video count, daily text, one row per milestone, and a level

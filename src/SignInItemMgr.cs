@@ -1,13 +1,8 @@
 using System;
 using DG.Tweening;
 using UniRx;
-using Unity.Mathematics;
 using UnityEngine;
 using UnityEngine.UI;
-using Zalnolia;
-using UI.RankList;
-using UI.Emotion;
-using GD;
 
 public class SignInItemMgr
 {

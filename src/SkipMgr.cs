@@ -1,5 +1,4 @@
 using UnityEngine;
-using XFABManager;
 
 public class SkipMgr : Singlton<SkipMgr>
 {

@@ -1,5 +1,4 @@
 using BayatGames.SaveGamePro;
-using Cysharp.Threading.Tasks;
 using DG.Tweening;
 using System;
 using System.Collections.Generic;

@@ -123,7 +123,7 @@ public class Temporary : Worker2
                 if (UsingBrickInfo.Count > 0) DiscardBrick();
 
                 List<BrichInfo> mBrichInfos = null;
-                if (Singlton<WorkerCreatControl>.Instance.TemporaryWorker.Value == WorkerCreatControl.WorkerState.Idle)
+                if (Singlton<WorkerCreatControl>.Instance.TemporaryWorker.Value == WorkerCreatControl.WorkerState.Working)
                     mBrichInfos = BrickMgr.Instance.GetBrickInfo(GameDataMgr.Simple.Data.WorkerOnceBricks);
 
                 if (mBrichInfos == null || mBrichInfos.Count == 0)

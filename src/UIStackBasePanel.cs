@@ -1,4 +1,3 @@
-using Lonely.UI;
 using UnityEngine;
 
 public class UIStackBasePanel : MonoBehaviour,IUIStackBasePaenl

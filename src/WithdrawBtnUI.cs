@@ -2,7 +2,6 @@ using UnityEngine.UI;
 using UnityEngine;
 using UniRx;
 using System.Data.Common;
-using Beyond;
 using System;
 using DG.Tweening;
 using PathologicalGames;

@@ -248,7 +248,7 @@ public class WithdrawPanel : BasePanel
                 // withdrawn. UpdateUI then disables its button.
                 PublickDirPanel.Data mdata3 = new PublickDirPanel.Data("提现条件", "",
                         new string[] { null, "恭喜您，提现成功！", "将在7个工作日内登记处理。若有疑问，请联系客服QQ:10000000。" },
-                        PublickDirPanel.ClickBtnType.No);
+                        PublickDirPanel.ClickBtnType.No, null);
                 UIPanelManager.Instance.PushPanel(PanelType.PublickDirPanel, false, mdata3);
                 var mkey = this.mWithdrawData.GetCommonWithdrawKey(mCommonWithdraw.WithdrawValue);
                 this.mWithdrawData.WithdrawSucc(mkey);
@@ -295,7 +295,7 @@ public class WithdrawPanel : BasePanel
                 }
                 PublickDirPanel.Data mdata3 = new PublickDirPanel.Data("提现条件", "",
                         new string[] { null, "恭喜您，提现成功！", "将在7个工作日内登记处理。若有疑问，请联系客服QQ:10000000。" },
-                        PublickDirPanel.ClickBtnType.No);
+                        PublickDirPanel.ClickBtnType.No, null);
                 UIPanelManager.Instance.PushPanel(PanelType.PublickDirPanel, false, mdata3);
                 var mkey = this.mWithdrawData.GetCommonWithdrawKey(mCommonWithdraw.WithdrawValue);
                 this.mWithdrawData.WithdrawSucc(mkey);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using BayatGames.SaveGamePro;
-using Assets.CydaVex.Scripts.SKAdNetwork;
 using UnityEngine;
 
 public class WithdrawSignDataMgr

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Assets.CydaVex.Scripts.UI;
 using Assets.CydaVex.Scripts.UI.UIWithdrawLog;
 using DG.Tweening;
 using UnityEngine;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using EasyExcelGenerated;
-using EasyExcelExtension;
+using static EasyExcelExtension;
 using BayatGames.SaveGamePro;
 /// <summary>
 /// Caches one StageCondition per withdraw key. Each is built from the WithdrawExcelData row on

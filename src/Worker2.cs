@@ -159,7 +159,7 @@ public class Worker2 : Worker
             List<BrichInfo> mBrichInfos = null;
             // Only the player's own workers get bricks. Any other worker falls through to the bus
             // branch.
-            if (Singlton<WorkerCreatControl>.Instance.MyWorkerState.Value == MyWorkerState.MyWorker)
+            if (Singlton<WorkerCreatControl>.Instance.MyWorkerState.Value == WorkerCreatControl.WorkerState.Working)
             {
                 // Bricks per trip. While the setting is 1 and MakingLevel is below 5, trips follow
                 // WorkerBricks (1, 1, 2, 2, 1, ...) unless fewer than 5 bricks remain, in which

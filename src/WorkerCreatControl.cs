@@ -232,7 +232,7 @@ public class WorkerCreatControl : Singlton<WorkerCreatControl>, IWorkCreatContro
 
         int workerType = 2;
         // Temporary workers appear at the first move-path point, not at a caller-supplied point.
-        Vector3 startPoint = MapDataGet.GetData(GameDataMgr.Simple.MakingLevel).MovePaths()[0].Pos;
+        Vector3 startPoint = MapDataGet.GetData(GameDataMgr.Simple.MakingLevel).MovePaths(0)[0].Pos;
         var busInfo = MapDataGet.GetData(GameDataMgr.Simple.MakingLevel).BusMovePosInfo;
         //让巴士车去接工人
         var bus = WorkerCar.Instance.GetBus(WorkerCar.Instance.mBusPath);
@@ -314,7 +314,7 @@ public class WorkerCreatControl : Singlton<WorkerCreatControl>, IWorkCreatContro
                 {
                     var mapDataMgr = MapDataGet.GetData(GameDataMgr.Simple.MakingLevel);
                     Debug.Log(mapDataMgr == null);
-                    startPoint = mapDataMgr.MovePaths()[0].Pos;
+                    startPoint = mapDataMgr.MovePaths(0)[0].Pos;
                     GiveWokers(GameDataMgr.Simple.Data.HaveWorkers, startPoint);
                 }
                 else//回收

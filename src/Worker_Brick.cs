@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using ObjectPool;
 /// <summary>
 /// Every override is empty, so these calls do nothing for this worker type.
 /// </summary>

@@ -1,5 +1,5 @@
 using BayatGames.SaveGamePro;
-using EasyExcelExtension;
+using static EasyExcelExtension;
 using EasyExcelGenerated;
 using System;
 using System.Collections.Generic;

@@ -1,11 +1,11 @@
 using System.Collections.Generic;
-using AndroidStudio_weixin;
+using static AndroidStudio_weixin;
 using BayatGames.SaveGamePro;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UniRx;
 using UnityEngine;
-using WeChat_AndroidHelps;
+using static WeChat_AndroidHelps;
 namespace WeXin
 {
     /// <summary>
@@ -91,7 +91,7 @@ namespace WeXin
         private void CheckIsLoginWexin()
         {
 
-           Weixin150.IsWeixinLogin((bool isLogin) =>
+           AndroidStudio_weixin.Weixin150.IsWeixinLogin((bool isLogin) =>
            {
            
            });
@@ -105,7 +105,7 @@ namespace WeXin
         {
            
 
-            Weixin150.AnonymousLogin((string msg)=>{
+            AndroidStudio_weixin.Weixin150.AnonymousLogin((string msg)=>{
                 // Expects "name#url#id". A null or empty message leaves the user unchanged.
                 if (StringExtension.IsNullOrEmpty(msg)) return;
                  string[] message = msg.Split('#');
@@ -131,7 +131,7 @@ namespace WeXin
             // failure.
             WechatInfo.IsRunWechatCall = true;
 
-            Weixin150.Login((string message) =>
+            AndroidStudio_weixin.Weixin150.Login((string message) =>
             {
                 // Same "name#url#id" format as the anonymous login. Only this path marks the user
                 // as logged in.
@@ -156,7 +156,7 @@ namespace WeXin
         {
             string tag = null;
             // Reports the coin total under the hongbaoCoin type. Failures are only logged.
-            Weixin150.PushGameInfo(PushGameInfoType.hongbaoCoin, coin, tag, (pushState) =>
+            AndroidStudio_weixin.Weixin150.PushGameInfo(PushGameInfoType.hongbaoCoin, coin, tag, (pushState) =>
             {
 
             }, (string pushFaildMessage) =>
@@ -182,7 +182,7 @@ namespace WeXin
             if (!WechatInfo.mWexinIsLogin.Value) {
                 Login(m=> {
                     if (m) {
-                        Weixin150.WeixinTixian(key, pushState, errorCode);
+                        AndroidStudio_weixin.Weixin150.WeixinTixian(key, pushState, errorCode);
                     }
                     else
                     {
@@ -192,7 +192,7 @@ namespace WeXin
             }
             else
             {
-                Weixin150.WeixinTixian(key, pushState, errorCode);
+                AndroidStudio_weixin.Weixin150.WeixinTixian(key, pushState, errorCode);
             }
         }
 
@@ -233,13 +233,13 @@ namespace WeXin
         {
             IDebug.Log("weixin:WithdrawHistory");
             Wechat.Instance.WithdrawHistory(complete, onfaild);
-            Weixin150.WeixinTixianHistory((history) =>
+            AndroidStudio_weixin.Weixin150.WeixinTixianHistory((history) =>
             {
                 mDic_value_isWithdraw.Clear();
                 foreach (var item in history.data)
                 {
                     IDebug.Log(item.waKey + ":" + item.fee + ":" + item.count);
-                    mDic_value_isWithdraw.AddData(item.fee, item.count > 0 ? 1 : 2);
+                    mDic_value_isWithdraw.AddData((float)item.fee, item.count > 0 ? 1 : 2);
                 }
                 UpdateWithdrawTarget();
                 SaveLocalUserData();

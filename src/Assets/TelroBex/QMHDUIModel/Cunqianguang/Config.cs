@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using EasyExcelGenerated;
-using EasyExcelExtension;
+using static EasyExcelExtension;
 
 namespace Assets.TelroBex.QMHDUIModel.Cunqianguang
 {

@@ -2,7 +2,7 @@ using BayatGames.SaveGamePro;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using EasyExcelExtension;
+using static EasyExcelExtension;
 using EasyExcelGenerated;
 
 namespace Assets.TelroBex.QMHDUIModel.Cunqianguang

@@ -1,5 +1,5 @@
 using Assets.TelroBex.QMHDUIModel.Cunqianguang;
-using EasyExcelExtension;
+using static EasyExcelExtension;
 using EasyExcelGenerated;
 using System;
 using System.Collections.Generic;

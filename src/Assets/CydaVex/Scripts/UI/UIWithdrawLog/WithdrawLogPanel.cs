@@ -1,4 +1,4 @@
-using EasyExcelExtension;
+using static EasyExcelExtension;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,0 +1,146 @@
+// The start: a console program that plays Unity's part. It starts the game's server stand-in, registers
+// the scene builders, loads the first scene and then reads commands from standard input until it ends.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using UnityEngine.EventSystems;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        Console.OutputEncoding = System.Text.Encoding.UTF8;
+        if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER")))
+        {
+            var server = new GameServer.Server();
+            server.Start();
+            Environment.SetEnvironmentVariable("GAME_SERVER", server.Origin);
+        }
+        Scenes.RegisterAll();
+        SceneManager.LoadScene("EnterGameRoot");
+        Engine.Frame();
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line.Length == 0) continue;
+            Console.WriteLine("> " + line);
+            if (!Run(line)) break;
+        }
+        Engine.Quit();
+        return 0;
+    }
+
+    /// <summary>Runs one command; false ends the program.</summary>
+    public static bool Run(string line)
+    {
+        string cmd = line.Split(' ')[0];
+        string arg = line.Length > cmd.Length ? line.Substring(cmd.Length + 1).Trim() : "";
+        switch (cmd)
+        {
+            case "wait":
+                Engine.Run(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture));
+                break;
+            case "show":
+                Show();
+                break;
+            case "click":
+                Click(arg);
+                Engine.Frame();
+                break;
+            case "back":
+                Input.SetKey(KeyCode.Escape);
+                Engine.Frame();
+                break;
+            case "tap":
+                Input.Tap();
+                Engine.Frame();
+                break;
+            case "quit":
+                return false;
+            default:
+                Console.WriteLine("unknown command: " + cmd);
+                break;
+        }
+        return true;
+    }
+
+    static IEnumerable<Transform> Roots()
+    {
+        return UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null);
+    }
+
+    static string PathOf(Transform t)
+    {
+        return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+    }
+
+    static bool Visible(Transform t)
+    {
+        for (var p = t; p != null; p = p.parent)
+        {
+            if (!p.gameObject.activeSelf) return false;
+            var group = p.GetComponents<CanvasGroup>().FirstOrDefault();
+            if (group != null && group.alpha <= 0f) return false;
+            if (p.localScale.x == 0f || p.localScale.y == 0f) return false;
+        }
+        return true;
+    }
+
+    static void Show()
+    {
+        Console.WriteLine("scene: " + SceneManager.GetActiveScene().name);
+        var stack = UIPanelManager.Instance.mPanelTypeStack.Reverse().Select(p => p.ToString());
+        Console.WriteLine("panels: " + string.Join(" > ", stack));
+        foreach (var root in Roots())
+        {
+            Walk(root);
+        }
+    }
+
+    static void Walk(Transform t)
+    {
+        if (!Visible(t)) return;
+        foreach (var text in t.GetComponents<Text>())
+        {
+            if (text.enabled && !string.IsNullOrEmpty(text.text))
+                Console.WriteLine("text " + PathOf(t) + ": " + text.text.Replace("\n", "\\n"));
+        }
+        if (t.GetComponents<Button>().Any() || t.GetComponents<Toggle>().Any() || t.GetComponents<EventTrigger>().Any())
+        {
+            var label = t.GetComponentsInChildren<Text>().FirstOrDefault(x => !string.IsNullOrEmpty(x.text));
+            Console.WriteLine("button " + PathOf(t) + ": " + (label != null ? label.text.Replace("\n", "\\n") : ""));
+        }
+        for (int i = 0; i < t.childCount; i++) Walk(t.GetChild(i));
+    }
+
+    static void Click(string path)
+    {
+        var target = Roots().SelectMany(r => Find(r, path)).FirstOrDefault();
+        if (target == null)
+        {
+            Console.WriteLine("no such button: " + path);
+            return;
+        }
+        var button = target.GetComponents<Button>().FirstOrDefault();
+        if (button != null) { button.onClick.Invoke(); return; }
+        var toggle = target.GetComponents<Toggle>().FirstOrDefault();
+        if (toggle != null) { toggle.isOn = !toggle.isOn; return; }
+        foreach (var trigger in target.GetComponents<EventTrigger>())
+        {
+            foreach (var entry in trigger.triggers.Where(e => e.eventID == EventTriggerType.PointerClick || e.eventID == EventTriggerType.PointerDown || e.eventID == EventTriggerType.PointerUp))
+                entry.callback.Invoke(new PointerEventData(EventSystem.current));
+        }
+    }
+
+    static IEnumerable<Transform> Find(Transform t, string path)
+    {
+        if (PathOf(t) == path) yield return t;
+        else if (path.StartsWith(PathOf(t) + "/"))
+            for (int i = 0; i < t.childCount; i++)
+                foreach (var x in Find(t.GetChild(i), path)) yield return x;
+    }
+}

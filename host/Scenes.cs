@@ -1,0 +1,72 @@
+// The scene builders: each makes the root objects that scene would hold in Unity, and the references the
+// scene holds. Game logic stays in src/.
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class Scenes
+{
+    public static void RegisterAll()
+    {
+        SceneManager.Register("EnterGameRoot", EnterGameRoot);
+        SceneManager.Register("LoadingScense", LoadingScense);
+        SceneManager.Register("CleanScense", () => new GameObject("ResClean").AddComponent<ResClean>());
+        SceneManager.Register("BuildToolScene", () => new GameObject("BuildScene").AddComponent<BuildScene>());
+        for (int level = 1; level <= 25; level++)
+        {
+            SceneManager.Register("Level" + level, Level);
+        }
+    }
+
+    static GameObject Child(GameObject parent, string name)
+    {
+        var child = new GameObject(name);
+        child.transform.SetParent(parent.transform, false);
+        return child;
+    }
+
+    static void EnterGameRoot()
+    {
+        var canvas = new GameObject("Canvas");
+        canvas.AddComponent<Canvas>();
+        Child(canvas, "EnterGameRoot").AddComponent<EnterGameRoot>();
+    }
+
+    static void LoadingScense()
+    {
+        var gameSwitch = new GameObject("GameSwitch");
+        gameSwitch.SetActive(false);
+        gameSwitch.AddComponent<GameSwitch>().IsTestModel = Environment.GetEnvironmentVariable("GAME_TEST_MODEL") != "false";
+        gameSwitch.SetActive(true);
+
+        var uiCanvas = new GameObject("UICanvas");
+        uiCanvas.AddComponent<Canvas>();
+        var canvas = Child(uiCanvas, "Canvas");
+        canvas.AddComponent<Canvas>();
+        Child(canvas, "Image").AddComponent<Image>();
+        Child(uiCanvas, "AirbubbleCanvas").AddComponent<Canvas>();
+        Child(uiCanvas, "TalkCanvas").AddComponent<Canvas>();
+        uiCanvas.AddComponent<MainCanvas>();
+
+        foreach (var name in new[] { "pool", "DynamicCanvas", "EffectPools" })
+        {
+            var pool = new GameObject(name);
+            pool.AddComponent<PathologicalGames.SpawnPool>().poolName = name;
+        }
+        new GameObject("GameRoot").AddComponent<GameRoot>();
+    }
+
+    static void Level()
+    {
+        var cameraRoot = new GameObject("CameraRoot");
+        var camera = Child(cameraRoot, "Main Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        camera.AddComponent<CameraManager>();
+        new GameObject("Directional Light").AddComponent<Light>();
+        new GameObject("BrickPilePoint1");
+        new GameObject("GamePropDropPoint").AddComponent<GamePropDropPoint>();
+        new GameObject("MapSchduelListen").AddComponent<MapSchduelListen>();
+    }
+}

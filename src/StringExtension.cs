@@ -1,0 +1,7 @@
+public static class StringExtension
+{
+    public static bool IsNullOrEmpty(this string s)
+    {
+        return string.IsNullOrEmpty(s);
+    }
+}

@@ -1,0 +1,84 @@
+using System;
+using System.IO;
+using Tool.Utils.Sign;
+using Xunit;
+
+/// <summary>Rules of the game's helpers: day and time arithmetic, the 7-day sign-in, parse failures.</summary>
+public class HelperRulesTests : IDisposable
+{
+    readonly string mOldDataDir = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
+    readonly string mDataDir = HostRun.NewDataDir();
+
+    public HelperRulesTests() { Environment.SetEnvironmentVariable("GAME_DATA_DIR", mDataDir); }
+
+    public void Dispose()
+    {
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", mOldDataDir);
+        Directory.Delete(mDataDir, true);
+    }
+
+    static readonly DateTime Day1 = new DateTime(2024, 3, 5, 23, 59, 0);
+
+    [Fact]
+    public void DayArithmeticCutsAtMidnight()
+    {
+        Assert.Equal(new DateTime(2024, 3, 5), Day1.GetTimeSpan_day());
+        Assert.True(Day1.IsSameDay(new DateTime(2024, 3, 5, 0, 0, 1)));
+        Assert.False(Day1.IsSameDay(Day1.AddMinutes(2)));
+        Assert.Equal(1, (Day1.AddMinutes(2).GetTimeSpan_day() - Day1.GetTimeSpan_day()).TotalDays);
+    }
+
+    [Fact]
+    public void SecondsFormatAsClockFields()
+    {
+        Assert.Equal("01:02:05", TimeExtension.Second_TransFrom_Math(3725, 3));
+        Assert.Equal("62:05", 3725.Second_TransFrom_Math(2));
+        Assert.Equal("02:59", 179.Second_TransFrom_Math(2));
+        Assert.Equal("00:00", TimeExtension.Second_TransFrom_Math(-5, 2));
+        Assert.Equal("01时02分05秒", TimeExtension.Second_TransFrom_Math(3725, true, 3));
+    }
+
+    [Fact]
+    public void SignInCountsOneDayPerDayAndLoopsAfterSeven()
+    {
+        var sign = new SignIn(true, 7);
+        Assert.Equal((1, false), sign.GetSignInfo_order(Day1));
+        sign.AddSignIn(Day1);
+        sign.AddSignIn(Day1.AddMinutes(-30));
+        Assert.Equal((1, true), sign.GetSignInfo_order(Day1));
+        // A new day (one minute later, past midnight) opens day 2; a missed day does not reset.
+        Assert.Equal((2, false), sign.GetSignInfo_order(Day1.AddMinutes(1)));
+        Assert.Equal((2, false), sign.GetSignInfo_order(Day1.AddDays(5)));
+        for (int i = 1; i < 7; i++) sign.AddSignIn(Day1.AddDays(i));
+        Assert.Equal((7, true), sign.GetSignInfo_order(Day1.AddDays(6)));
+        Assert.Equal((1, false), sign.GetSignInfo_order(Day1.AddDays(7)));
+        // Saved: a new instance reads the same count; a clock set back counts as signed.
+        var reloaded = new SignIn(true, 7);
+        Assert.Equal((7, true), reloaded.GetSignInfo_order(Day1.AddDays(6)));
+        Assert.Equal((7, true), reloaded.GetSignInfo_order(Day1));
+    }
+
+    [Fact]
+    public void SignInWithoutLoopStopsAtLastDay()
+    {
+        var sign = new SignIn(false, 2);
+        sign.AddSignIn(Day1);
+        sign.AddSignIn(Day1.AddDays(1));
+        sign.AddSignIn(Day1.AddDays(2));
+        Assert.Equal((2, true), sign.GetSignInfo_order(Day1.AddDays(3)));
+    }
+
+    [Fact]
+    public void ParseFailuresGiveZero()
+    {
+        Assert.Equal(0, TryParseExtension.TryParseInt(null));
+        Assert.Equal(0, "".TryParseInt());
+        Assert.Equal(0, "3.7".TryParseInt());
+        Assert.Equal(12, " 12 ".TryParseInt());
+        Assert.Equal(0f, "abc".TryParseFloat());
+        Assert.Equal(2.5f, "2.5".TryParseFloat());
+        Assert.Equal(0d, Tool.Extension.TryParseExtension.TryParseDouble("1e400x"));
+        Assert.Equal(0.35f, Tool.Extension.TryParseExtension.TryParseFloat("0.35"));
+        Assert.Equal(2.5f, 2.46f.GetFloat(1));
+    }
+}
