@@ -109,7 +109,7 @@ public static class Program
             if (text.enabled && !string.IsNullOrEmpty(text.text))
                 Console.WriteLine("text " + PathOf(t) + ": " + text.text.Replace("\n", "\\n"));
         }
-        if (t.GetComponents<Button>().Any() || t.GetComponents<Toggle>().Any() || t.GetComponents<EventTrigger>().Any())
+        if (t.GetComponents<Component>().Any(c => c is IPointerClickHandler || c is IPointerDownHandler))
         {
             var label = t.GetComponentsInChildren<Text>().FirstOrDefault(x => !string.IsNullOrEmpty(x.text));
             Console.WriteLine("button " + PathOf(t) + ": " + (label != null ? label.text.Replace("\n", "\\n") : ""));
@@ -125,15 +125,12 @@ public static class Program
             Console.WriteLine("no such button: " + path);
             return;
         }
-        var button = target.GetComponents<Button>().FirstOrDefault();
-        if (button != null) { button.onClick.Invoke(); return; }
-        var toggle = target.GetComponents<Toggle>().FirstOrDefault();
-        if (toggle != null) { toggle.isOn = !toggle.isOn; return; }
-        foreach (var trigger in target.GetComponents<EventTrigger>())
-        {
-            foreach (var entry in trigger.triggers.Where(e => e.eventID == EventTriggerType.PointerClick || e.eventID == EventTriggerType.PointerDown || e.eventID == EventTriggerType.PointerUp))
-                entry.callback.Invoke(new PointerEventData(EventSystem.current));
-        }
+        // As a finger does: down, up, click, to each handler on the target (Button, Toggle, EventTrigger...).
+        var data = new PointerEventData(EventSystem.current);
+        var handlers = target.GetComponents<Component>();
+        foreach (var h in handlers.OfType<IPointerDownHandler>()) h.OnPointerDown(data);
+        foreach (var h in handlers.OfType<IPointerUpHandler>()) h.OnPointerUp(data);
+        foreach (var h in handlers.OfType<IPointerClickHandler>()) h.OnPointerClick(data);
     }
 
     static IEnumerable<Transform> Find(Transform t, string path)

@@ -51,8 +51,7 @@ public static class Scenes
 
         foreach (var name in new[] { "pool", "DynamicCanvas", "EffectPools" })
         {
-            var pool = new GameObject(name);
-            pool.AddComponent<PathologicalGames.SpawnPool>().poolName = name;
+            Child(uiCanvas, name).AddComponent<PathologicalGames.SpawnPool>();
         }
         new GameObject("GameRoot").AddComponent<GameRoot>();
     }

@@ -81,5 +81,17 @@ namespace BayatGames.SaveGamePro.DataTypes
             property.Readable = property.Writable = true;
             return property;
         }
+
+        /// <summary>A class with no parameterless constructor loads as SaveGamePro loads it: made uninitialized, then its members set.</summary>
+        protected override JsonObjectContract CreateObjectContract(Type objectType)
+        {
+            var contract = base.CreateObjectContract(objectType);
+            if (!objectType.IsValueType && !objectType.IsAbstract && objectType.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null)
+            {
+                contract.DefaultCreator = () => System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(objectType);
+                contract.DefaultCreatorNonPublic = false;
+            }
+            return contract;
+        }
     }
 }

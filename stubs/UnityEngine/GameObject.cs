@@ -108,20 +108,25 @@ namespace UnityEngine
             {
                 if (!root.activeSelf) continue;
                 GameObject found;
-                if (parts.Length == 1 && !name.StartsWith("/")) found = FindDeep(root, name);
+                if (!name.StartsWith("/")) found = FindDeep(root, parts);
                 else found = root.name != parts[0] ? null : parts.Length == 1 ? root : root.transform.FindExisting(string.Join("/", parts, 1, parts.Length - 1))?.gameObject;
                 if (found != null && found.activeInHierarchy) return found;
             }
             return null;
         }
 
-        static GameObject FindDeep(GameObject go, string name)
+        /// <summary>A path without a leading '/' may start at any depth.</summary>
+        static GameObject FindDeep(GameObject go, string[] parts)
         {
             if (!go.activeSelf) return null;
-            if (go.name == name) return go;
+            if (go.name == parts[0])
+            {
+                var end = parts.Length == 1 ? go : go.transform.FindExisting(string.Join("/", parts, 1, parts.Length - 1))?.gameObject;
+                if (end != null && end.activeInHierarchy) return end;
+            }
             foreach (var child in go.mTransform.mChildren.ToArray())
             {
-                var found = FindDeep(child.gameObject, name);
+                var found = FindDeep(child.gameObject, parts);
                 if (found != null) return found;
             }
             return null;

@@ -1,0 +1,6 @@
+namespace Assets.CydaVex.Scripts.TalkSystem
+{
+    public enum MoodType
+    {
+    }
+}
