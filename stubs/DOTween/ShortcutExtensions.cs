@@ -80,7 +80,7 @@ namespace DG.Tweening
                 Vector3 a = pts[i], b = pts[i + 1];
                 target.position = M.V3(a, b, seg > 0 ? (d - len[i]) / seg : 1);
                 if (t.lookAt && seg > 0) target.eulerAngles = Look(new Vector3(b.x - a.x, b.y - a.y, b.z - a.z));
-                while (reached < i) t.onWaypoint?.Invoke(++reached);
+                while (reached < i) { reached++; t.onWaypoint?.Invoke(reached); }
             };
             return t;
         }
