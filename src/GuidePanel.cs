@@ -28,6 +28,9 @@ public class GuidePanel : BasePanel
             Singlton<GuideMgr>.Instance.AddStep();
         });
         Singlton<GuideMgr>.Instance.guideStep.Subscribe(ShowStep).AddTo(this);
+        //关卡完成时OnlyShowPanel会清掉本面板,第12步前回到主界面时重新压入
+        Observable.EveryUpdate().Where(_ => GameDataMgr.Simple.Data.GuideNowStep < 12 && !UIPanelManager.Instance.IsContainPanel(PanelType.GuidePanel) && UIPanelManager.Instance.GetPeekPanel() == MainPanel.Instance)
+            .Subscribe(_ => UIPanelManager.Instance.PushPanel(PanelType.GuidePanel, false)).AddTo(this);
     }
 
     void ShowStep(int step)

@@ -80,9 +80,11 @@ namespace UnityEngine
             var type = FindType(left.Substring(0, dot));
             var component = type == null ? null : target.FindComponent(type) ?? target.AddComponent(type);
             var field = type?.GetField(left.Substring(dot + 1), System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
-            if (field == null) { Debug.LogWarning("Prefab " + file + ": no field " + left); return; }
+            var prop = field == null ? type?.GetProperty(left.Substring(dot + 1)) : null;
+            if (field == null && prop?.CanWrite != true) { Debug.LogWarning("Prefab " + file + ": no field " + left); return; }
             var settings = new Newtonsoft.Json.JsonSerializerSettings { Converters = { new ReferenceConverter(root) } };
-            field.SetValue(component, Newtonsoft.Json.JsonConvert.DeserializeObject(line.Substring(eq + 3), field.FieldType, settings));
+            var value = Newtonsoft.Json.JsonConvert.DeserializeObject(line.Substring(eq + 3), field?.FieldType ?? prop.PropertyType, settings);
+            if (field != null) field.SetValue(component, value); else prop.SetValue(component, value);
         }
 
         /// <summary>Reads a reference to the prefab's content: a path to a child (made when missing), or blank art.</summary>
