@@ -51,7 +51,9 @@ public static class Scenes
 
         foreach (var name in new[] { "pool", "DynamicCanvas", "EffectPools" })
         {
-            Child(uiCanvas, name).AddComponent<PathologicalGames.SpawnPool>();
+            var pool = Child(uiCanvas, name);
+            pool.AddComponent<PathologicalGames.SpawnPool>();
+            if (name == "DynamicCanvas") pool.AddComponent<DynamicCanvas>();
         }
         new GameObject("GameRoot").AddComponent<GameRoot>();
     }
@@ -65,7 +67,9 @@ public static class Scenes
         camera.AddComponent<CameraManager>();
         new GameObject("Directional Light").AddComponent<Light>();
         new GameObject("BrickPilePoint1");
-        new GameObject("GamePropDropPoint").AddComponent<GamePropDropPoint>();
+        var drop = new GameObject("GamePropDropPoint");
+        drop.AddComponent<MeshRenderer>();
+        drop.AddComponent<GamePropDropPoint>().PrefabsInfos = new[] { new GamePropDropPoint.PrefabsInfo { Prefab = Resources.Load<GameObject>("MapModule/GamePropBox") } };
         new GameObject("MapSchduelListen").AddComponent<MapSchduelListen>();
     }
 }

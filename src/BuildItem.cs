@@ -212,7 +212,7 @@ public class BuildItem : MonoBehaviour
                 int value2 = (int)(mRewardTime - mTotalSeconds);
                 if (value2 > 0)
                 {
-                    cutDownCoin.GetComponentInChildren<Text>().text = value2.Second_TransFrom_Math(2);
+                    cutDownCoin.GetComponentInChildren<Text>(true).text = value2.Second_TransFrom_Math(2);
                 }
                 else
                 {
