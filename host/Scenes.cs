@@ -12,7 +12,7 @@ public static class Scenes
         SceneManager.Register("EnterGameRoot", EnterGameRoot);
         SceneManager.Register("LoadingScense", LoadingScense);
         SceneManager.Register("CleanScense", () => new GameObject("ResClean").AddComponent<ResClean>());
-        SceneManager.Register("BuildToolScene", () => new GameObject("BuildScene").AddComponent<BuildScene>());
+        SceneManager.Register("BuildToolScene", BuildToolScene);
         for (int level = 1; level <= 25; level++)
         {
             SceneManager.Register("Level" + level, Level);
@@ -43,7 +43,7 @@ public static class Scenes
         var uiCanvas = new GameObject("UICanvas");
         uiCanvas.AddComponent<Canvas>();
         var canvas = Child(uiCanvas, "Canvas");
-        canvas.AddComponent<Canvas>();
+        canvas.AddComponent<Canvas>().worldCamera = Child(uiCanvas, "UICamera").AddComponent<Camera>();
         Child(canvas, "Image").AddComponent<Image>();
         Child(uiCanvas, "AirbubbleCanvas").AddComponent<Canvas>();
         Child(uiCanvas, "TalkCanvas").AddComponent<Canvas>();
@@ -56,6 +56,14 @@ public static class Scenes
             if (name == "DynamicCanvas") pool.AddComponent<DynamicCanvas>();
         }
         new GameObject("GameRoot").AddComponent<GameRoot>();
+    }
+
+    static void BuildToolScene()
+    {
+        // One stage per forge level (lockNum 1-3), each with the MODE point its smith model goes under.
+        var scene = new GameObject("BuildScene");
+        for (int i = 1; i <= 3; i++) Child(Child(scene, "Stage" + i), "MODE");
+        scene.AddComponent<BuildScene>();
     }
 
     static void Level()

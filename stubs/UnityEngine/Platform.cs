@@ -94,6 +94,8 @@ namespace UnityEngine
         {
             Engine.Quit();
             quitting?.Invoke();
+            // The player ends, as it does on the phone.
+            Environment.Exit(0);
         }
     }
 

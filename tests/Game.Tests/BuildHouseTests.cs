@@ -23,16 +23,64 @@ public class BuildHouseTests : IDisposable
     string Saved(string key) => File.ReadAllText(Path.Combine(mDataDir, key + ".json"));
 
     [Fact]
+    public void NewPlayerBuildsTheFirstHouseToWinPanelAndGoesOnToLevel2()
+    {
+        string o = HostRun.Play("wait 3;click GameRoot/WexinBtn;wait 6;show;click UICanvas/Canvas/BuildPreviewPanel(Clone)/OKBtn;wait 6;show;wait 25;show;"
+            + "click UICanvas/Canvas/GameShareRed(Clone)/CloseBtn;wait 3;show;click UICanvas/Canvas/WinPanel(Clone)/nextLevelBtn;wait 6;show", mDataDir);
+        string[] shows = o.Split("> show");
+        Assert.Contains("panels: MainPanel > GuidePanel > BuildPreviewPanel", shows[1]);
+        Assert.Matches(@"BrickRemainInfo: ([1-9]|[12]\d)/30", shows[2]);
+        Assert.Contains("panels: MainPanel > WinPanel > GameShareRed", shows[3]);
+        Assert.Contains("WinPanel(Clone)/BuildName: 小木屋", shows[4]);
+        Assert.Contains("scene: Level2", shows[5]);
+        Assert.Contains(Main + "LevelInfoText: 第2关", shows[5]);
+        Assert.Contains("\"Simple_MakingLevelkey\":2", Saved("playerprefs"));
+        Assert.True(JObject.Parse(Saved(Complex.key)).SelectToken("mDic_BuildingInfo.1.IsCompleted").Value<bool>());
+    }
+
+    [Fact]
+    public void UpgradesCostTheirCoinsUntilShortThenTemporaryWorkersCoolDown()
+    {
+        File.WriteAllText(Path.Combine(mDataDir, Simple.key + ".json"), "{\"GuideNowStep\":15}");
+        string o = HostRun.Play($"wait 3;click GameRoot/WexinBtn;wait 8;click UICanvas/Canvas/BuildPreviewPanel(Clone)/OKBtn;click {Main}incomeBtn;click {Main}wokerBtn;"
+            + $"click {Main}speedBtn;show;click {Main}incomeBtn;show;click UICanvas/Canvas/LevelUpPanel(Clone)/closeBtn;wait 1;click {Main}TemproraryBtn;wait 1;"
+            + $"click UICanvas/Canvas/TemporaryPanel(Clone)/freeBtn;wait 3;click {Main}TemproraryBtn;wait 1;show", mDataDir);
+        string[] shows = o.Split("> show");
+        foreach (var lv in new[] { "incomeLv: Lv.2", "wokerLv: Lv.2", "speedLv: Lv.2", "incomeBtn: 172.00", "wokerBtn: 245.00", "speedBtn: 203.00", "coinText: 130.00" })
+            Assert.Contains(Main + lv, shows[1]);
+        Assert.Contains("panels: MainPanel > LevelUpPanel", shows[2]);
+        Assert.Contains("LevelUpPanel(Clone)/titleText: 金币不足", shows[2]);
+        Assert.Contains(Main + "incomeLv: Lv.2", shows[2]);
+        Assert.Matches(@"CountDownText: 02:5\d", shows[3]);
+        Assert.Contains("\"DayRemainTimes\":99", Saved("TemporaryUIBtnKey"));
+    }
+
+    [Fact]
+    public void UpgradeCostsFollowTheCoinTableUpToLevel200()
+    {
+        GameDataMgr.Init();
+        var data = GameDataMgr.Simple.Data;
+        var coins = Singlton<GetDataMgr>.Instance;
+        Assert.Equal((100, 150, 120), (coins.IncomeUpgrade(), coins.WokerUpgrade(), coins.SpeedUpgrade()));
+        data.IncomeLevel = data.WokerLevel = data.SpeedLevel = 2;
+        Assert.Equal((172, 245, 203), (coins.IncomeUpgrade(), coins.WokerUpgrade(), coins.SpeedUpgrade()));
+        data.IncomeLevel = data.WokerLevel = 500;
+        Assert.Equal((487252, 610085), (coins.IncomeUpgrade(), coins.WokerUpgrade()));
+    }
+
+    [Fact]
     public void BuildProgressReachesAHundredOnce()
     {
         GameDataMgr.Init();
+        GamePrefabsData.Init();
         new GameObject("Main Camera").AddComponent<CameraManager>();
+        // What GameInit does 0.2 s after login; completion turns the camera and speeds the workers home.
         typeof(MainGame).GetMethod("InitWokerSpeedValue", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(MainGame.Instance, null);
+        Singlton<GameBuildingMgr>.SetInstance(null);
         var building = Singlton<GameBuildingMgr>.Instance;
         int hundreds = 0, completes = 0;
         building.BuildingSchdule.Where(v => v == 100).Subscribe(_ => hundreds++);
         MainGame.Instance.IsCompleteBuild.Where(v => v).Subscribe(_ => completes++);
-        building.ResetData();
         int all = MapDataGet.GetData(1).BrickCounts;
         for (int i = 0; i < all; i++) building.LogBuildingBrickIndex(1, i);
         building.LogBuildingBrickIndex(1, all - 1);

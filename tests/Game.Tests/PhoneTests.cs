@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
-/// <summary>The phone bridge with ads on: a rewarded video from the main screen, a cash-out through WeChat paid once.</summary>
+/// <summary>The phone bridge with ads on: a rewarded video from the main screen, a cash-out through WeChat paid once, Settings' WeChat name and Android id.</summary>
 public class PhoneTests
 {
     const string Enter = "wait 3;click GameRoot/WexinBtn;wait 6;";
@@ -64,6 +64,10 @@ public class PhoneTests
         Assert.Contains("text UICanvas/Canvas/WithdrawPanel(Clone)/NowRemainSum: 0.20元\n", paid);
         Assert.Equal(0.3, (double)Saved(data, "WithdrawLogData_key")[0]["Value"], 3);
         Assert.Equal("微信用户", (string)Saved(data, "GAME_WEIXINDATA")["name"]);
+        // Next start, Settings (from the avatar) shows the WeChat user and the Android id.
+        string settings = HostRun.Play(Enter + "click UICanvas/Canvas/MainPanel(Clone)/Main/Up/Avatar/AvatarIcon;wait 1;show", data, null, AdsOn);
+        Assert.Contains("text UICanvas/Canvas/SettingPanel(Clone)/wcNameText: 微信用户\n", settings);
+        Assert.Matches(@"text UICanvas/Canvas/SettingPanel\(Clone\)/idText: [0-9a-f]{16}\n", settings);
 
         // The same WeChat account on a new install: the server answers the paid key as a repeat.
         string again = ReturningPlayer(seed);
