@@ -57,6 +57,8 @@ public static class Program
                 break;
             case "tap":
                 Input.Tap();
+                var screen = FullScreenTarget();
+                if (screen != null) Press(screen);
                 Engine.Frame();
                 break;
             case "quit":
@@ -109,7 +111,7 @@ public static class Program
             if (text.enabled && !string.IsNullOrEmpty(text.text))
                 Console.WriteLine("text " + PathOf(t) + ": " + text.text.Replace("\n", "\\n"));
         }
-        if (t.GetComponents<Component>().Any(c => c is IPointerClickHandler || c is IPointerDownHandler))
+        if (t.GetComponents<Component>().Any(c => c is IPointerClickHandler || c is IPointerDownHandler || MouseUp(c)))
         {
             var label = t.GetComponentsInChildren<Text>().FirstOrDefault(x => !string.IsNullOrEmpty(x.text));
             Console.WriteLine("button " + PathOf(t) + ": " + (label != null ? label.text.Replace("\n", "\\n") : ""));
@@ -125,12 +127,46 @@ public static class Program
             Console.WriteLine("no such button: " + path);
             return;
         }
-        // As a finger does: down, up, click, to each handler on the target (Button, Toggle, EventTrigger...).
+        Press(target);
+    }
+
+    /// <summary>As a finger does: down, up, click to each handler on the target (Button, Toggle, EventTrigger...),
+    /// and OnMouseUp to a world object; a fault is logged, as Unity does.</summary>
+    static void Press(Transform target)
+    {
         var data = new PointerEventData(EventSystem.current);
-        var handlers = target.GetComponents<Component>();
-        foreach (var h in handlers.OfType<IPointerDownHandler>()) h.OnPointerDown(data);
-        foreach (var h in handlers.OfType<IPointerUpHandler>()) h.OnPointerUp(data);
-        foreach (var h in handlers.OfType<IPointerClickHandler>()) h.OnPointerClick(data);
+        try
+        {
+            var handlers = target.GetComponents<Component>();
+            foreach (var h in handlers.OfType<IPointerDownHandler>()) h.OnPointerDown(data);
+            foreach (var h in handlers.OfType<IPointerUpHandler>()) h.OnPointerUp(data);
+            foreach (var h in handlers.OfType<IPointerClickHandler>()) h.OnPointerClick(data);
+            foreach (var h in handlers.Where(MouseUp)) MouseUpMethod(h).Invoke(h, null);
+        }
+        catch (Exception e)
+        {
+            Debug.LogException(e is System.Reflection.TargetInvocationException ? e.InnerException : e);
+        }
+    }
+
+    static System.Reflection.MethodInfo MouseUpMethod(Component c) =>
+        c.GetType().GetMethod("OnMouseUp", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+
+    static bool MouseUp(Component c) => c is MonoBehaviour && MouseUpMethod(c) != null;
+
+    /// <summary>A tap lands on the topmost visible click target that stretches over the whole screen.</summary>
+    static Transform FullScreenTarget()
+    {
+        Transform found = null;
+        void Look(Transform t)
+        {
+            if (!Visible(t)) return;
+            var rt = t as RectTransform;
+            if (rt != null && rt.anchorMin == Vector2.zero && rt.anchorMax == Vector2.one && t.GetComponents<Component>().Any(c => c is IPointerClickHandler)) found = t;
+            for (int i = 0; i < t.childCount; i++) Look(t.GetChild(i));
+        }
+        foreach (var root in Roots()) Look(root);
+        return found;
     }
 
     static IEnumerable<Transform> Find(Transform t, string path)

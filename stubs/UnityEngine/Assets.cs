@@ -84,7 +84,16 @@ namespace UnityEngine
             if (field == null && prop?.CanWrite != true) { Debug.LogWarning("Prefab " + file + ": no field " + left); return; }
             var settings = new Newtonsoft.Json.JsonSerializerSettings { Converters = { new ReferenceConverter(root) } };
             var value = Newtonsoft.Json.JsonConvert.DeserializeObject(line.Substring(eq + 3), field?.FieldType ?? prop.PropertyType, settings);
-            if (field != null) field.SetValue(component, value); else prop.SetValue(component, value);
+            if (field != null)
+            {
+                // The blank placeholder that stood for the field gives way to the prefab's own child.
+                var placeholder = (field.GetValue(component) as Component)?.gameObject ?? field.GetValue(component) as GameObject;
+                var now = (value as Component)?.gameObject ?? value as GameObject;
+                if (placeholder != null && now != null && placeholder != now && placeholder.name == field.Name && placeholder.transform.parent == component.transform)
+                    Object.DestroyImmediate(placeholder);
+                field.SetValue(component, value);
+            }
+            else prop.SetValue(component, value);
         }
 
         /// <summary>Reads a reference to the prefab's content: a path to a child (made when missing), or blank art.</summary>
