@@ -56,6 +56,16 @@ public class BuildHouseTests : IDisposable
     }
 
     [Fact]
+    public void TappingTheScreenSpeedsUpTheWorkers()
+    {
+        File.WriteAllText(Path.Combine(mDataDir, Simple.key + ".json"), "{\"GuideNowStep\":15}");
+        string taps = string.Concat(System.Linq.Enumerable.Repeat("tap;wait 0.5;", 8));
+        string o = HostRun.Play($"wait 3;click GameRoot/WexinBtn;wait 8;click UICanvas/Canvas/BuildPreviewPanel(Clone)/CloseBtn;wait 3;{taps}show", mDataDir);
+        // Without taps the workers have laid 8 of the 30 bricks by then.
+        Assert.Matches(@"BrickRemainInfo: (2\d|30)/30", o);
+    }
+
+    [Fact]
     public void UpgradeCostsFollowTheCoinTableUpToLevel200()
     {
         GameDataMgr.Init();
