@@ -62,3 +62,120 @@ public class PanelRuleTests : IDisposable
         Assert.True(new Simple().Data.MusicSwitch);
     }
 }
+
+/// <summary>The panels of issue 10 played through the host from the main screen.</summary>
+public class PanelHostTests : IDisposable
+{
+    const string Ui = "UICanvas/Canvas/", Main = Ui + "MainPanel(Clone)/", Guide = Ui + "GuidePanel(Clone)/", Red = Ui + "RedPanel(Clone)/";
+    const string Map = Ui + "MapPanel(Clone)/BuildParent/", Tool = Ui + "BuildToolPanel(Clone)/";
+    const string Start = "wait 3;click GameRoot/WexinBtn;wait 10;";
+    const string ToLevel2 = "click " + Ui + "BuildPreviewPanel(Clone)/OKBtn;wait 30;click " + Ui + "GameShareRed(Clone)/CloseBtn;"
+        + "click " + Ui + "WinPanel(Clone)/nextLevelBtn;wait 12;click " + Ui + "BuildPreviewPanel(Clone)/OKBtn;";
+    readonly string mDataDir = HostRun.NewDataDir();
+
+    public void Dispose() => Directory.Delete(mDataDir, true);
+
+    void Seed(string key, string json) => File.WriteAllText(Path.Combine(mDataDir, key + ".json"), json);
+    string Saved(string key) => File.ReadAllText(Path.Combine(mDataDir, key + ".json"));
+    string[] Play(string commands) => HostRun.Play(Start + commands, mDataDir).Split("> show");
+
+    [Fact]
+    public void NewPlayerGuideRunsThroughLevelUpTapsSupermanAndTemporaryWorkerToTheSideButtons()
+    {
+        string next = "click " + Guide + "NextBtn;", tap = "click " + Main + "ClickScreen;";
+        var s = Play("click " + Ui + "BuildPreviewPanel(Clone)/OKBtn;" + next + next + next + "show;" + next + "wait 5;show;"
+            + "click " + Main + "LvInfo/ClickBtn;wait 0.5;show;click " + Ui + "LevelUpPanel(Clone)/getBtn;wait 0.5;show;"
+            + tap + tap + tap + "show;" + next + "wait 5;click " + Ui + "GameShareRed(Clone)/CloseBtn;click " + Ui + "WinPanel(Clone)/nextLevelBtn;wait 15;show;"
+            + "click " + Ui + "BuildPreviewPanel(Clone)/OKBtn;click " + Main + "TemproraryBtn;wait 1;show");
+        Assert.Contains("talkText: 盖房子还能领红包,攒够就能提现", s[1]);
+        Assert.DoesNotContain("OrnamentBtn", s[1]);
+        Assert.Contains("talkText: 点击等级条领取升级奖励", s[2]);
+        Assert.Contains("panels: MainPanel > GuidePanel > LevelUpPanel", s[3]);
+        Assert.Contains("LevelUpPanel(Clone)/titleText: 升到2级", s[3]);
+        Assert.Contains("LvInfo/Text: 等级2", s[4]);
+        Assert.Contains("talkText: 连续点击屏幕三次,工人干得更快", s[4]);
+        Assert.Contains("talkText: 超人来帮忙啦!", s[5]);
+        // Level 1 was finished meanwhile: the guide comes back on the next level at the temporary worker.
+        Assert.Contains("scene: Level2", s[6]);
+        Assert.Contains("talkText: 点击雇佣临时工", s[6]);
+        Assert.Contains("panels: MainPanel\n", s[7]);
+        Assert.Contains("button " + Main + "OrnamentBtn", s[7]);
+        Assert.Contains("button " + Main + "SigninBtn", s[7]);
+        Assert.Contains("\"GuideNowStep\":13", Saved(Simple.key));
+    }
+
+    [Fact]
+    public void MapOpensFinishedLevelsAsPreviewWithDecorationsAndPaysAFinishedHouseEvery180Seconds()
+    {
+        Seed(Simple.key, "{\"GuideNowStep\":15}");
+        string orn = Ui + "OrnamentPanel(Clone)/Area/mFirstItem/", getRed = "click " + Red + "OpenBtn;wait 1;click " + Red + "GetBtn;wait 1;";
+        var s = Play(ToLevel2 + "click " + Main + "MapEnterBtn;wait 1;show;click " + Map + "B3/Item/houseBtn;click " + Map + "B1/Item/houseBtn;show;"
+            + "click " + Map + "B1/Item/visitBtn;wait 5;click " + Ui + "ScensePreviewPanel(Clone)/OrnamentBtn;wait 1;show;"
+            + "click " + orn + "AttainBtn;wait 1;" + getRed + "show;click " + Ui + "OrnamentPanel(Clone)/CloseBtn;wait 150;"
+            + "click " + Ui + "ScensePreviewPanel(Clone)/CloseBtn;wait 1;click " + Map + "B1/Item/houseBtn;wait 1;show;" + getRed
+            + "click " + Map + "B2/Item/houseBtn;wait 8;show");
+        Assert.Contains("panels: MainPanel > MapPanel", s[1]);
+        Assert.Contains("B1/Item/nameText: 小木屋", s[1]);
+        Assert.Contains("B2/Item/nameText: 农家小院", s[1]);
+        Assert.DoesNotContain("B3/Item/nameText", s[1]);
+        Assert.Contains("panels: MainPanel > MapPanel\n", s[2]);
+        Assert.Contains("B1/Item/cutDownCoin/Text: 02:", s[2]);
+        Assert.Contains("scene: Level1", s[3]);
+        Assert.Contains("panels: MainPanel > MapPanel > ScensePreviewPanel > OrnamentPanel", s[3]);
+        Assert.Contains("button " + orn + "AttainBtn", s[3]);
+        Assert.DoesNotContain("AttainBtn", s[4]);
+        Assert.Contains("panels: MainPanel > MapPanel > RedPanel", s[5]);
+        Assert.Contains("scene: Level2", s[6]);
+        Assert.Contains("panels: MainPanel\n", s[6]);
+        Assert.Matches("cashBtn/ShowText: 0\\.[1-9]", s[6]);
+    }
+
+    [Fact]
+    public void LevelUpWhenCoinsAreShortSettingsQaCheatsAndExit()
+    {
+        Seed(Simple.key, "{\"GuideNowStep\":15,\"Coin\":0}");
+        Seed("GAME_WEIXINDATA", "{\"name\":\"小明\"}");
+        string get = "click " + Ui + "LevelUpPanel(Clone)/getBtn;wait 1;", income = "click " + Main + "incomeBtn;", qa = "click " + Main + "GameQABtn;wait 1;click " + Ui + "GameQA(Clone)/";
+        var s = Play(income + "wait 1;show;" + get + income + income + income + income + income + income + "wait 1;show;" + get
+            + "click " + Main + "Main/Up/Avatar/AvatarIcon;wait 1;show;click " + Ui + "SettingPanel(Clone)/soundToggle;click " + Ui + "SettingPanel(Clone)/closeBtn;wait 1;"
+            + qa + "Item/Btn;wait 1;" + qa + "Item(Clone)/Btn;wait 1;click " + Ui + "BuildPreviewPanel(Clone)/OKBtn;back;show;"
+            + "click " + Ui + "ExitPanel(Clone)/sureBtn;show");
+        Assert.Contains("LevelUpPanel(Clone)/titleText: 金币不足", s[1]);
+        Assert.Contains("LevelUpPanel(Clone)/coinText: +555", s[1]);
+        Assert.Contains("LevelUpPanel(Clone)/titleText: 金币不足", s[2]);
+        Assert.Contains("SettingPanel(Clone)/wcNameText: 小明", s[3]);
+        Assert.Matches("SettingPanel\\(Clone\\)/idText: [0-9a-f]{16}", s[3]);
+        Assert.Contains("panels: MainPanel > ExitGamePanel", s[4]);
+        Assert.Contains("cashBtn/ShowText: 110.00元", s[4]);
+        Assert.Equal(5, s.Length);
+        string simple = Saved(Simple.key);
+        Assert.Contains("\"SoundSwitch\":false", simple);
+        Assert.Contains("\"AddCoinFreeRemain\":1", simple);
+        Assert.Matches("\"Coin\":(9|1[0-9])[0-9]{2}\\.", simple);
+    }
+
+    [Fact]
+    public void ToolForgingFinishesATool_OpensFragmentRedPackets_SpeedsUp_AndTheChosenToolSetsTheBricks()
+    {
+        Seed(Simple.key, "{\"GuideNowStep\":15,\"nowDebris\":600}");
+        string build = "click " + Main + "buildBtn;wait 5;";
+        var s = Play(ToLevel2 + build + "click " + Tool + "onClickBtn;wait 2;click " + Tool + "tenSpeedBtn;wait 2;show;click " + Tool + "getToolButton;wait 12;show;" + build
+            + "show;click " + Tool + "OpenRedBtn;wait 1;click " + Red + "OpenBtn;wait 1;click " + Red + "GetBtn;wait 1;"
+            + "click " + Tool + "boxParent/Tool1;click " + Tool + "boxParent/Tool1;click " + Tool + "boxParent/Tool1/useBtn;wait 1;show");
+        Assert.Contains("scene: BuildToolScene", s[1]);
+        Assert.Contains("panels: MainPanel > BuildToolPanel", s[1]);
+        Assert.Matches("debrisText: [0-9]+/800", s[1]);
+        Assert.Contains("Tool2/descriptionText: <color=#5983aa>已解锁</color>", s[1]);
+        Assert.Contains("Tool3/descriptionText: <color=#5983aa>锻造中</color>", s[1]);
+        Assert.Contains(Tool + "RemainRedInfo: 4", s[1]);
+        Assert.Contains(Tool + "PeopleDir: 点击退出,可让其后台自动打造工作哟!", s[1]);
+        Assert.Contains("scene: Level2", s[2]);
+        Assert.Contains("Tool2/descriptionText: <color=#5983aa>使用中</color>", s[3]);
+        Assert.Contains(Tool + "RemainRedInfo: 3", s[4]);
+        Assert.Contains("Tool1/descriptionText: <color=#5983aa>使用中</color>", s[4]);
+        Assert.Contains("\"WorkerOnceBricks\":1", Saved(Simple.key));
+        Assert.Contains("\"lockNum\":2", Saved(Simple.key));
+        Assert.Contains("\"BuildToolIsGiveFreeVideo\":true", Saved("Simple_day_key"));
+        Assert.Contains("\"OpenedReds\":1", Saved("BuildTools_Collect"));
+    }
+}
