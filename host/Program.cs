@@ -75,9 +75,13 @@ public static class Program
         return UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null);
     }
 
+    /// <summary>The path of names; a child that shares its name with earlier siblings gets "[k]", k of them before it.</summary>
     static string PathOf(Transform t)
     {
-        return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+        if (t.parent == null) return t.name;
+        int same = 0;
+        for (int i = 0; t.parent.GetChild(i) != t; i++) if (t.parent.GetChild(i).name == t.name) same++;
+        return PathOf(t.parent) + "/" + t.name + (same > 0 ? "[" + same + "]" : "");
     }
 
     static bool Visible(Transform t)

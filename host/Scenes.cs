@@ -78,6 +78,14 @@ public static class Scenes
         var drop = new GameObject("GamePropDropPoint");
         drop.AddComponent<MeshRenderer>();
         drop.AddComponent<GamePropDropPoint>().PrefabsInfos = new[] { new GamePropDropPoint.PrefabsInfo { Prefab = Resources.Load<GameObject>("MapModule/GamePropBox") } };
-        new GameObject("MapSchduelListen").AddComponent<MapSchduelListen>();
+        // A decoration of the level: shown when the build reaches its progress value.
+        var ornament = new GameObject("MapSchduelListen");
+        ornament.SetActive(false);
+        var info = ornament.AddComponent<MapSchduelListen>().MUIShowInfo;
+        info.SchduleValue = 60;
+        info.UISprite = Resources.Load<Sprite>("MapModule/Ornament");
+        info.OrnamentName = "花坛";
+        Child(ornament, "Ornament");
+        ornament.SetActive(true);
     }
 }
