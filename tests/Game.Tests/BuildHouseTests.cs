@@ -6,20 +6,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Building a house (issue 8): played through the host to WinPanel and the next level, and its rules in-process.</summary>
-public class BuildHouseTests : IDisposable
+public class BuildHouseTests : DataDirTest
 {
     const string Main = "UICanvas/Canvas/MainPanel(Clone)/";
-    readonly string mOldDataDir = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
-    readonly string mDataDir = HostRun.NewDataDir();
-
-    public BuildHouseTests() { Environment.SetEnvironmentVariable("GAME_DATA_DIR", mDataDir); }
-
-    public void Dispose()
-    {
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", mOldDataDir);
-        Directory.Delete(mDataDir, true);
-    }
-
     string Saved(string key) => File.ReadAllText(Path.Combine(mDataDir, key + ".json"));
 
     [Fact]

@@ -4,19 +4,8 @@ using Tool.Utils.Sign;
 using Xunit;
 
 /// <summary>Rules of the game's helpers: day and time arithmetic, the 7-day sign-in, parse failures.</summary>
-public class HelperRulesTests : IDisposable
+public class HelperRulesTests : DataDirTest
 {
-    readonly string mOldDataDir = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
-    readonly string mDataDir = HostRun.NewDataDir();
-
-    public HelperRulesTests() { Environment.SetEnvironmentVariable("GAME_DATA_DIR", mDataDir); }
-
-    public void Dispose()
-    {
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", mOldDataDir);
-        Directory.Delete(mDataDir, true);
-    }
-
     static readonly DateTime Day1 = new DateTime(2024, 3, 5, 23, 59, 0);
 
     [Fact]

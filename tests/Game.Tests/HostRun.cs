@@ -37,3 +37,18 @@ public static class HostRun
         return output;
     }
 }
+
+/// <summary>An in-process test with its own data folder (GAME_DATA_DIR) for PlayerPrefs and saves.</summary>
+public abstract class DataDirTest : IDisposable
+{
+    readonly string mOldDataDir = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
+    protected readonly string mDataDir = HostRun.NewDataDir();
+
+    protected DataDirTest() { Environment.SetEnvironmentVariable("GAME_DATA_DIR", mDataDir); }
+
+    public void Dispose()
+    {
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", mOldDataDir);
+        Directory.Delete(mDataDir, true);
+    }
+}

@@ -6,23 +6,12 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The money panels played through the host from the main screen (guide finished), and their rules in-process.</summary>
-public class MoneyPanelTests : IDisposable
+public class MoneyPanelTests : DataDirTest
 {
     const string Main = "UICanvas/Canvas/MainPanel(Clone)/";
     const string Red = "UICanvas/Canvas/RedPanel(Clone)/";
     const string Wd = "UICanvas/Canvas/WithdrawPanel(Clone)/";
     static readonly string Today = DateTime.Now.Date.ToString("yyyy-MM-ddTHH:mm:ss");
-
-    readonly string mOldDataDir = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
-    readonly string mDataDir = HostRun.NewDataDir();
-
-    public MoneyPanelTests() { Environment.SetEnvironmentVariable("GAME_DATA_DIR", mDataDir); }
-
-    public void Dispose()
-    {
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", mOldDataDir);
-        Directory.Delete(mDataDir, true);
-    }
 
     void Seed(string key, string json) => File.WriteAllText(Path.Combine(mDataDir, key + ".json"), json);
     string Saved(string key) => File.ReadAllText(Path.Combine(mDataDir, key + ".json"));

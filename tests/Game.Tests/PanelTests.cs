@@ -4,21 +4,11 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Rules under the panels of issue 10: the guide's step order, the map's open and locked levels, a settings toggle kept.</summary>
-public class PanelRuleTests : IDisposable
+public class PanelRuleTests : DataDirTest
 {
-    readonly string mOldDataDir = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
-    readonly string mDataDir = HostRun.NewDataDir();
-
     public PanelRuleTests()
     {
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", mDataDir);
         GameDataMgr.Init();
-    }
-
-    public void Dispose()
-    {
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", mOldDataDir);
-        Directory.Delete(mDataDir, true);
     }
 
     [Theory]
