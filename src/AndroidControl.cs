@@ -9,7 +9,8 @@ public class AndroidControl
     public delegate void Callback();
     public delegate void Message(string msg);
 
-    private AndroidJavaObject mActivity;
+    private static AndroidJavaObject mActivity = Application.platform == RuntimePlatform.Android
+        ? new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity") : null;
     //激励视频回调
     private Callback mComplete, mClose, mFail;
     //按方法名排队等待安卓回复
@@ -20,11 +21,12 @@ public class AndroidControl
         GameObject gameObject = new GameObject("AndroidControl");
         GameObject.DontDestroyOnLoad(gameObject);
         gameObject.AddComponent<Recive>();
-        if (Application.platform == RuntimePlatform.Android)
-            mActivity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
     }
 
-    private void Call(string funcName, params object[] args)
+    /// <summary>
+    /// 调用安卓Activity上的方法(Wechat也经此调用)
+    /// </summary>
+    public static void Call(string funcName, params object[] args)
     {
         if (mActivity == null)
         {

@@ -1,4 +1,3 @@
-using UnityEngine;
 using static WeChat_AndroidHelps;
 
 /// <summary>
@@ -13,22 +12,13 @@ public class Wechat
         get { if (mInstance == null) { mInstance = new Wechat(); } return mInstance; }
     }
 
-    private AndroidJavaObject mActivity;
-
     private Wechat()
     {
-        if (Application.platform == RuntimePlatform.Android)
-            mActivity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
     }
 
     private void Call(string funcName, params object[] args)
     {
-        if (mActivity == null)
-        {
-            IDebug.Log("非安卓平台:" + funcName);
-            return;
-        }
-        mActivity.Call(funcName, args);
+        AndroidControl.Call(funcName, args);
     }
 
     private void SetCallback(Callback complete, Callback faild)

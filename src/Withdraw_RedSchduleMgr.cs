@@ -64,20 +64,13 @@ public class Withdraw_RedSchduleMgr
     {
         oldValue = NowRedSchdule.Value;
         newValue = oldValue;
-        var mKey = GetNowWithrawKey;
-        foreach (var stage in EasyExcelExtension.EffDataMgr.GetList<WithdrawExcelData>())
+        var stage = Withdraw_StageData.GetInfoFromExcel(GetNowWithrawKey);
+        foreach (var item in EasyExcelExtension.EffDataMgr.GetList<WithdrawRedSchduleExcel>())
         {
-            if (stage.WithdrawKey != mKey)
+            if (stage != null && item.linesId == stage.Index && oldValue * 100 >= item.progressAlue[0] && oldValue * 100 < item.progressAlue[1])
             {
-                continue;
-            }
-            foreach (var item in EasyExcelExtension.EffDataMgr.GetList<WithdrawRedSchduleExcel>())
-            {
-                if (item.linesId == stage.Index && oldValue * 100 >= item.progressAlue[0] && oldValue * 100 < item.progressAlue[1])
-                {
-                    newValue = System.Math.Min(1f, oldValue + Random.Range(item.min_a, item.max_a) / 100f);
-                    break;
-                }
+                newValue = System.Math.Min(1f, oldValue + Random.Range(item.min_a, item.max_a) / 100f);
+                break;
             }
         }
         NowRedSchdule.Value = newValue;

@@ -93,7 +93,7 @@ public class Withdraw_StageData : Singlton<Withdraw_StageData>
         // Only reached after a cache miss, so Add does not meet a duplicate key here.
         mDic_Key_info.Add(key, new StageCondition(key, infos));
     }
-    static WithdrawExcelData GetInfoFromExcel(string key)
+    public static WithdrawExcelData GetInfoFromExcel(string key)
     {
         WithdrawExcelData info = null;
         List<WithdrawExcelData> data = EffDataMgr.GetList<WithdrawExcelData>();
