@@ -84,16 +84,14 @@ public static class Program
         return PathOf(t.parent) + "/" + t.name + (same > 0 ? "[" + same + "]" : "");
     }
 
-    static bool Visible(Transform t)
+    /// <summary>Whether the object itself is shown; the walks from the roots stop at the first hidden one, so a
+    /// child is visible when it and every ancestor are shown.</summary>
+    static bool Shown(Transform t)
     {
-        for (var p = t; p != null; p = p.parent)
-        {
-            if (!p.gameObject.activeSelf) return false;
-            var group = p.GetComponents<CanvasGroup>().FirstOrDefault();
-            if (group != null && group.alpha <= 0f) return false;
-            if (p.localScale.x == 0f || p.localScale.y == 0f) return false;
-        }
-        return true;
+        if (!t.gameObject.activeSelf) return false;
+        var group = t.GetComponents<CanvasGroup>().FirstOrDefault();
+        if (group != null && group.alpha <= 0f) return false;
+        return t.localScale.x != 0f && t.localScale.y != 0f;
     }
 
     static void Show()
@@ -109,7 +107,7 @@ public static class Program
 
     static void Walk(Transform t)
     {
-        if (!Visible(t)) return;
+        if (!Shown(t)) return;
         foreach (var text in t.GetComponents<Text>())
         {
             if (text.enabled && !string.IsNullOrEmpty(text.text))
@@ -164,7 +162,7 @@ public static class Program
         Transform found = null;
         void Look(Transform t)
         {
-            if (!Visible(t)) return;
+            if (!Shown(t)) return;
             var rt = t as RectTransform;
             if (rt != null && rt.anchorMin == Vector2.zero && rt.anchorMax == Vector2.one && t.GetComponents<Component>().Any(c => c is IPointerClickHandler)) found = t;
             for (int i = 0; i < t.childCount; i++) Look(t.GetChild(i));
@@ -175,8 +173,9 @@ public static class Program
 
     static IEnumerable<Transform> Find(Transform t, string path)
     {
-        if (PathOf(t) == path) yield return t;
-        else if (path.StartsWith(PathOf(t) + "/"))
+        string own = PathOf(t);
+        if (own == path) yield return t;
+        else if (path.StartsWith(own + "/"))
             for (int i = 0; i < t.childCount; i++)
                 foreach (var x in Find(t.GetChild(i), path)) yield return x;
     }
