@@ -42,7 +42,8 @@ public static class Program
         switch (cmd)
         {
             case "wait":
-                Engine.Run(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture));
+                if (float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float seconds)) Engine.Run(seconds);
+                else Console.WriteLine("wait: not a number of seconds: " + arg);
                 break;
             case "show":
                 Show();
@@ -60,6 +61,14 @@ public static class Program
                 var screen = FullScreenTarget();
                 if (screen != null) Press(screen);
                 Engine.Frame();
+                break;
+            case "zoom":
+            case "drag":
+                if (!float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float d))
+                    Console.WriteLine(cmd + ": not a number: " + arg);
+                // One wheel notch a frame; a sideways move over five frames.
+                else if (cmd == "zoom") Gesture(Math.Max(1, (int)Math.Round(Math.Abs(d))), Math.Sign(d) * 0.1f, 0f);
+                else Gesture(5, 0f, d / 5f);
                 break;
             case "quit":
                 return false;
@@ -99,6 +108,9 @@ public static class Program
         Console.WriteLine("scene: " + SceneManager.GetActiveScene().name);
         var stack = UIPanelManager.Instance.mPanelTypeStack.Reverse().Select(p => p.ToString());
         Console.WriteLine("panels: " + string.Join(" > ", stack));
+        var camera = Camera.main;
+        if (camera != null)
+            Console.WriteLine(FormattableString.Invariant($"camera: fov {camera.fieldOfView:0.##} position ({camera.transform.position.x:0.##}, {camera.transform.position.y:0.##}, {camera.transform.position.z:0.##})"));
         foreach (var root in Roots())
         {
             Walk(root);
@@ -132,15 +144,20 @@ public static class Program
         Press(target);
     }
 
-    /// <summary>As a finger does: down, up, click to each handler on the target (Button, Toggle, EventTrigger...),
-    /// and OnMouseUp to a world object; a fault is logged, as Unity does.</summary>
-    static void Press(Transform target)
+    /// <summary>As a finger does: down (the selection moves to the target), up, click to each handler on the target
+    /// (Button, Toggle, EventTrigger...), and OnMouseUp to a world object; a fault is logged, as Unity does.</summary>
+    static void Press(Transform target, bool down = true, bool up = true)
     {
         var data = new PointerEventData(EventSystem.current);
         try
         {
             var handlers = target.GetComponents<Component>();
-            foreach (var h in handlers.OfType<IPointerDownHandler>()) h.OnPointerDown(data);
+            if (down)
+            {
+                EventSystem.current.SetSelectedGameObject(null);
+                foreach (var h in handlers.OfType<IPointerDownHandler>()) h.OnPointerDown(data);
+            }
+            if (!up) return;
             foreach (var h in handlers.OfType<IPointerUpHandler>()) h.OnPointerUp(data);
             foreach (var h in handlers.OfType<IPointerClickHandler>()) h.OnPointerClick(data);
             foreach (var h in handlers.Where(MouseUp)) MouseUpMethod(h).Invoke(h, null);
@@ -155,6 +172,25 @@ public static class Program
         c.GetType().GetMethod("OnMouseUp", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null);
 
     static bool MouseUp(Component c) => c is MonoBehaviour && MouseUpMethod(c) != null;
+
+    /// <summary>A finger put down on the full-screen target, held over the given frames with these wheel and sideways
+    /// axes each, then lifted: the held frames run between the frame it goes down and the frame it comes up, and the
+    /// target hears of the release after the behaviours saw the finger come up.</summary>
+    static void Gesture(int frames, float wheel, float mouseX)
+    {
+        var screen = FullScreenTarget();
+        if (screen != null) Press(screen, up: false);
+        Input.Hold(true, false);
+        Engine.Frame();
+        for (int i = 0; i < frames; i++)
+        {
+            Input.Hold(false, false, wheel, mouseX);
+            Engine.Frame();
+        }
+        Input.Hold(false, true);
+        Engine.Frame();
+        if (screen != null) Press(screen, down: false);
+    }
 
     /// <summary>A tap lands on the topmost visible click target that stretches over the whole screen.</summary>
     static Transform FullScreenTarget()
@@ -171,8 +207,10 @@ public static class Program
         return found;
     }
 
+    /// <summary>The shown objects at that path; a hidden one (or one under a hidden parent) is not found.</summary>
     static IEnumerable<Transform> Find(Transform t, string path)
     {
+        if (!Shown(t)) yield break;
         string own = PathOf(t);
         if (own == path) yield return t;
         else if (path.StartsWith(own + "/"))

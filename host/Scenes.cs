@@ -72,7 +72,11 @@ public static class Scenes
         var camera = Child(cameraRoot, "Main Camera");
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
-        camera.AddComponent<CameraManager>();
+        // The camera looks at the house (the origin) from a distance within the level's camera bounds.
+        camera.transform.position = new Vector3(0, 20, -80);
+        camera.SetActive(false);
+        camera.AddComponent<CameraManager>().target = new GameObject("CameraTarget").transform;
+        camera.SetActive(true);
         new GameObject("Directional Light").AddComponent<Light>();
         new GameObject("BrickPilePoint1");
         var drop = new GameObject("GamePropDropPoint");

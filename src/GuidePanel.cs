@@ -43,6 +43,8 @@ public class GuidePanel : BasePanel
         else if (step == 8) target = main.ClickScreen.transform;
         else if (step == 11) target = main.GetComponent<TemporaryUIBtn>().ClickBtn.transform;
         finger.gameObject.SetActive(target != null);
+        //第8步点击屏幕:全屏按钮让开,点击落到主界面
+        NextBtn.gameObject.SetActive(step != 8);
         if (target != null) finger.position = target.position;
         //引导结束时关闭自己(第11步由临时工按钮关闭)
         if (step >= 15 && UIPanelManager.Instance.GetPeekPanel() == this) UIPanelManager.Instance.PopPanel();

@@ -41,32 +41,38 @@ namespace UnityEngine
 
     public static class Input
     {
+        struct Finger { public bool held, down, up; public float wheel, mouseX; }
+
         static readonly HashSet<KeyCode> sNextKeys = new HashSet<KeyCode>(), sKeys = new HashSet<KeyCode>();
-        static bool sNextTap, sTap;
+        static Finger sNextFinger, sFinger;
 
         /// <summary>The key is pressed and released during the next frame (the phone's back key is Escape).</summary>
         public static void SetKey(KeyCode key) => sNextKeys.Add(key);
         /// <summary>A tap on the middle of the screen during the next frame.</summary>
-        public static void Tap() => sNextTap = true;
+        public static void Tap() => Hold(true, true);
+        /// <summary>The finger is on the screen during the next frame: put down on it (down), lifted at its end (up),
+        /// with the mouse wheel and sideways mouse axes of that frame.</summary>
+        public static void Hold(bool down, bool up, float scrollWheel = 0f, float mouseX = 0f) =>
+            sNextFinger = new Finger { held = true, down = down, up = up, wheel = scrollWheel, mouseX = mouseX };
 
         internal static void NextFrame()
         {
             sKeys.Clear();
             sKeys.UnionWith(sNextKeys);
             sNextKeys.Clear();
-            sTap = sNextTap;
-            sNextTap = false;
+            sFinger = sNextFinger;
+            sNextFinger = default;
         }
 
         public static bool GetKeyUp(KeyCode key) => sKeys.Contains(key);
         public static bool GetKeyDown(KeyCode key) => sKeys.Contains(key);
-        public static bool GetMouseButtonDown(int button) => button == 0 && sTap;
-        public static bool GetMouseButton(int button) => button == 0 && sTap;
-        public static bool GetMouseButtonUp(int button) => button == 0 && sTap;
+        public static bool GetMouseButtonDown(int button) => button == 0 && sFinger.down;
+        public static bool GetMouseButton(int button) => button == 0 && sFinger.held;
+        public static bool GetMouseButtonUp(int button) => button == 0 && sFinger.up;
         public static Vector3 mousePosition => new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
         public static Touch[] touches => new Touch[0];
         public static int touchCount => 0;
-        public static float GetAxis(string axisName) => 0f;
+        public static float GetAxis(string axisName) => axisName == "Mouse ScrollWheel" ? sFinger.wheel : axisName == "Mouse X" ? sFinger.mouseX : 0f;
     }
 
     public enum RuntimePlatform { WindowsEditor = 7, Android = 11 }
