@@ -1,5 +1,6 @@
 // Stand-in for Unity's assets and Resources: prefabs read from text files (one component class a line, or
-// "Child/Path: TypeA TypeB"), TextAssets from .json/.txt files, and blank art (Sprite, Texture2D, Material...).
+// "Child/Path: TypeA TypeB"), TextAssets from .json/.txt files, blank art (Sprite, Texture2D, Material...) and the
+// Animator (one looping clip that calls its animation event).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -64,7 +65,7 @@ namespace UnityEngine
         }
 
         /// <summary>A line "[Child/Path: ]Type.field = JSON" sets a serialized field of the prefab's content; a string
-        /// given for a GameObject or Component is a child path under the prefab's root.</summary>
+        /// given for a GameObject or Component is a child path under the prefab's root, null leaves the reference empty.</summary>
         static void SetValue(GameObject root, string file, string line)
         {
             int eq = line.IndexOf(" = ");
@@ -86,10 +87,10 @@ namespace UnityEngine
             var value = Newtonsoft.Json.JsonConvert.DeserializeObject(line.Substring(eq + 3), field?.FieldType ?? prop.PropertyType, settings);
             if (field != null)
             {
-                // The blank placeholder that stood for the field gives way to the prefab's own child.
+                // The blank placeholder that stood for the field gives way to the prefab's own child, or to null ("= null").
                 var placeholder = (field.GetValue(component) as Component)?.gameObject ?? field.GetValue(component) as GameObject;
                 var now = (value as Component)?.gameObject ?? value as GameObject;
-                if (placeholder != null && now != null && placeholder != now && placeholder.name == field.Name && placeholder.transform.parent == component.transform)
+                if (placeholder != null && placeholder != now && placeholder.name == field.Name && placeholder.transform.parent == component.transform)
                     Object.DestroyImmediate(placeholder);
                 field.SetValue(component, value);
             }
@@ -227,9 +228,28 @@ namespace UnityEngine
     public class AnimationClip : Object { public float length { get; set; } }
     public class RuntimeAnimatorController : Object { public AnimationClip[] animationClips { get; set; } = new AnimationClip[0]; }
 
+    /// <summary>Plays one clip in a loop at <see cref="speed"/>; each loop, at eventTime, calls eventFunction on the
+    /// components of its GameObject (an animation event). The clip is given by the prefab's field lines.</summary>
     public class Animator : Behaviour
     {
+        static readonly List<Animator> sAll = new List<Animator>();
         readonly Dictionary<int, int> mInts = new Dictionary<int, int>();
+        internal float clipLength = 1f, eventTime;
+        internal string eventFunction;
+        double mPlayed;
+        static Animator() => Engine.Ticking += () => { sAll.RemoveAll(a => a.mDestroyed); foreach (var a in sAll.ToArray()) a.Tick(); };
+        public Animator() { sAll.Add(this); }
+
+        void Tick()
+        {
+            if (string.IsNullOrEmpty(eventFunction) || !mEnabled || !gameObject.IsLive) return;
+            double from = mPlayed;
+            mPlayed += Time.deltaTime * speed;
+            for (var n = Math.Floor((mPlayed - eventTime) / clipLength) - Math.Floor((from - eventTime) / clipLength); n > 0; n--)
+                foreach (var c in gameObject.mComponents.ToArray())
+                    if (c is MonoBehaviour mb && !mb.mDestroyed) Life.Call(mb, eventFunction);
+        }
+
         public float speed { get; set; } = 1f;
         public RuntimeAnimatorController runtimeAnimatorController { get; set; } = new RuntimeAnimatorController();
         public static int StringToHash(string name) => name.GetHashCode();

@@ -158,7 +158,8 @@ public class PanelHostTests : IDisposable
     [Fact]
     public void ToolForgingFinishesATool_OpensFragmentRedPackets_SpeedsUp_AndTheChosenToolSetsTheBricks()
     {
-        Seed(Simple.key, "{\"GuideNowStep\":15,\"nowDebris\":600}");
+        // 595 and the away fragments stay short of 600: only the smith's hammer strokes in the forge finish the tool.
+        Seed(Simple.key, "{\"GuideNowStep\":15,\"nowDebris\":595}");
         string build = "click " + Main + "buildBtn;wait 5;";
         var s = Play(ToLevel2 + build + "click " + Tool + "onClickBtn;wait 2;click " + Tool + "tenSpeedBtn;wait 2;show;click " + Tool + "getToolButton;wait 12;show;" + build
             + "show;click " + Tool + "OpenRedBtn;wait 1;click " + Red + "OpenBtn;wait 1;click " + Red + "GetBtn;wait 1;"
@@ -166,17 +167,18 @@ public class PanelHostTests : IDisposable
         Assert.Contains("scene: BuildToolScene", s[1]);
         Assert.Contains("panels: MainPanel > BuildToolPanel", s[1]);
         Assert.Matches("debrisText: [0-9]+/800", s[1]);
-        Assert.Contains("Tool2/descriptionText: <color=#5983aa>已解锁</color>", s[1]);
-        Assert.Contains("Tool3/descriptionText: <color=#5983aa>锻造中</color>", s[1]);
+        Assert.Contains("CoinText_buildTool/Text: 50", s[1]);
         Assert.Contains(Tool + "RemainRedInfo: 4", s[1]);
         Assert.Contains(Tool + "PeopleDir: 点击退出,可让其后台自动打造工作哟!", s[1]);
         Assert.Contains("scene: Level2", s[2]);
         Assert.Contains("Tool2/descriptionText: <color=#5983aa>使用中</color>", s[3]);
-        Assert.Contains(Tool + "RemainRedInfo: 3", s[4]);
+        Assert.Contains("Tool3/descriptionText: <color=#5983aa>锻造中</color>", s[3]);
+        Assert.Contains(Tool + "RemainRedInfo: 4", s[4]);
         Assert.Contains("Tool1/descriptionText: <color=#5983aa>使用中</color>", s[4]);
         Assert.Contains("\"WorkerOnceBricks\":1", Saved(Simple.key));
         Assert.Contains("\"lockNum\":2", Saved(Simple.key));
         Assert.Contains("\"BuildToolIsGiveFreeVideo\":true", Saved("Simple_day_key"));
-        Assert.Contains("\"OpenedReds\":1", Saved("BuildTools_Collect"));
+        // The strokes passed the bar's first red node (20 % of 800): a fifth packet, one of them opened.
+        Assert.Contains("\"CollectReds\":5,\"OpenedReds\":1", Saved("BuildTools_Collect"));
     }
 }
