@@ -102,6 +102,30 @@ public class MoneyPanelTests : DataDirTest
     }
 
     [Fact]
+    public void DailyRewardRowsRiseWithAVideoAndAFullRowCashesOutThroughWeChat()
+    {
+        // The 0.3 row is full and one video is left today.
+        Seed("UIDayReward_key", "{\"mrjl_0.3_1\":{\"WithdrawKey\":\"mrjl_0.3_1\",\"NowSchdule\":100.0}}");
+        Seed("ShareRedSchduleData_LocalCommonDataKey", "{\"Videos\":19,\"MDaydata\":{\"LastUpdateTime\":\"" + Today + "\",\"RemainVideos\":1}}");
+        const string Day = "UICanvas/Canvas/EnterDayRewardPanel(Clone)/ShareSchdulePanel(Clone)/";
+        string o = Play("", $"click {Main}mDayreward/ClickBtn;wait 1;show;click {Day}Content/Item(Clone)[1]/NoBtn;show;"
+            + $"click {Day}Content/Item(Clone)/YesBtn;wait 1;show;back;wait 1;click {Day}VideoBtn;wait 1;show;click {Day}VideoBtn;show");
+        string[] shows = o.Split("> show");
+        Assert.Contains(Day + "Content/Item(Clone)/SliderText: 100%", shows[1]);
+        Assert.Contains("button " + Day + "Content/Item(Clone)/YesBtn", shows[1]);
+        Assert.Contains(Day + "Content/Item(Clone)[3]/RmbText: 2元", shows[1]);
+        Assert.DoesNotContain("Template", o);
+        Assert.Contains("PublicTip: 未达到领取条件", shows[2]);
+        Assert.Contains("wechat: paid mrjl_0.3_1\n", o);
+        Assert.Contains("WithdrawSuccessPanel(Clone)/RewardValue: 0.30", shows[3]);
+        // A video raises each row within its table band: 0.3 (now its second tier) by 10-15, 2 by 3-4.5.
+        Assert.Matches(@"Content/Item\(Clone\)/SliderText: 1[0-5]\.\d\d%", shows[4]);
+        Assert.Matches(@"Content/Item\(Clone\)\[3\]/SliderText: [34]\.\d\d%", shows[4]);
+        Assert.Contains("PublicTip: 今日视频次数已经用完,请明日再来", shows[5]);
+        Assert.Contains("\"mrjl_0.3_1\":{\"WithdrawKey\":\"mrjl_0.3_1\",\"IsWithdrawed\":true", Saved("UIDayReward_key"));
+    }
+
+    [Fact]
     public void FinishedBuildingGivesShareDividend()
     {
         string o = Play("", "wait 70;show;click UICanvas/Canvas/GuideModelV1(Clone)/Level1/Item/GetBtn;wait 3;show");
