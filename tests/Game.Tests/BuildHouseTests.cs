@@ -89,6 +89,25 @@ public class BuildHouseTests : DataDirTest
     }
 
     [Fact]
+    public void EveryLayoutsProgressMeetsEachTenthForItsRedPacketsAndTheDecorationAt60()
+    {
+        GameDataMgr.Init();
+        for (int level = 1; level <= 25; level++)
+        {
+            int count = MapDataGet.GetData(level).BrickCounts;
+            var met = new System.Collections.Generic.HashSet<int>();
+            for (int bricks = 1; bricks <= count; bricks++)
+            {
+                // As GameBuildingMgr.UpdateBuildSchdule computes it.
+                float schdule = (float)bricks / (float)count;
+                met.Add((int)(schdule * 100));
+            }
+            for (int tenth = 10; tenth <= 90; tenth += 10)
+                Assert.True(met.Contains(tenth), $"level {level} ({count} bricks) skips {tenth}");
+        }
+    }
+
+    [Fact]
     public void BuildProgressReachesAHundredOnce()
     {
         GameDataMgr.Init();

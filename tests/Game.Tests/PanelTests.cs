@@ -127,7 +127,8 @@ public class PanelHostTests : IDisposable
         Assert.DoesNotContain("AttainBtn", s[4]);
         Assert.Contains("panels: MainPanel > MapPanel > RedPanel", s[5]);
         Assert.Contains("scene: Level2", s[6]);
-        Assert.Contains("panels: MainPanel\n", s[6]);
+        // Level 2's 30 bricks meet 10 and 20 %: its red packet is open.
+        Assert.Contains("panels: MainPanel > RedPanel\n", s[6]);
         Assert.Matches("cashBtn/ShowText: 0\\.[1-9]", s[6]);
     }
 
