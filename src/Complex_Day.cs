@@ -34,7 +34,7 @@ public class Complex_Day : IData
         {
             // This is the same reset pulse as in Simple_Day. Subscribers see true, and then the
             // property returns to false.
-            if (value.IsSameDay(Data.InitTime) && value.Hour == this.DayAutoUpdateTime)
+            if (!value.IsSameDay(Data.InitTime) && value.Hour == this.DayAutoUpdateTime)
             {
                 LoadData();
                 this.IsResetData.Value = true;

@@ -51,8 +51,8 @@ public class Simple_Day : IData
         LoadData();
         GameTime.GameClock.NowTimeListening.Subscribe(value =>
         {
-            // LoadData replaces Data only when the saved InitTime differs from today's value.
-            if (value.IsSameDay(Data.InitTime) && value.Hour == this.DayAutoUpdateTime)
+            // At the reset hour, data of another day is reloaded: LoadData starts today's data.
+            if (!value.IsSameDay(Data.InitTime) && value.Hour == this.DayAutoUpdateTime)
             {
                 LoadData();
                 // Setting true then false makes every reset a one-shot pulse. ReactiveProperty

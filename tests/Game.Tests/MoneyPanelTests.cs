@@ -17,10 +17,10 @@ public class MoneyPanelTests : DataDirTest
     string Saved(string key) => File.ReadAllText(Path.Combine(mDataDir, key + ".json"));
 
     /// <summary>Starts through the WeChat button to the main screen with the guide done, then plays the commands.</summary>
-    string Play(string simple, string commands)
+    string Play(string simple, string commands, string server = null)
     {
         Seed(Simple.key, "{\"GuideNowStep\":20" + simple + "}");
-        return HostRun.Play("wait 3;click GameRoot/WexinBtn;wait 8;click UICanvas/Canvas/BuildPreviewPanel(Clone)/OKBtn;" + commands, mDataDir);
+        return HostRun.Play("wait 3;click GameRoot/WexinBtn;wait 8;click UICanvas/Canvas/BuildPreviewPanel(Clone)/OKBtn;" + commands, mDataDir, server);
     }
 
     [Fact]
@@ -80,6 +80,20 @@ public class MoneyPanelTests : DataDirTest
         Assert.Contains("trunTimes: 剩余：0 / 10", shows[3]);
         Assert.Contains("PublicTip: 今日次数已耗尽,明天再来吧!", shows[3]);
         Assert.DoesNotContain("\"HaveRmb\":0.0,", Saved("WithdrawGameLocalData_Key"));
+    }
+
+    [Fact]
+    public void LotteryTurnsComeBackAtMidnightWhileTheGameRuns()
+    {
+        // Today's turns are spent, and the server's clock stands 20 s before midnight when the game starts.
+        var server = new GameServer.Server { Clock = () => DateTime.Now.Date.AddDays(1).AddSeconds(-20).ToUniversalTime() };
+        server.Start();
+        Seed("Simple_day_key", "{\"InitTime\":\"" + Today + "\",\"TurnTimes\":0}");
+        string o = Play("", $"click {Main}LuckTableBtn;wait 1;show;back;wait 12;click {Main}LuckTableBtn;wait 1;show", server.Origin);
+        server.Stop();
+        string[] shows = o.Split("> show");
+        Assert.Contains("trunTimes: 剩余：0 / 10", shows[1]);
+        Assert.Contains("trunTimes: 剩余：10 / 10", shows[2]);
     }
 
     [Fact]
