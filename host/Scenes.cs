@@ -30,7 +30,18 @@ public static class Scenes
     {
         var canvas = new GameObject("Canvas");
         canvas.AddComponent<Canvas>();
-        Child(canvas, "EnterGameRoot").AddComponent<EnterGameRoot>();
+        var root = Child(canvas, "EnterGameRoot").AddComponent<EnterGameRoot>();
+        // Two clouds drift in from the sides and the foreman drops in from above (canvas units).
+        root.mList_Clond.Add(Moving(root.gameObject, "Clond1", new Vector3(-900, 600), new Vector3(-300, 600)));
+        root.mList_Clond.Add(Moving(root.gameObject, "Clond2", new Vector3(900, 350), new Vector3(300, 350)));
+        UnityEngine.Object.Destroy(root.mBaogongtou.mTrans.gameObject);
+        root.mBaogongtou = Moving(root.gameObject, "Baogongtou", new Vector3(0, 1200), new Vector3(0, -150));
+    }
+
+    static EnterGameRoot.ClondAttribute Moving(GameObject parent, string name, Vector3 start, Vector3 end)
+    {
+        var image = Child(parent, name).AddComponent<Image>();
+        return new EnterGameRoot.ClondAttribute { mTrans = image.transform, StartPos = start, EndPos = end };
     }
 
     static void LoadingScense()
@@ -91,5 +102,22 @@ public static class Scenes
         info.OrnamentName = "花坛";
         Child(ornament, "Ornament");
         ornament.SetActive(true);
+        // A car drives along the road in front of the building, in the lane beside the bus, its wheels turning.
+        var car = new GameObject("Car");
+        var body = Child(car, "CarBody");
+        var wheels = new Transform[4];
+        for (int i = 0; i < wheels.Length; i++) wheels[i] = Child(body, "Wheel" + (i + 1)).transform;
+        var waypoints = new Transform[3];
+        for (int i = 0; i < waypoints.Length; i++)
+        {
+            var point = Child(car, "Waypoint" + (i + 1));
+            point.AddComponent<MeshRenderer>();
+            point.transform.position = new Vector3(-24 + 24 * i, 0, -10);
+            waypoints[i] = point.transform;
+        }
+        body.transform.position = waypoints[0].position;
+        var move = car.AddComponent<CarAutoMove>();
+        move.Waypoints = waypoints;
+        move.CarWheels = wheels;
     }
 }
