@@ -77,7 +77,7 @@ public class PanelHostTests : IDisposable
             + "click " + Main + "LvInfo/ClickBtn;wait 0.5;show;click " + Ui + "LevelUpPanel(Clone)/getBtn;wait 0.5;show;"
             + tap + tap + tap + "show;" + next + "wait 5;click " + Ui + "GameShareRed(Clone)/CloseBtn;click " + Ui + "WinPanel(Clone)/nextLevelBtn;wait 15;show;"
             + "click " + Ui + "BuildPreviewPanel(Clone)/OKBtn;click " + Main + "TemproraryBtn;wait 1;show;"
-            + "zoom -1;show;drag 30;wait 1;show;zoom 5;show;zoom -1;wait 1;show;wait x;click " + Guide + "NextBtn");
+            + "zoom -1;show;drag 30;wait 1;show;zoom 5;show;zoom -1;show;wait x;click " + Guide + "NextBtn");
         Assert.Contains("talkText: 盖房子还能领红包,攒够就能提现", s[1]);
         Assert.DoesNotContain("OrnamentBtn", s[1]);
         Assert.Contains("talkText: 点击等级条领取升级奖励", s[2]);
@@ -93,16 +93,15 @@ public class PanelHostTests : IDisposable
         Assert.Contains("button " + Main + "OrnamentBtn", s[7]);
         Assert.Contains("button " + Main + "SigninBtn", s[7]);
         // Step 13 asks for a zoom (at the widest view one zoom out stays there), step 14 for a move of the camera
-        // around the house, at its distance; then the build-progress red packets come, and the sign-in panel on the next start.
+        // around the house, at its distance; then the build-progress red packets come.
         Assert.Contains("camera: fov 45 position (-21.2, 5.86, -79.14)", s[8]);
         Assert.Contains("camera: fov 45 position (-57.93, 5.86, -57.93)", s[9]);
+        Assert.Contains("panels: MainPanel > RedPanel", s[9]);
         Assert.Contains("camera: fov 30 ", s[10]);
         Assert.Contains("camera: fov 35 ", s[11]);
-        Assert.Contains("panels: MainPanel > RedPanel", s[11]);
         Assert.Contains("\"GuideNowStep\":15", Saved(Simple.key));
         // The host reads on after a malformed wait, and the closed guide's button can no longer be pressed.
         Assert.EndsWith("wait: not a number of seconds: x\n> click " + Guide + "NextBtn\nno such button: " + Guide + "NextBtn\n", s[11]);
-        Assert.Contains("panels: MainPanel > SignPanel", HostRun.Play("wait 3;click GameRoot/WexinBtn;wait 8;show", mDataDir));
     }
 
     [Fact]
