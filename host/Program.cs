@@ -42,7 +42,7 @@ public static class Program
         switch (cmd)
         {
             case "wait":
-                if (float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float seconds)) Engine.Run(seconds);
+                if (Number(arg, out float seconds)) Engine.Run(seconds);
                 else Console.WriteLine("wait: not a number of seconds: " + arg);
                 break;
             case "show":
@@ -64,7 +64,7 @@ public static class Program
                 break;
             case "zoom":
             case "drag":
-                if (!float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float d))
+                if (!Number(arg, out float d))
                     Console.WriteLine(cmd + ": not a number: " + arg);
                 // One wheel notch a frame; a sideways move over five frames.
                 else if (cmd == "zoom") Gesture(Math.Max(1, (int)Math.Round(Math.Abs(d))), Math.Sign(d) * 0.1f, 0f);
@@ -78,6 +78,9 @@ public static class Program
         }
         return true;
     }
+
+    static bool Number(string text, out float value) =>
+        float.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value);
 
     static IEnumerable<Transform> Roots()
     {
