@@ -190,6 +190,7 @@ public class VideoCoinBuff : MonoBehaviour
         });
         ClickBtn2.ButtonAddListener(() =>
         {
+            VideoClick2();
         });
     }
 

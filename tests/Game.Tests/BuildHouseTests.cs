@@ -55,7 +55,7 @@ public class BuildHouseTests : DataDirTest
     }
 
     [Fact]
-    public void CoinBuffDoublesBrickCoinsKeepsItsCountdownOverARestartAndASecondVideoAddsTenMinutes()
+    public void CoinBuffDoublesBrickCoinsKeepsItsCountdownOverARestartAndASecondVideoAddsTenMinutesAndTheSecondButtonThirty()
     {
         File.WriteAllText(Path.Combine(mDataDir, Simple.key + ".json"), "{\"GuideNowStep\":15}");
         const string Enter = "wait 3;click GameRoot/WexinBtn;wait 8;click UICanvas/Canvas/BuildPreviewPanel(Clone)/OKBtn;", Buff = Main + "CoinBuff/";
@@ -65,14 +65,17 @@ public class BuildHouseTests : DataDirTest
         Assert.Contains($"{Buff}ClickBtn1/CountTime1TextBg/Text: 04:58", s[2]);
         Assert.Matches(@"CoinText(\[\d+\])?/Text: 10\n", s[2]);
         Assert.DoesNotMatch(@"CoinText(\[\d+\])?/Text: 5\n", s[2]);
-        // After a restart (ads on) the countdown goes on from the saved start; a second video while it runs adds 10 minutes.
-        string o = HostRun.Play(Enter + $"wait 5;show;click {Buff}ClickBtn1;wait 1;show", mDataDir, null, ("GAME_TEST_MODEL", "false"));
+        // After a restart (ads on) the countdown goes on from the saved start; a second video while it runs adds 10 minutes,
+        // a video on the second button 30 more.
+        string o = HostRun.Play(Enter + $"wait 5;show;click {Buff}ClickBtn1;wait 1;show;click {Buff}ClickBtn2;wait 1;show", mDataDir, null, ("GAME_TEST_MODEL", "false"));
         s = o.Split("> show");
         Assert.Matches(@"CoinBuff/ClickBtn1/CountTime1TextBg/Text: 0[0-4]:\d\d\n", s[1]);
         Assert.DoesNotContain("ClickBtn2", s[1]);
-        Assert.Contains("ad: reward double_gold_video\n", o);
+        Assert.Contains("ad: reward double_gold_video\n", s[1]);
         Assert.Matches(@"ClickBtn2/CountTime2/Text: 1[0-4]:\d\d\n", s[2]);
-        Assert.Contains("\"DurationTime\":900,\"mBuffType\":2", Saved("VideoCoinBuff_Localkey"));
+        Assert.Contains("ad: reward double_gold_video\n", s[2]);
+        Assert.Matches(@"ClickBtn2/CountTime2/Text: 4[0-4]:\d\d\n", s[3]);
+        Assert.Contains("\"DurationTime\":2700,\"mBuffType\":3", Saved("VideoCoinBuff_Localkey"));
     }
 
     [Fact]
