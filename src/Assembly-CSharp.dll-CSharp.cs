@@ -84,7 +84,7 @@ public class SchduleIcon : MonoBehaviour
 					UpdateInfo(value);
 				});
 			}
-		});
+		}).AddTo(this);
 	}
 
 	public void UpdateInfo(float value)
@@ -451,6 +451,7 @@ public class OnLineGetRmbMgr
 		public void CleanData()
 		{
 			SaveGame.Delete("OnLineGetRmbMgr_Condition2Info_key");
+			LoadData();
 		}
 
 		public void AddVideos(int addvalue, DateTime nowTime)
@@ -562,6 +563,8 @@ public class OnLineGetRmbMgr
 		if (Application.isPlaying)
 		{
 			Instance.LoadData();
+			Instance.mStartGameTodayRunSeconds = Instance.mData.TodayRunSeconds;
+			Instance.mRealRunTimeOffset = (int)Time.realtimeSinceStartup;
 		}
 	}
 
@@ -649,7 +652,7 @@ public class OnLineGetRmbPanel : BasePanel
 			{
 				UmengDisMgr.Instance.CountOnPeoples("level_online", nowHourse.ToString());
 			}
-		});
+		}).AddTo(this);
 		WithdrawGetBtn.ButtonAddListener(WithdrawBtnClick);
 		BtnSetting();
 	}

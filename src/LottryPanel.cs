@@ -275,7 +275,7 @@ public class LottryPanel : BasePanel
         {
             num += probability[i];
 
-            if (rand <= num)
+            if (rand < num)
             {
                 if(i == 0)
                 {

@@ -52,8 +52,8 @@ public class OnLineView : MonoBehaviour
             {
                 //1,获得广告
                 var mAllState = Singlton<OnLineControl>.Instance.GetOnLineAllInfo;
-                // Every Achieved milestone pushes its own reward panel, but only the smallest is
-                // marked HadGetReward afterwards.
+                // Every Achieved milestone pushes its own reward panel and is marked HadGetReward
+                // afterwards.
                 List<int> mAchieveState = new List<int>(mAllState.Count);
                 foreach (var item in mAllState)
                 {
@@ -98,7 +98,7 @@ public class OnLineView : MonoBehaviour
                 }
                 //2,获取全部成就级升序排序
                 mAchieveState.Sort();
-                Singlton<OnLineControl>.Instance.AddGetRewardLog(mAchieveState[0]);
+                mAchieveState.ForEach(Singlton<OnLineControl>.Instance.AddGetRewardLog);
                 RefreshView();
             }), null, null);
         });

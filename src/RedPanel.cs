@@ -170,7 +170,7 @@ public class RedPanel : BasePanel
             }
             // On the video turn the reward is revealed only in the ad callback; otherwise the
             // interstitial is requested and the reward opens at once, without waiting for it.
-            if (IsUserVideoKey && mPanelData.Version2_OnePanelInitkey != null)
+            if (IsUserVideoKey && mPanelData.Version2_OnePanelvideokey != null)
             {
                 GameAdControl.Instance.ShowRwAd(mPanelData.Version2_OnePanelvideokey, () =>
                 {

@@ -46,6 +46,8 @@ public class RedSchduleVirtual
     /// </summary>
     public static void RedSchdulePanel_QuestionBtnLogic()
     {
+        if (mRedSchduleRule == null)
+            mRedSchduleRule = new List<string>(EffDataMgr.Get<GameRuleExcelData>("HongbaojinduRule").Text.Split('@'));
         GameObject mGameObject =  Singlton<UIStackOnRedSchdule>.Instance.PushPanelAndGetThis(UIStackOnRedSchdule.Type.rule, false, null).gameObject;
         mGameObject.GetComponent<RedSchdule_Rule>().EnterPanelUpdate(mRedSchduleRule, clickTpye =>{
             Singlton<UIStackOnRedSchdule>.Instance.Pop();

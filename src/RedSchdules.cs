@@ -163,7 +163,7 @@ public class LevelRedSchduleData : IRedSchdule<RedSchduleTabel>
     public void UpdateWithdrawInfo(int key, bool isWithdrawed)
     {
         // A key already marked true is left as it is and only a warning is logged. Otherwise the
-        // entry is added and saved at once.
+        // entry is set and saved at once.
         MDicData.Dic_IsGetReward.TryGetValue(key, out var v);
         if (v)
         {
@@ -171,7 +171,7 @@ public class LevelRedSchduleData : IRedSchdule<RedSchduleTabel>
             IDebug.LogWarning("该项已经提现过了,请检查逻辑:" + info.linesId);
             return;
         }
-        MDicData.Dic_IsGetReward.Add(key, isWithdrawed);
+        MDicData.Dic_IsGetReward[key] = isWithdrawed;
         SaveDicData();
     }
 
@@ -456,6 +456,8 @@ public class ShareRedSchduleData: Singlton<ShareRedSchduleData>
             string request;
             
             UIDayReward.UI_DayRewardData.Data.UpdateInfo(mInfo , 0, out isTrue, out mWithdrawedValue, out request);
+            if (isTrue)
+                continue;
             //增加进度
             float addvalue = UIDayReward.UI_DayRewardData.ExcelConfig.GetSchdule(request, mWithdrawedValue);
             //设置进度

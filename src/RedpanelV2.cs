@@ -410,7 +410,7 @@ public class RedpanelV2 : BasePanel
             IsShowVideoIcon = true;
             MOneInfo.VideoIcon.HideCanvasGroup();
         }
-        else
+        else if (Singlton<GuideMgr>.Instance.guideStep.Value <= 0 || Singlton<GuideMgr>.Instance.guideStep.Value >= 5)
         {
             MOneInfo.VideoIcon.ShowCanvasGroup();
         }

@@ -41,7 +41,7 @@ public class SchduleWD_2 : MonoBehaviour
         // The bar starts at startValue, so values are expected in the 0 to 1 fill range.
         SliderValue.fillAmount = startValue;
         CloseBtn.transform.HideCanvasGroup();
-        SliderText.text = string.Format("{0}%",(startValue).ToString("0.00"));
+        SliderText.text = string.Format("{0}%",(startValue*100).ToString("0.00"));
 
         // Animates from startValue by the difference over 0.5 seconds.
         mSchduleAni.SetInfo(startValue,targetValue - startValue,mAniTime);

@@ -35,9 +35,10 @@ public class SignIn_Item : MonoBehaviour
         });
 
 
-        // Fires immediately with the current value on Start, not only on later clicks. AddTo(this)
-        // ends each subscription when this item is destroyed, since the manager outlives it.
-        SignInItemMgr.Instance.ClickIndex.Subscribe(value =>
+        // Skip(1) passes over the current value pushed at Subscribe, so only later clicks claim; an
+        // item made after today's sign-in does not claim it again. AddTo(this) ends each
+        // subscription when this item is destroyed, since the manager outlives it.
+        SignInItemMgr.Instance.ClickIndex.Skip(1).Subscribe(value =>
         {
             if (value == Index)
             {

@@ -53,6 +53,7 @@ public class UI_CunqianguanPanel : MonoBehaviour
                 return;
             }
             Debug.Log("点击提现按钮1");
+            Transform mWithdrawTrans = OnChangeTrans;
             CunqianguanMgr.Instance.ClickWithdraw(mUIShowInfo, info =>
             {
                 if (info.IsSucc)
@@ -62,7 +63,7 @@ public class UI_CunqianguanPanel : MonoBehaviour
                     // Refresh the tier data before SetItemInfo so the item shows the new remaining
                     // count.
                     mUIShowInfo.UpdateData();
-                    SetItemInfo(OnChangeTrans, mUIShowInfo);
+                    SetItemInfo(mWithdrawTrans, mUIShowInfo);
                     // Value is in yuan at 10000 coins per yuan, so a 0.3 tier subtracts 3000
                     // coins. This runs even when the success reply carries code 209.
                     CunqianguanMgr.Instance.SubCoin((int)(mUIShowInfo.Value * 10000f));

@@ -107,8 +107,8 @@ public class WithdrawBtnInfoMgr : Singlton<WithdrawBtnInfoMgr>
             foreach (var item in mList_WithdrawInfo)
             {
                 // Tiers up to the bound unlock, including paid tiers and index 0. With paid {1,2},
-                // indices 0 to 3 open and 4 and above lock.
-                if (item.WithdrawIndex <= mLastInfo.WithdrawIndex)
+                // indices 0 to 3 open and 4 and above lock; with no bound only index 0 opens.
+                if (item.WithdrawIndex <= (mLastInfo == null ? 0 : mLastInfo.WithdrawIndex))
                 {
                     item.UpdateUnlockState(true);
                 }

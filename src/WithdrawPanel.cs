@@ -351,9 +351,10 @@ public class WithdrawPanel : BasePanel
             }
         }, (WeXin.ErrorCode error) =>
         {
-            // Per the tips below, 209 and 402 mean the payout already exists. The same bookkeeping
-            // as a success runs, without the success panel or a log entry.
-            if (error.Code == 209 || error.Code == 402)
+            // Per the tips below, 209 and 402 mean the payout already exists. Unless this key is
+            // already recorded here, the same bookkeeping as a success runs, without the success
+            // panel or a log entry.
+            if ((error.Code == 209 || error.Code == 402) && !this.mWithdrawData.IsHadWithraw(mkeyValue))
             {
                 this.mWithdrawData.WithdrawSucc(mkeyValue);
                 UmengDisMgr.Instance.CountOnPeoples("withdraw_suc", mkeyValue);
@@ -596,7 +597,7 @@ public class WithdrawPanel : BasePanel
             {
                 this.SliderText.text = string.Format("{0}%", (SliderValue.fillAmount * 100).ToString("0.00"));
             });
-        });
+        }).AddTo(this);
     }
 
     /// <summary>

@@ -92,7 +92,7 @@ public class WithdrawSignDataMgr
                 }
                 else
                 {
-                    mData.UnLockTask++;
+                    mData.UnLockTask = Math.Min(mData.UnLockTask + 1, mData.mDic_config.Count);
                     mData.LastEnterTime = nowtime;
                 }
             }

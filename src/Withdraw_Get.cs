@@ -78,8 +78,6 @@ public class Withdraw_Get : MonoBehaviour
 
             if (pushState)
             {
-                //更新红包状态
-                Withdraw_mgr.Instance.CheckState.Value += 1;
 
 
                 //UmegnDis
@@ -99,9 +97,11 @@ public class Withdraw_Get : MonoBehaviour
 
 
 
-                // History is written before ChangeVlaue is reset, because both steps read the
-                // selected amount.
+                // History is written before ChangeVlaue is reset, because it reads the selected
+                // amount, and before the buttons recheck their paid state from it.
                 WechatInfo.AddLocalWithdrawHistory(Withdraw_mgr.Instance.ChangeVlaue.Value);
+                //更新红包状态
+                Withdraw_mgr.Instance.CheckState.Value += 1;
                 Withdraw_mgr.Instance.ChangeVlaue.Value = 0;
                 ShowPublicTip.Instance.Show("提现成功,请到微信查看");
             }

@@ -73,22 +73,23 @@ public class Withdraw_StageData : Singlton<Withdraw_StageData>
             count++;
         }
         infos = new StageConditionInfo[count];
+        count = 0;
         if (!info.condition1.IsNullOrEmpty())
         {
             // Enum.Parse is case-sensitive and throws on any name that is not a StageContidionType
             // member, so config names must match the enum exactly.
             StageContidionType a1 = (StageContidionType)System.Enum.Parse(typeof(StageContidionType), info.condition1);
-            infos[0] = new StageConditionInfo(a1, info.value1, info.Dir1);
+            infos[count++] = new StageConditionInfo(a1, info.value1, info.Dir1);
         }
         if (!info.condition2.IsNullOrEmpty())
         {
             StageContidionType a2 = (StageContidionType)System.Enum.Parse(typeof(StageContidionType), info.condition2);
-            infos[1] = new StageConditionInfo(a2, info.value2, info.Dir2);
+            infos[count++] = new StageConditionInfo(a2, info.value2, info.Dir2);
         }
         if (!info.condition3.IsNullOrEmpty())
         {
             StageContidionType a3 = (StageContidionType)System.Enum.Parse(typeof(StageContidionType), info.condition3);
-            infos[2] = new StageConditionInfo(a3, info.value3, info.Dir3);
+            infos[count++] = new StageConditionInfo(a3, info.value3, info.Dir3);
         }
         // Only reached after a cache miss, so Add does not meet a duplicate key here.
         mDic_Key_info.Add(key, new StageCondition(key, infos));

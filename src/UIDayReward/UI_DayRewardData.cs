@@ -240,7 +240,8 @@ namespace UIDayReward
                 }
             }
             Info info = null;
-            // The loop stops at the first tier by ID that is not yet withdrawn.
+            // The loop stops at the first tier by ID that is not yet withdrawn; when every tier is
+            // withdrawn, info is the last one and still withdrawn.
             for (int i = 0; i < allInfo.Count; i++)
             {
                 DayReward_Config1 value = allInfo[i];
@@ -250,7 +251,7 @@ namespace UIDayReward
                     break;
                 }
             }
-            if(info == null)
+            if(info == null || info.IsWithdrawed)
             {
                 isAllGetWithdrawed = true;
             }
@@ -258,11 +259,11 @@ namespace UIDayReward
             {
                 isAllGetWithdrawed = false;
             }
-            // The progress is added to the stored value, so 40 plus 7 stores 47. The change is
-            // made only in memory until SaveData runs.
+            // The progress is added to the stored value, so 40 plus 7 stores 47, and the withdrawn
+            // flag is kept. The change is made only in memory until SaveData runs.
             endNowSchdule = info.NowSchdule + addSchule;
             withdrawKey = info.WithdrawKey;
-            UpdateInfo(info.WithdrawKey,endNowSchdule, false);
+            UpdateInfo(info.WithdrawKey,endNowSchdule, isAllGetWithdrawed);
 
             
             

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using BayatGames.SaveGamePro;
 using GameTime;
 using UnityEngine;
@@ -28,7 +29,7 @@ public class MoneyPanelTests : DataDirTest
     {
         Seed("WithdrawGameLocalData_Key", "{\"HaveRmb\":0.5}");
         Seed("Withdraw_RedSchdule_key", "{\"stage_1\":1.0}");
-        string o = Play(",\"GameLevel\":2", $"click {Main}SchduleIcon/ClickBtn;wait 1;show;click {Wd}WithdrawBtn2;wait 2;show;"
+        string o = Play(",\"GameLevel\":2", $"click {Main}SchduleIcon/ClickBtn;wait 1;show;click {Wd}WithdrawBtn2;click {Wd}WithdrawBtn2;wait 2;show;"
             + $"click {Wd}WithdrawBtn2;wait 0.5;show;click {Wd}HistoryBtn;wait 1;show");
         string[] shows = o.Split("> show");
         Assert.Contains("Stages/Stage1/Remain: 剩余1次", shows[1]);
@@ -66,7 +67,7 @@ public class MoneyPanelTests : DataDirTest
     public void SignInLotteryAndOnlineReward()
     {
         Seed("Simple_day_key", "{\"InitTime\":\"" + Today + "\",\"TurnTimes\":1}");
-        Seed("OnLine_M_Localkey", "{\"ResetTime\":\"" + Today + "\",\"HadRunTime\":100,\"Dic_GetState\":{\"60\":1,\"300\":0,\"600\":0,\"1200\":0}}");
+        Seed("OnLine_M_Localkey", "{\"ResetTime\":\"" + Today + "\",\"HadRunTime\":400,\"Dic_GetState\":{\"60\":1,\"300\":1,\"600\":0,\"1200\":0}}");
         const string Sign = "UICanvas/Canvas/SignPanel(Clone)/", Lot = "UICanvas/Canvas/LottryPanel(Clone)/";
         string o = Play("", $"click {Main}SigninBtn;wait 1;click {Sign}adGetBtn;wait 1;show;click {Red}GetBtn;wait 1;"
             + $"click {Main}SigninBtn;wait 1;click {Sign}OnLine/ADGetBtn;wait 1;click {Red}GetBtn;wait 1;back;wait 1;"
@@ -75,7 +76,7 @@ public class MoneyPanelTests : DataDirTest
         Assert.Contains("panels: MainPanel > RedPanel", shows[1]);
         Assert.True(Newtonsoft.Json.Linq.JObject.Parse(Saved(Simple.key)).Value<float>("Coin") >= 10500);
         Assert.Contains("\"SignCount\":1", Saved("Tool_Utils_SignIn"));
-        Assert.Contains("\"60\":2", Saved("OnLine_M_Localkey"));
+        Assert.Contains("\"60\":2,\"300\":2", Saved("OnLine_M_Localkey"));
         Assert.Contains("trunTimes: 剩余：1 / 10", shows[2]);
         Assert.Contains("trunTimes: 剩余：0 / 10", shows[3]);
         Assert.Contains("PublicTip: 今日次数已耗尽,明天再来吧!", shows[3]);
@@ -99,6 +100,8 @@ public class MoneyPanelTests : DataDirTest
     [Fact]
     public void DailyRewardShareSavingsJarCheckInOnlinePanelAndTicker()
     {
+        // Every 0.3 tier is already cashed out: its row stays hidden and a video leaves the last tier paid.
+        Seed("UIDayReward_key", "{" + string.Join(",", System.Linq.Enumerable.Range(1, 3).Select(i => $"\"mrjl_0.3_{i}\":{{\"WithdrawKey\":\"mrjl_0.3_{i}\",\"IsWithdrawed\":true,\"NowSchdule\":100.0}}")) + "}");
         string o = Play(",\"GameLevel\":2", $"click {Main}mDayreward/ClickBtn;wait 1;"
             + "click UICanvas/Canvas/EnterDayRewardPanel(Clone)/ShareSchdulePanel(Clone)/VideoBtn;wait 1;show;back;wait 1;"
             + $"click {Main}GameShareEnterBtn;wait 1;show;back;wait 1;click {Main}CunqianguanBtn;wait 1;show;back;wait 1;"
@@ -106,6 +109,8 @@ public class MoneyPanelTests : DataDirTest
             + $"click {Main}OnLineIcon/EnterBtn;wait 1;show");
         string[] shows = o.Split("> show");
         Assert.Contains("VideoBtn/Remains: 今日剩余:(19/20)", shows[1]);
+        Assert.DoesNotContain("Content/Item(Clone)/SliderText", shows[1]);
+        Assert.Contains("\"mrjl_0.3_3\",\"IsWithdrawed\":true", Saved("UIDayReward_key"));
         Assert.Contains("GameShareRed(Clone)/mContent/Level2/Item/Text: 农家小院", shows[2]);
         Assert.Contains("GameShareRed(Clone)/RewardCanGets: 分红奖杯:  0", shows[2]);
         Assert.Contains("CunqianguanPanel(Clone)/mPanel/Parent/Item1/remains: 剩余1次", shows[3]);
@@ -203,6 +208,18 @@ public class MoneyPanelTests : DataDirTest
         Assert.Equal(1, mgr.UpdateSignItem.Value);
         var reloaded = new SignInItemMgr();
         Assert.Equal((1, true), (reloaded.TodaySignIndex, reloaded.TodayIsHadSign.Value));
+    }
+
+    [Fact]
+    public void CheckInStaysOnTheLastTaskWhenAllFifteenAreDone()
+    {
+        new WithdrawSignDataMgr();
+        var data = SaveGame.Load<WithdrawSignDataMgr.Data>(WithdrawSignDataMgr.LocalKey);
+        data.UnLockTask = 15;
+        data.mDic_config[15].nowValue = 1000;
+        SaveGame.Save(WithdrawSignDataMgr.LocalKey, data);
+        Time.Advance(86400); // the next day
+        Assert.Equal(15, new WithdrawSignDataMgr().NowDaysIndex);
     }
 
     [Fact]

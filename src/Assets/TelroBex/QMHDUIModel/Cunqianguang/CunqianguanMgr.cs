@@ -159,6 +159,10 @@ namespace Assets.TelroBex.QMHDUIModel.Cunqianguang
 
                     callback(new CallInfo() { IsSucc = true, Msg = null });
                 }
+                else
+                {
+                    callback(new CallInfo() { IsSucc = false, Msg = "提现失败" });
+                }
             }, (WeXin.ErrorCode error) =>
             {
                 if(error.Code == 209)
