@@ -13,8 +13,12 @@ public class AndroidToast
         {
             AndroidJavaClass Toast = new AndroidJavaClass("android.widget.Toast");
             AndroidJavaObject currentActivity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
-            // (int)type is the duration, and 0 and 1 match Android's LENGTH_SHORT and LENGTH_LONG.
-            Toast.CallStatic<AndroidJavaObject>("makeText", currentActivity.Call<AndroidJavaObject>("getApplicationContext"), str, (int)type).Call("show");
+            // A toast needs the Android UI thread (the engine's thread has no Looper), so it is made there.
+            currentActivity.Call("runOnUiThread", new AndroidJavaRunnable(() =>
+            {
+                // (int)type is the duration, and 0 and 1 match Android's LENGTH_SHORT and LENGTH_LONG.
+                Toast.CallStatic<AndroidJavaObject>("makeText", currentActivity.Call<AndroidJavaObject>("getApplicationContext"), str, (int)type).Call("show");
+            }));
         }
         catch (Exception)
         {

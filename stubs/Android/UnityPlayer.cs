@@ -23,6 +23,9 @@ namespace Android
         public static string ServerOrigin { get { return (Environment.GetEnvironmentVariable("GAME_SERVER") ?? "http://127.0.0.1").TrimEnd('/'); } }
 
         public static GameActivity getApplicationContext() { return Current; }
+        /// <summary>True while a runnable runs on the UI thread; the game's own (engine) thread has no Looper.</summary>
+        public static bool OnUiThread { get; private set; }
+        public static void runOnUiThread(AndroidJavaRunnable action) { OnUiThread = true; try { action(); } finally { OnUiThread = false; } }
         public static AndroidStandIn getSystemService(string name) { return name == "vibrator" ? new Vibrator() : null; }
 
         /// <summary>Replies to the game (UnitySendMessage); Print writes what the phone shows as a line on stdout.</summary>

@@ -16,6 +16,9 @@ namespace UnityEngine
         public virtual object GetStatic(string field) { return null; }
     }
 
+    /// <summary>A Java Runnable made from a C# delegate (for example for Activity.runOnUiThread).</summary>
+    public delegate void AndroidJavaRunnable();
+
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class JavaClassAttribute : Attribute
     {

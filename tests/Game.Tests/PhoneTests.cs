@@ -33,6 +33,13 @@ public class PhoneTests
     }
 
     [Fact]
+    public void ToastIsMadeOnThePhonesUiThread()
+    {
+        AndroidToast.Toast("已复制", AndroidToast.eToastType.eShort);
+        Assert.Contains("已复制", Android.Toast.Shown);
+    }
+
+    [Fact]
     public void RewardedVideoGoesThroughTheAdAndGivesTheBuff()
     {
         string data = ReturningPlayer(("GameData_Simple_key1", "GuideNowStep", 15), ("GameData_Simple_key1", "IsGiveFreeSpeedUp", true));
