@@ -11,6 +11,7 @@ public class BasePanel : MonoBehaviour
     public static float EnterResTime = 0.1f;
     private float mEnterAniTime = 0.3f;
     private float mExitAniTime = 0.1f;
+    private IDisposable mExitTimer;
     protected CanvasGroup yt;
     [Tooltip("如果勾选,该面板不会被退出")]
     [Header("是否为基础面板")]
@@ -97,7 +98,7 @@ public class BasePanel : MonoBehaviour
         if (Main.GetComponent<Animator>() != null)
         {
             Main.GetComponent<Animator>().Play("Close");
-            Observable.Timer(TimeSpan.FromSeconds(0.25)).Subscribe(_ =>
+            mExitTimer = Observable.Timer(TimeSpan.FromSeconds(0.25)).Subscribe(_ =>
             {
                 Main.localScale = Vector3.zero;
                 HidePanel();
@@ -149,6 +150,8 @@ public class BasePanel : MonoBehaviour
     /// </summary>
     protected void ShowPanel()
     {
+        // A panel shown again during its close animation keeps showing: the pending hide is cancelled.
+        mExitTimer?.Dispose();
         transform.ShowCanvasGroup();
     }
 

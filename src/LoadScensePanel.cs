@@ -85,11 +85,12 @@ public class LoadScensePanel : BasePanel
             // Truncates, so 0.999 shows "99%".
             SliderText.text = $"{((int) (value * 100))}%";
             //友盟
-            if (value - 0.5 < 0.1f)
+            // The bar moves in steps of 0.01, so each mark is met once a load.
+            if (Math.Abs(value - 0.5f) < 0.005f)
             {
                 UmengDisMgr.Instance.CountOnPeoples(UmengKey, UmengValue[1]);
             }
-            else if (value - 0.99 < 0.1f)
+            else if (Math.Abs(value - 0.99f) < 0.005f)
             {
                 UmengDisMgr.Instance.CountOnPeoples(UmengKey, UmengValue[2]);
             }

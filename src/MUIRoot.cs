@@ -12,14 +12,14 @@ public class MUIRoot : MonoBehaviour
 
     private void ESCClick()
     {
-        // Polls every frame; the back key pops the top panel unless it carries LoadScensePanel.
+        // Polls every frame while this root lives; the back key pops the top panel, if any, unless it carries LoadScensePanel.
         Observable.EveryUpdate().Where(_ => Input.GetKeyUp(KeyCode.Escape)).Subscribe(_ =>
         {
             //是否为启动界面,如果是,不被退出
-            if (UIPanelManager.Instance.GetPeekPanel().GetComponent<LoadScensePanel>() == null)
+            if (UIPanelManager.Instance.GetPeekPanel() != null && UIPanelManager.Instance.GetPeekPanel().GetComponent<LoadScensePanel>() == null)
             {
                 UIPanelManager.Instance.PopPanel();
             }
-        });
+        }).AddTo(this);
     }
 }

@@ -280,8 +280,7 @@ public class UIStackExit
     }
 
     /// <summary>
-    /// Invokes the newest entry, then removes whichever key is highest at that point. An empty map
-    /// does nothing.
+    /// Invokes the newest entry; its Pop removes that entry. An empty map does nothing.
     /// </summary>
     public static void ClickPop()
     {
@@ -297,7 +296,6 @@ public class UIStackExit
         if (_mAction != null)
         {
             _mAction();
-            RemovePop();
         }
     }
 }

@@ -1,9 +1,10 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Rules under the panels of issue 10: the guide's step order, the map's open and locked levels, a settings toggle kept.</summary>
+/// <summary>Rules under the panels of issue 10: the guide's step order, the map's open and locked levels, a settings toggle kept; the back key on the panel stacks, the loading bar's marks.</summary>
 public class PanelRuleTests : DataDirTest
 {
     public PanelRuleTests()
@@ -50,6 +51,43 @@ public class PanelRuleTests : DataDirTest
         Assert.Equal(0.01f, AudioController.GetCategory("Music").Volume);
         panel.musicToggle.isOn = true;
         Assert.True(new Simple().Data.MusicSwitch);
+    }
+
+    [Fact]
+    public void LoadingBarCountsItsHalfAndFullMarksOnceALoad()
+    {
+        UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UIPanel/LoadScensePanel"));
+        Engine.Frame();
+        var schdule = Singlton<MainGame>.Instance.LoadScenseSchdule;
+        int before = Android.Umeng.Events.Count;
+        for (schdule.Value = 0; schdule.Value < 1; schdule.Value += 0.01f) { }
+        var marks = Android.Umeng.Events.Skip(before).Where(e => e.Key == "FirstEnterGameLoadingsuccess").Select(e => e.Value);
+        Assert.Equal(new[] { "50%", "100%" }, marks);
+    }
+
+    [Fact]
+    public void BackClickPopsOneModulePanelEachTime()
+    {
+        var stack = new UIStackMgr<UIStackOnRedSchdule.Type>(new GameObject("Canvas").transform, Resources.Load<TextAsset>("PanelPath/UIStackOnRedSchdulePanelPath").text);
+        var main = stack.Push_R(UIStackOnRedSchdule.Type.main);
+        stack.Push(UIStackOnRedSchdule.Type.rule);
+        UIStackExit.ClickPop();
+        UIStackExit.ClickPop();
+        Assert.Equal(0, main.GetComponent<CanvasGroup>().alpha);
+    }
+
+    [Fact]
+    public void BackKeyListenerEndsWithItsRoot()
+    {
+        UIPanelManager.Instance.PushPanel(PanelType.SettingPanel);
+        var root = new GameObject("UIRoot").AddComponent<MUIRoot>();
+        Engine.Frame();
+        UnityEngine.Object.Destroy(root.gameObject);
+        Engine.Frame();
+        Input.SetKey(KeyCode.Escape);
+        Engine.Frame();
+        Assert.True(UIPanelManager.Instance.IsContainPanel(PanelType.SettingPanel));
+        UIPanelManager.Instance.PopPanel();
     }
 }
 
@@ -137,8 +175,10 @@ public class PanelHostTests : IDisposable
         Seed(Simple.key, "{\"GuideNowStep\":15,\"Coin\":0}");
         Seed("GAME_WEIXINDATA", "{\"name\":\"小明\"}");
         string get = "click " + Ui + "LevelUpPanel(Clone)/getBtn;wait 1;", income = "click " + Main + "incomeBtn;", qa = "click " + Main + "GameQABtn;wait 1;click " + Ui + "GameQA(Clone)/";
+        string settings = "click " + Main + "Main/Up/Avatar/AvatarIcon;";
+        // Settings closed and opened again within its 0.25 s close animation stays open.
         var s = Play(income + "wait 1;show;" + get + income + income + income + income + income + income + "wait 1;show;" + get
-            + "click " + Main + "Main/Up/Avatar/AvatarIcon;wait 1;show;click " + Ui + "SettingPanel(Clone)/soundToggle;click " + Ui + "SettingPanel(Clone)/closeBtn;wait 1;"
+            + settings + "wait 1;click " + Ui + "SettingPanel(Clone)/closeBtn;" + settings + "wait 1;show;click " + Ui + "SettingPanel(Clone)/soundToggle;click " + Ui + "SettingPanel(Clone)/closeBtn;wait 1;"
             + qa + "Item/Btn;wait 1;" + qa + "Item(Clone)/Btn;wait 1;click " + Ui + "BuildPreviewPanel(Clone)/OKBtn;back;show;"
             + "click " + Ui + "ExitPanel(Clone)/sureBtn;show");
         Assert.Contains("LevelUpPanel(Clone)/titleText: 金币不足", s[1]);
