@@ -47,6 +47,7 @@ public class CallWithdraw : MonoBehaviour
                 }
             
         }, (error)=> {
+                ShowPublicTip.Instance.Show("提现失败");
             });
 
         });

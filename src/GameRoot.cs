@@ -95,7 +95,7 @@ public class GameRoot : MonoBehaviour
                     case MainGame.LoadScenseBtnShowType.Tip:
                         break;
                 }
-            });
+            }).AddTo(this);
         }).AddTo(this);
 
         // Canvas/Image must exist when Start runs. It is hidden once loading passes 1%.
@@ -139,6 +139,7 @@ public class GameRoot : MonoBehaviour
                 IDebug.Log("获取启动开关数据:" + mIsShowStartBtn);
             }
         }
+        mRequest.Dispose();
 
     }
 

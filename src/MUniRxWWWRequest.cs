@@ -56,6 +56,7 @@ public class MUniRxWWWRequest : MonoBehaviour
             IDebug.Log(request.downloadHandler.text);
             callback(request.downloadHandler.text, true);
         }
+        request.Dispose();
         yield return null;
     }
 }

@@ -37,6 +37,8 @@ public class ReciveAnddroidHelp:MonoBehaviour
             AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
             // Calls a parameterless method with this name on the current activity.
             jo.Call(fucName);
+            jo.Dispose();
+            jc.Dispose();
         }
     }
 

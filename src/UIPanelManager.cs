@@ -88,14 +88,13 @@ public class UIPanelManager {
     /// </summary>
     /// <param name="type">push UI TYPE</param>
     public void PushPanel(PanelType type) {
-        // Pushing the type that is already on top restarts that panel instead of pausing it.
-        // StackCheck then removes the duplicate stack entry this creates.
+        // Pushing the type that is already on top restarts that panel (quick exit, then the one
+        // OnEnter below) instead of pausing it. StackCheck then removes the duplicate stack entry.
         if (mPanelTypeStack.Count > 0) {
             var topType = mPanelTypeStack.Peek();
             var topPanel = this.GetPanel(topType);
             if (type == topType) {
                 topPanel.OnQuickExit();
-                topPanel.OnEnter();
             } else {
                 topPanel.OnPause();
             }
@@ -115,7 +114,6 @@ public class UIPanelManager {
             var topPanel = this.GetPanel(topType);
             if (type == topType) {
                 topPanel.OnQuickExit();
-                topPanel.OnEnter(data);
             } else {
                 topPanel.OnPause();
             }
@@ -136,7 +134,6 @@ public class UIPanelManager {
             var topPanel = this.GetPanel(topType);
             if (type == topType) {
                 topPanel.OnQuickExit();
-                topPanel.OnEnter(data);
             } else if            
              (isHidePeek){
                 topPanel.OnPause();
@@ -155,7 +152,6 @@ public class UIPanelManager {
             var topPanel = this.GetPanel(topType);
             if (type == topType) {
                 topPanel.OnQuickExit();
-                topPanel.OnEnter();
             } else if (isHidePeek) {
                 topPanel.OnPause();
             }

@@ -115,8 +115,9 @@ namespace WeXin
                     WechatInfo.UserUrl.Value = message[1];
                 if (message[2] != null)
                     WechatInfo.UserID.Value =message[2];
+                callback?.Invoke(true);
             },(string failMsg)=>{
-               
+                callback?.Invoke(false);
             });
         }
         
