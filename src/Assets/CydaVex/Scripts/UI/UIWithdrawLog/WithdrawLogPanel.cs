@@ -69,7 +69,7 @@ namespace Assets.CydaVex.Scripts.UI.UIWithdrawLog
             if (list.Count == 0)
                 index = 0;
             else
-                index = Mathf.Clamp(0,Content.childCount, Content.childCount - list.Count);
+                index = Mathf.Clamp(list.Count, 0, Content.childCount);
 
             for (int i = index; i < Content.childCount; i++)
             {
