@@ -189,7 +189,10 @@ public class BuildToolPanel : BasePanel
                         // The away count is added and animated only after the pop finishes, about
                         // 2.6 s after entering.
                         this.AddDebris(num);
-                        this.SchduleAni(GameDataMgr.Simple.Data.nowDebris - num, GameDataMgr.Simple.Data.nowDebris, BuildToolPanel.targetDebrisNum[GameDataMgr.Simple.Data.lockNum]);
+                        if (GameDataMgr.Simple.Data.lockNum < 4)
+                        {
+                            this.SchduleAni(GameDataMgr.Simple.Data.nowDebris - num, GameDataMgr.Simple.Data.nowDebris, BuildToolPanel.targetDebrisNum[GameDataMgr.Simple.Data.lockNum]);
+                        }
                         // Cleared so the same away count is not added again on the next entry.
                         Singlton<MainGame>.Instance.GetHadBuilds = 0;
                     });

@@ -181,4 +181,14 @@ public class PanelHostTests : IDisposable
         // The strokes passed the bar's first red node (20 % of 800): a fifth packet, one of them opened.
         Assert.Contains("\"CollectReds\":5,\"OpenedReds\":1", Saved("BuildTools_Collect"));
     }
+
+    [Fact]
+    public void AwayFragmentsThatFinishTheLastToolAreAddedOnce()
+    {
+        Seed(Simple.key, "{\"GuideNowStep\":15,\"lockNum\":3,\"nowDebris\":999}");
+        Seed("playerprefs", "{\"Simple_MakingLevelkey\":2,\"BuildBackgound_Localkey\":5}");
+        Play("click " + Ui + "BuildPreviewPanel(Clone)/OKBtn;click " + Main + "buildBtn;wait 10");
+        Assert.Contains("\"lockNum\":4", Saved(Simple.key));
+        Assert.Contains("\"BuildBackgound_Localkey\":0", Saved("playerprefs"));
+    }
 }
