@@ -54,10 +54,13 @@ public class CameraManager : MonoBehaviour
     {
         int mLevel = Singlton<MainGame>.Instance.MakingLevel.Value;
         // Distance bounds come from the grade table. Levels outside 1 to 31 have no entry there,
-        // so info is null for them.
+        // so info is null for them and the serialized bounds stay.
         CamerGradsInfo info = CameraGradsSetting.ICamerGrads.CameraGrads(mLevel);
-        MinDis = info.Min;
-        MaxDis = info.Max;
+        if (info != null)
+        {
+            MinDis = info.Min;
+            MaxDis = info.Max;
+        }
 
         // A single move step on start pulls the camera into the Min/Max distance band.
         MoveCamera(10);

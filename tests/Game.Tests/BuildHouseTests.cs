@@ -130,4 +130,18 @@ public class BuildHouseTests : DataDirTest
         Assert.Equal(2, GameDataMgr.Simple.MakingLevel);
         Assert.True(new Complex().Data.mDic_BuildingInfo[1].IsCompleted);
     }
+
+    [Fact]
+    public void CameraOfALevelPastItsGradeTableIsStillTilted()
+    {
+        GameDataMgr.Init();
+        MainGame.Instance.MakingLevel.Value = 32;
+        var camera = new GameObject("Main Camera");
+        camera.transform.SetParent(new GameObject("CameraRoot").transform);
+        camera.AddComponent<Camera>();
+        camera.AddComponent<CameraManager>();
+        Engine.Run(0.1f);
+        Assert.Equal(15f, camera.transform.parent.eulerAngles.y, 0.01f);
+        UnityEngine.Object.Destroy(camera.transform.parent.gameObject);
+    }
 }
