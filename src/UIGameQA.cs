@@ -83,9 +83,9 @@ public class UIGameQA : BasePanel
         AddNew("工人移速设置为10级级", () =>
         {
             int nowLv = GameDataMgr.Simple.Data.SpeedLevel;
-            // mLv is nowLv - 10 but never below 10, and it is passed negated. For example, 50
-            // passes -40 and 12 passes -10.
-            int mLv = nowLv - 10 < 10 ? 10 : nowLv - 10;
+            // mLv is nowLv - 10, and it is passed negated, so the level lands on 10. For example,
+            // 50 passes -40 and 1 passes 9.
+            int mLv = nowLv - 10;
             Singlton<MainGame>.Instance.UpdateWokerSpeedLv(-mLv);
             GameDataMgr.Simple.SaveData();
         });

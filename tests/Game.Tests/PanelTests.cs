@@ -139,7 +139,7 @@ public class PanelHostTests : IDisposable
         string get = "click " + Ui + "LevelUpPanel(Clone)/getBtn;wait 1;", income = "click " + Main + "incomeBtn;", qa = "click " + Main + "GameQABtn;wait 1;click " + Ui + "GameQA(Clone)/";
         var s = Play(income + "wait 1;show;" + get + income + income + income + income + income + income + "wait 1;show;" + get
             + "click " + Main + "Main/Up/Avatar/AvatarIcon;wait 1;show;click " + Ui + "SettingPanel(Clone)/soundToggle;click " + Ui + "SettingPanel(Clone)/closeBtn;wait 1;"
-            + qa + "Item/Btn;wait 1;" + qa + "Item(Clone)/Btn;wait 1;click " + Ui + "BuildPreviewPanel(Clone)/OKBtn;back;show;"
+            + qa + "Item/Btn;wait 1;" + qa + "Item(Clone)/Btn;wait 1;" + qa + "Item(Clone)[14]/Btn;click " + Ui + "BuildPreviewPanel(Clone)/OKBtn;back;show;"
             + "click " + Ui + "ExitPanel(Clone)/sureBtn;show");
         Assert.Contains("LevelUpPanel(Clone)/titleText: 金币不足", s[1]);
         Assert.Contains("LevelUpPanel(Clone)/coinText: +555", s[1]);
@@ -152,6 +152,7 @@ public class PanelHostTests : IDisposable
         string simple = Saved(Simple.key);
         Assert.Contains("\"SoundSwitch\":false", simple);
         Assert.Contains("\"AddCoinFreeRemain\":1", simple);
+        Assert.Contains("\"SpeedLevel\":10,", simple);
         Assert.Matches("\"Coin\":(9|1[0-9])[0-9]{2}\\.", simple);
     }
 
