@@ -14,11 +14,12 @@ public static class DoTweenExtension
         var mseq = DOTween.Sequence();
         // Kept after completion, so it stays alive until it is killed.
         mseq.SetAutoKill(false);
-        // Always counts over a fixed 4 seconds.
         mseq.Append(DOTween.To((value) =>
         {
             mtext.text = value.GetFloat(1).ToString();
-        }, oldtext, newText, 4));
+        }, oldtext, newText, durtion));
+        // Runs after the count finishes. A null onComplete is allowed.
+        mseq.AppendCallback(() => onComplete?.Invoke());
     }
 
     /// <summary>

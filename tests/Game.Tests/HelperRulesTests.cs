@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Tool.Utils.Sign;
+using UnityEngine;
 using Xunit;
 
 /// <summary>Rules of the game's helpers: day and time arithmetic, the 7-day sign-in, parse failures.</summary>
@@ -69,5 +70,15 @@ public class HelperRulesTests : DataDirTest
         Assert.Equal(0d, Tool.Extension.TryParseExtension.TryParseDouble("1e400x"));
         Assert.Equal(0.35f, Tool.Extension.TryParseExtension.TryParseFloat("0.35"));
         Assert.Equal(2.5f, 2.46f.GetFloat(1));
+    }
+
+    [Fact]
+    public void TextJumpCountsOverItsDurationThenCallsBack()
+    {
+        var text = new GameObject("Text").AddComponent<UnityEngine.UI.Text>();
+        bool done = false;
+        text.TextJump(0, 10, 1, () => done = true);
+        Engine.Run(1.1f);
+        Assert.Equal(("10", true), (text.text, done));
     }
 }
