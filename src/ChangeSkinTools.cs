@@ -145,15 +145,15 @@ public class ChangeSkinTools
     }
 
     /// <summary>
-    /// Existing renderers under the rig are kept here. Only the children of child 0 are removed
-    /// before both sets are rebuilt.
+    /// Existing renderers under the rig and the children of child 0 are removed before both sets
+    /// are rebuilt.
     /// </summary>
     public static void ChangeSkinPlayer(Transform target, Transform source)
     {
 
         Transform Zhuanshen = target.GetChild(0);
         target = target.GetChild(1).GetComponentInChildren<SkinnedMeshRenderer>().transform.parent;
-        target.GetComponentsInChildren<SkinnedMeshRenderer>();
+        target.GetComponentsInChildren<SkinnedMeshRenderer>().ToList().ForEach(obj => Object.DestroyImmediate(obj.gameObject));
         SkinnedMeshRenderer[] sourceSkins = source.GetComponentsInChildren<SkinnedMeshRenderer>();
         // DestroyImmediate detaches a child at once, so the loop runs backwards. Counting upward
         // would skip every other child as the indices shift.

@@ -81,4 +81,19 @@ public class HelperRulesTests : DataDirTest
         Engine.Run(1.1f);
         Assert.Equal(("10", true), (text.text, done));
     }
+
+    [Fact]
+    public void ChangingThePlayersSkinTwiceLeavesOneSet()
+    {
+        var player = new GameObject("Player").transform;
+        new GameObject("Zhuanshen").transform.SetParent(player);
+        var rig = new GameObject("Rig").transform;
+        rig.SetParent(player);
+        new GameObject("Body").AddComponent<SkinnedMeshRenderer>().transform.SetParent(rig);
+        var source = new GameObject("Skin").transform;
+        new GameObject("Coat").AddComponent<SkinnedMeshRenderer>().transform.SetParent(source);
+        ChangeSkinTools.ChangeSkinPlayer(player, source);
+        ChangeSkinTools.ChangeSkinPlayer(player, source);
+        Assert.Single(rig.GetComponentsInChildren<SkinnedMeshRenderer>());
+    }
 }
