@@ -62,6 +62,7 @@ public class GuideModelV1
         // The last sibling draws over the other children of the same parent.
         mGuideModel.transform.SetAsLastSibling();
         UI_ShowObj(mGuideModel_V.Mask.gameObject);
+        UI_ShowObj(mGuideModel_V.DirpointCenterPoint.gameObject);
         switch (dir)
         {
             case DirPointType.Up_Left:

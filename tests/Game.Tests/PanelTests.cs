@@ -28,6 +28,18 @@ public class PanelRuleTests : DataDirTest
     }
 
     [Fact]
+    public void GuidePointShownAgainAfterHidingShowsItsArrow()
+    {
+        var guide = new GuideModelV1(new GameObject("Canvas").transform);
+        var target = new GameObject("Target").transform;
+        guide.ShowGuidePoint(GuideModelV1.DirPointType.Down_Right, Vector2.zero, target);
+        guide.HideGuidePoint();
+        guide.ShowGuidePoint(GuideModelV1.DirPointType.Down_Right, Vector2.zero, target);
+        Assert.Equal(1f, guide.mGuideModel_V.DirpointCenterPoint.GetComponent<CanvasGroup>().alpha);
+        guide.Destroy();
+    }
+
+    [Fact]
     public void FinishingALevelOpensTheNextOnTheMapAndClosesItself()
     {
         var complex = GameDataMgr.Complex.Data;
