@@ -96,4 +96,15 @@ public class HelperRulesTests : DataDirTest
         ChangeSkinTools.ChangeSkinPlayer(player, source);
         Assert.Single(rig.GetComponentsInChildren<SkinnedMeshRenderer>());
     }
+
+    [Fact]
+    public void CoinFlightLandsWithinItsReportedDuration()
+    {
+        var coins = new System.Collections.Generic.List<Transform>();
+        for (int i = 0; i < 10; i++) coins.Add(new GameObject("Coin").transform);
+        bool done = false;
+        Tool.Utils.Animation.AnimationOnScripts.CoinFlyAni_UI(coins, Vector3.zero, Vector3.one * 100, out _, out float duration, _ => { }, () => done = true);
+        Engine.Run(duration + 0.2f);
+        Assert.True(done);
+    }
 }

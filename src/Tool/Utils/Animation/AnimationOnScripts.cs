@@ -70,12 +70,12 @@ namespace Tool.Utils.Animation
         }
         /// <summary>
         /// Worked numbers: delayTime = 0.3 + 0.75 + 0.5 = 1.55. With 10 coins, durationTime = 1.55
-        /// * 10 * 0.03 = 0.465.
+        /// + 9 * 0.03 = 1.82, when the last coin lands.
         /// </summary>
         public static void CoinFlyAni_UI(List<Transform> mlist, Vector3 startPos, Vector3 endPos, out float delayTime, out float durationTime, Action<Transform> mtranCallback, Action onComplete)
         {
             delayTime = OneMove + TwoMove + DelayTime;
-            durationTime = delayTime * mlist.Count * EveyrTimeDis;
+            durationTime = delayTime + (mlist.Count - 1) * EveyrTimeDis;
             for (int i = 0; i < mlist.Count; i++)
             {
                 int index = i;
