@@ -98,7 +98,7 @@ public class HelperRulesTests : DataDirTest
     }
 
     [Fact]
-    public void CoinFlightLandsWithinItsReportedDuration()
+    public void CoinFlightLandsWithinItsReportedDurationAndStopsSpinning()
     {
         var coins = new System.Collections.Generic.List<Transform>();
         for (int i = 0; i < 10; i++) coins.Add(new GameObject("Coin").transform);
@@ -106,5 +106,8 @@ public class HelperRulesTests : DataDirTest
         Tool.Utils.Animation.AnimationOnScripts.CoinFlyAni_UI(coins, Vector3.zero, Vector3.one * 100, out _, out float duration, _ => { }, () => done = true);
         Engine.Run(duration + 0.2f);
         Assert.True(done);
+        float landed = coins[9].eulerAngles.y;
+        Engine.Run(0.5f);
+        Assert.Equal(landed, coins[9].eulerAngles.y);
     }
 }

@@ -87,9 +87,8 @@ namespace Tool.Utils.Animation
                 Observable.Timer(TimeSpan.FromSeconds(i * EveyrTimeDis)).Subscribe(_ =>
                 {
                     uicoin.position = startPos;
-                    // The spin loops forever and nothing here stops it. It keeps running on the
-                    // transform after the coin arrives.
-                    uicoin.DORotate(mrotation, 1, RotateMode.FastBeyond360)
+                    // The spin loops until the coin arrives at endPos.
+                    var spin = uicoin.DORotate(mrotation, 1, RotateMode.FastBeyond360)
                     .SetEase(Ease.Linear).SetLoops(-1);
                     uicoin.DOMove(pos, OneMove).OnComplete(() =>
                     {
@@ -101,6 +100,7 @@ namespace Tool.Utils.Animation
                             {
                                 uicoin.DOMove(endPos, TwoMove).SetEase(Ease.Linear).OnComplete(() =>
                                 {
+                                    spin.Kill();
                                     uicoin.localScale = defaultScale;
                                     mtranCallback(uicoin);
                                     if (index == mlist.Count - 1)
@@ -115,6 +115,7 @@ namespace Tool.Utils.Animation
 
                             uicoin.DOMove(endPos, TwoMove).SetEase(Ease.Linear).OnComplete(() =>
                             {
+                                spin.Kill();
                                 uicoin.localScale = defaultScale;
                                 mtranCallback(uicoin);
                                 if (index == mlist.Count - 1)
