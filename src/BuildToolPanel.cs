@@ -191,7 +191,7 @@ public class BuildToolPanel : BasePanel
                         this.AddDebris(num);
                         if (GameDataMgr.Simple.Data.lockNum < 4)
                         {
-                            this.SchduleAni(GameDataMgr.Simple.Data.nowDebris - num, GameDataMgr.Simple.Data.nowDebris, BuildToolPanel.targetDebrisNum[GameDataMgr.Simple.Data.lockNum]);
+                            this.SchduleAni(Math.Max(0, GameDataMgr.Simple.Data.nowDebris - num), GameDataMgr.Simple.Data.nowDebris, BuildToolPanel.targetDebrisNum[GameDataMgr.Simple.Data.lockNum]);
                         }
                         // Cleared so the same away count is not added again on the next entry.
                         Singlton<MainGame>.Instance.GetHadBuilds = 0;
@@ -269,7 +269,7 @@ public class BuildToolPanel : BasePanel
                 }
             });
             // Holds the close button's own parent while the guide lifts it above the mask.
-            Transform closeDefalutParnet = null;
+            Transform closeDefalutParnet = this.closeBtn.transform.parent;
             this.tenSpeedBtn.onClick.AddListener(delegate ()
             {
                 if (index == 1)
@@ -282,6 +282,11 @@ public class BuildToolPanel : BasePanel
                     this.BrackMask.transform.HideCanvasGroup();
                     Observable.Timer(UnRixTimeMgr.GetDelaySecondTime(1.5f)).Subscribe(delegate (long _)
                     {
+                        // A close pressed before this has already ended the guide.
+                        if (index != 2)
+                        {
+                            return;
+                        }
                         this.BrackMask.transform.ShowCanvasGroup();
                         UmengDisMgr.Instance.CountOnPeoples("first_guide", "ToolBuilding_Exit");
                         this.PeopleDir.GetComponent<Text>().text = "点击退出,可让其后台自动打造工作哟!";
@@ -501,7 +506,7 @@ public class BuildToolPanel : BasePanel
             
             if (GameDataMgr.Simple.Data.lockNum < 4)
             {
-                this.SchduleAni(GameDataMgr.Simple.Data.nowDebris - 3, GameDataMgr.Simple.Data.nowDebris, BuildToolPanel.targetDebrisNum[GameDataMgr.Simple.Data.lockNum]);
+                this.SchduleAni(Math.Max(0, GameDataMgr.Simple.Data.nowDebris - num), GameDataMgr.Simple.Data.nowDebris, BuildToolPanel.targetDebrisNum[GameDataMgr.Simple.Data.lockNum]);
             }
             Singlton<MainGame>.Instance.PlayEffect("effect_flyTool", this.debriProgress.transform.parent);
         });
