@@ -76,9 +76,8 @@ public class ChangeSkinTools
         target.GetComponentsInChildren<SkinnedMeshRenderer>().ToList().ForEach(
             obj =>
             {
-                // This destroys only the renderer components, at the end of the frame. Their
-                // GameObjects stay in the hierarchy.
-                Object.Destroy(obj);
+                // This destroys the renderers' GameObjects, at the end of the frame.
+                Object.Destroy(obj.gameObject);
             }
         );
 
@@ -225,8 +224,8 @@ public class ChangeSkinTools
             {
                 if (obj.gameObject.name != "SpyVest")
                 {
-                    // Only the component is destroyed. Its empty GameObject stays under the rig.
-                    Object.DestroyImmediate(obj);
+                    // The renderer's GameObject is removed from the rig with it.
+                    Object.DestroyImmediate(obj.gameObject);
                 }
             }
         );

@@ -19,7 +19,7 @@ public class ConbinMaterials
         for (int i = 0; i < meshFilters.Length; i++)
         {
             CombineInstance combineInstance = new CombineInstance();
-            combineInstance.mesh = meshFilters[i].mesh;
+            combineInstance.mesh = meshFilters[i].sharedMesh;
             // Captured here, before the source object is recycled or destroyed below.
             // CombineMeshes bakes the vertices with this world matrix.
             combineInstance.transform = meshFilters[i].transform.localToWorldMatrix;

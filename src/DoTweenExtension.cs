@@ -12,8 +12,7 @@ public static class DoTweenExtension
     public static void TextJump(this Text mtext, float oldtext, float newText, float durtion, System.Action onComplete)
     {
         var mseq = DOTween.Sequence();
-        // Kept after completion, so it stays alive until it is killed.
-        mseq.SetAutoKill(false);
+        mseq.SetAutoKill(true);
         mseq.Append(DOTween.To((value) =>
         {
             mtext.text = value.GetFloat(1).ToString();

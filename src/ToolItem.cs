@@ -73,9 +73,7 @@ public class ToolItem : MonoBehaviour
                     {
                         descriptionText.text = "<color=#5983aa>锻造中</color>";
                     }
-                    // This check also matches nowIndex == lockNum, so the forging label set just
-                    // above gives way to the unlocked one here.
-                    if (nowIndex <= GameDataMgr.Simple.Data.lockNum)
+                    if (nowIndex < GameDataMgr.Simple.Data.lockNum)
                     {
                         descriptionText.text = "<color=#5983aa>已解锁</color>";
                     }
@@ -89,7 +87,7 @@ public class ToolItem : MonoBehaviour
                 }
                
             }
-            if (!isChoose &&GameDataMgr.Simple.Data.WorkerOnceBricks != nowIndex+1)
+            if (!isChoose &&GameDataMgr.Simple.Data.WorkerOnceBricks != nowIndex+1 && nowIndex < GameDataMgr.Simple.Data.lockNum)
             {
                 descriptionText.text = "<color=#5983aa>已解锁</color>";
             }
