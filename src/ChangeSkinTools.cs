@@ -76,9 +76,8 @@ public class ChangeSkinTools
         target.GetComponentsInChildren<SkinnedMeshRenderer>().ToList().ForEach(
             obj =>
             {
-                // This destroys only the renderer components, at the end of the frame. Their
-                // GameObjects stay in the hierarchy.
-                Object.Destroy(obj);
+                // This destroys the renderers' GameObjects, at the end of the frame.
+                Object.Destroy(obj.gameObject);
             }
         );
 
@@ -145,15 +144,15 @@ public class ChangeSkinTools
     }
 
     /// <summary>
-    /// Existing renderers under the rig are kept here. Only the children of child 0 are removed
-    /// before both sets are rebuilt.
+    /// Existing renderers under the rig and the children of child 0 are removed before both sets
+    /// are rebuilt.
     /// </summary>
     public static void ChangeSkinPlayer(Transform target, Transform source)
     {
 
         Transform Zhuanshen = target.GetChild(0);
         target = target.GetChild(1).GetComponentInChildren<SkinnedMeshRenderer>().transform.parent;
-        target.GetComponentsInChildren<SkinnedMeshRenderer>();
+        target.GetComponentsInChildren<SkinnedMeshRenderer>().ToList().ForEach(obj => Object.DestroyImmediate(obj.gameObject));
         SkinnedMeshRenderer[] sourceSkins = source.GetComponentsInChildren<SkinnedMeshRenderer>();
         // DestroyImmediate detaches a child at once, so the loop runs backwards. Counting upward
         // would skip every other child as the indices shift.
@@ -225,8 +224,8 @@ public class ChangeSkinTools
             {
                 if (obj.gameObject.name != "SpyVest")
                 {
-                    // Only the component is destroyed. Its empty GameObject stays under the rig.
-                    Object.DestroyImmediate(obj);
+                    // The renderer's GameObject is removed from the rig with it.
+                    Object.DestroyImmediate(obj.gameObject);
                 }
             }
         );

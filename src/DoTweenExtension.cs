@@ -12,13 +12,13 @@ public static class DoTweenExtension
     public static void TextJump(this Text mtext, float oldtext, float newText, float durtion, System.Action onComplete)
     {
         var mseq = DOTween.Sequence();
-        // Kept after completion, so it stays alive until it is killed.
-        mseq.SetAutoKill(false);
-        // Always counts over a fixed 4 seconds.
+        mseq.SetAutoKill(true);
         mseq.Append(DOTween.To((value) =>
         {
             mtext.text = value.GetFloat(1).ToString();
-        }, oldtext, newText, 4));
+        }, oldtext, newText, durtion));
+        // Runs after the count finishes. A null onComplete is allowed.
+        mseq.AppendCallback(() => onComplete?.Invoke());
     }
 
     /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Tool.Utils.Sign;
+using UnityEngine;
 using Xunit;
 
 /// <summary>Rules of the game's helpers: day and time arithmetic, the 7-day sign-in, parse failures.</summary>
@@ -69,5 +70,44 @@ public class HelperRulesTests : DataDirTest
         Assert.Equal(0d, Tool.Extension.TryParseExtension.TryParseDouble("1e400x"));
         Assert.Equal(0.35f, Tool.Extension.TryParseExtension.TryParseFloat("0.35"));
         Assert.Equal(2.5f, 2.46f.GetFloat(1));
+    }
+
+    [Fact]
+    public void TextJumpCountsOverItsDurationThenCallsBack()
+    {
+        var text = new GameObject("Text").AddComponent<UnityEngine.UI.Text>();
+        bool done = false;
+        text.TextJump(0, 10, 1, () => done = true);
+        Engine.Run(1.1f);
+        Assert.Equal(("10", true), (text.text, done));
+    }
+
+    [Fact]
+    public void ChangingThePlayersSkinTwiceLeavesOneSet()
+    {
+        var player = new GameObject("Player").transform;
+        new GameObject("Zhuanshen").transform.SetParent(player);
+        var rig = new GameObject("Rig").transform;
+        rig.SetParent(player);
+        new GameObject("Body").AddComponent<SkinnedMeshRenderer>().transform.SetParent(rig);
+        var source = new GameObject("Skin").transform;
+        new GameObject("Coat").AddComponent<SkinnedMeshRenderer>().transform.SetParent(source);
+        ChangeSkinTools.ChangeSkinPlayer(player, source);
+        ChangeSkinTools.ChangeSkinPlayer(player, source);
+        Assert.Single(rig.GetComponentsInChildren<SkinnedMeshRenderer>());
+    }
+
+    [Fact]
+    public void CoinFlightLandsWithinItsReportedDurationAndStopsSpinning()
+    {
+        var coins = new System.Collections.Generic.List<Transform>();
+        for (int i = 0; i < 10; i++) coins.Add(new GameObject("Coin").transform);
+        bool done = false;
+        Tool.Utils.Animation.AnimationOnScripts.CoinFlyAni_UI(coins, Vector3.zero, Vector3.one * 100, out _, out float duration, _ => { }, () => done = true);
+        Engine.Run(duration + 0.2f);
+        Assert.True(done);
+        float landed = coins[9].eulerAngles.y;
+        Engine.Run(0.5f);
+        Assert.Equal(landed, coins[9].eulerAngles.y);
     }
 }

@@ -29,6 +29,18 @@ public class PanelRuleTests : DataDirTest
     }
 
     [Fact]
+    public void GuidePointShownAgainAfterHidingShowsItsArrow()
+    {
+        var guide = new GuideModelV1(new GameObject("Canvas").transform);
+        var target = new GameObject("Target").transform;
+        guide.ShowGuidePoint(GuideModelV1.DirPointType.Down_Right, Vector2.zero, target);
+        guide.HideGuidePoint();
+        guide.ShowGuidePoint(GuideModelV1.DirPointType.Down_Right, Vector2.zero, target);
+        Assert.Equal(1f, guide.mGuideModel_V.DirpointCenterPoint.GetComponent<CanvasGroup>().alpha);
+        guide.Destroy();
+    }
+
+    [Fact]
     public void FinishingALevelOpensTheNextOnTheMapAndClosesItself()
     {
         var complex = GameDataMgr.Complex.Data;
@@ -179,7 +191,7 @@ public class PanelHostTests : IDisposable
         // Settings closed and opened again within its 0.25 s close animation stays open.
         var s = Play(income + "wait 1;show;" + get + income + income + income + income + income + income + "wait 1;show;" + get
             + settings + "wait 1;click " + Ui + "SettingPanel(Clone)/closeBtn;" + settings + "wait 1;show;click " + Ui + "SettingPanel(Clone)/soundToggle;click " + Ui + "SettingPanel(Clone)/closeBtn;wait 1;"
-            + qa + "Item/Btn;wait 1;" + qa + "Item(Clone)/Btn;wait 1;click " + Ui + "BuildPreviewPanel(Clone)/OKBtn;back;show;"
+            + qa + "Item/Btn;wait 1;" + qa + "Item(Clone)/Btn;wait 1;" + qa + "Item(Clone)[14]/Btn;click " + Ui + "BuildPreviewPanel(Clone)/OKBtn;back;show;"
             + "click " + Ui + "ExitPanel(Clone)/sureBtn;show");
         Assert.Contains("LevelUpPanel(Clone)/titleText: 金币不足", s[1]);
         Assert.Contains("LevelUpPanel(Clone)/coinText: +555", s[1]);
@@ -192,6 +204,7 @@ public class PanelHostTests : IDisposable
         string simple = Saved(Simple.key);
         Assert.Contains("\"SoundSwitch\":false", simple);
         Assert.Contains("\"AddCoinFreeRemain\":1", simple);
+        Assert.Contains("\"SpeedLevel\":10,", simple);
         Assert.Matches("\"Coin\":(9|1[0-9])[0-9]{2}\\.", simple);
     }
 
@@ -220,5 +233,15 @@ public class PanelHostTests : IDisposable
         Assert.Contains("\"BuildToolIsGiveFreeVideo\":true", Saved("Simple_day_key"));
         // The strokes passed the bar's first red node (20 % of 800): a fifth packet, one of them opened.
         Assert.Contains("\"CollectReds\":5,\"OpenedReds\":1", Saved("BuildTools_Collect"));
+    }
+
+    [Fact]
+    public void AwayFragmentsThatFinishTheLastToolAreAddedOnce()
+    {
+        Seed(Simple.key, "{\"GuideNowStep\":15,\"lockNum\":3,\"nowDebris\":999}");
+        Seed("playerprefs", "{\"Simple_MakingLevelkey\":2,\"BuildBackgound_Localkey\":5}");
+        Play("click " + Ui + "BuildPreviewPanel(Clone)/OKBtn;click " + Main + "buildBtn;wait 10");
+        Assert.Contains("\"lockNum\":4", Saved(Simple.key));
+        Assert.Contains("\"BuildBackgound_Localkey\":0", Saved("playerprefs"));
     }
 }

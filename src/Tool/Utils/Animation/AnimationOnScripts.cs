@@ -70,12 +70,12 @@ namespace Tool.Utils.Animation
         }
         /// <summary>
         /// Worked numbers: delayTime = 0.3 + 0.75 + 0.5 = 1.55. With 10 coins, durationTime = 1.55
-        /// * 10 * 0.03 = 0.465.
+        /// + 9 * 0.03 = 1.82, when the last coin lands.
         /// </summary>
         public static void CoinFlyAni_UI(List<Transform> mlist, Vector3 startPos, Vector3 endPos, out float delayTime, out float durationTime, Action<Transform> mtranCallback, Action onComplete)
         {
             delayTime = OneMove + TwoMove + DelayTime;
-            durationTime = delayTime * mlist.Count * EveyrTimeDis;
+            durationTime = delayTime + (mlist.Count - 1) * EveyrTimeDis;
             for (int i = 0; i < mlist.Count; i++)
             {
                 int index = i;
@@ -87,9 +87,8 @@ namespace Tool.Utils.Animation
                 Observable.Timer(TimeSpan.FromSeconds(i * EveyrTimeDis)).Subscribe(_ =>
                 {
                     uicoin.position = startPos;
-                    // The spin loops forever and nothing here stops it. It keeps running on the
-                    // transform after the coin arrives.
-                    uicoin.DORotate(mrotation, 1, RotateMode.FastBeyond360)
+                    // The spin loops until the coin arrives at endPos.
+                    var spin = uicoin.DORotate(mrotation, 1, RotateMode.FastBeyond360)
                     .SetEase(Ease.Linear).SetLoops(-1);
                     uicoin.DOMove(pos, OneMove).OnComplete(() =>
                     {
@@ -101,6 +100,7 @@ namespace Tool.Utils.Animation
                             {
                                 uicoin.DOMove(endPos, TwoMove).SetEase(Ease.Linear).OnComplete(() =>
                                 {
+                                    spin.Kill();
                                     uicoin.localScale = defaultScale;
                                     mtranCallback(uicoin);
                                     if (index == mlist.Count - 1)
@@ -115,6 +115,7 @@ namespace Tool.Utils.Animation
 
                             uicoin.DOMove(endPos, TwoMove).SetEase(Ease.Linear).OnComplete(() =>
                             {
+                                spin.Kill();
                                 uicoin.localScale = defaultScale;
                                 mtranCallback(uicoin);
                                 if (index == mlist.Count - 1)
