@@ -89,7 +89,7 @@ public class BrickMgr : Singlton<BrickMgr> , IBrickMgr
             return mList_BrickInfo;
         }
 
-        for (int i = 0; i < bricks; i++)
+        for (int i = 0; i < bricks && RemainAllBricks.Value > 0; i++)
         {
             // Unlike GetBrickInfo, null entries are kept here and still use up an index and a
             // count.

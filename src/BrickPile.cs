@@ -28,7 +28,7 @@ public class BrickPile : IBrickPile
     public BrickPile(int pointIndex, BrickPileScale pileScale = null)
     {
         // If the level has no such point, the constructor returns before building or subscribing,
-        // so mBrickParent stays null; Hide checks for that.
+        // so mBrickParent and mBricklist stay null; Show, Hide and Sub check for that.
         var pdata = MapDataGet.GetData(GameDataMgr.Simple.MakingLevel).BrickGetPointInfo(pointIndex);
         if (pdata == null)
         {
@@ -53,7 +53,7 @@ public class BrickPile : IBrickPile
         Singlton<MainGame>.Instance.IsGoldBrickBuff.Subscribe((value) =>
          {
              // A hidden pile gets no effect. Show later re-enables an effect that already exists.
-             if (!mBrickParent.gameObject.activeSelf)
+             if (value && !mBrickParent.gameObject.activeSelf)
              {
                  return;
              }
@@ -148,6 +148,10 @@ public class BrickPile : IBrickPile
     /// </summary>
     public void Sub(int bricks)
     {
+        if (mBricklist == null)
+        {
+            return;
+        }
         // Exactly one brick is removed whatever the argument is, hiding the last one still shown.
         // With 36 bricks, the 32nd removal leaves 4 and triggers a refill.
         mRemainBricks--;
@@ -179,6 +183,10 @@ public class BrickPile : IBrickPile
     /// </summary>
     public void Show()
     {
+        if (mBrickParent == null)
+        {
+            return;
+        }
         mBrickParent.gameObject.SetActive(true);
         // Showing a pile always refills it, so it appears full.
         IsAddingBricks.Value = true;
@@ -222,7 +230,11 @@ public class BrickPile : IBrickPile
     {
         var pdata = MapDataGet.GetData(GameDataMgr.Simple.MakingLevel).BrickGetPointInfo(PointIndex);
         // Moves the pile to the point from the current level's data, using the same offset as
-        // Init.
+        // Init. A level without that point leaves the pile where it is.
+        if (pdata == null || mBrickParent == null)
+        {
+            return;
+        }
         mBrickParent.position = UnitTrans.ToPosition(pdata.Info.MPosition) + mBrickPileDir;
     }
 

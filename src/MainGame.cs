@@ -963,9 +963,9 @@ public class MainGame : Singlton<MainGame>
     {
         if (msuperman != null)
         {
-            // Only entries with a live mSuperMan object return to the pool. The entry leaves the
-            // in-use list either way.
-            if (msuperman.mSuperMan != null)
+            // Only entries with a live mSuperMan object return to the pool, and only once. The entry
+            // leaves the in-use list either way.
+            if (msuperman.mSuperMan != null && !mList_Superman.Contains(msuperman))
             {
                 mList_Superman.Add(msuperman);
                 msuperman.mSuperMan.SetActive(false);
@@ -983,6 +983,7 @@ public class MainGame : Singlton<MainGame>
             var msuperman = mList_Superman[0];
             mList_Superman.Remove(msuperman);
             msuperman.Init(duration);
+            mList_Using.Add(msuperman);
         }
         else
         {
@@ -993,7 +994,7 @@ public class MainGame : Singlton<MainGame>
     }
     public void CleanAllUsingSuperman()
     {
-        for (int i = 0; i < mList_Using.Count; i++)
+        for (int i = mList_Using.Count - 1; i >= 0; i--)
         {
             var supemrman = mList_Using[i];
             supemrman.Exit();

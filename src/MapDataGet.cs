@@ -25,7 +25,7 @@ public class MapDataGet
 
         ProfilerSample.BeginSample("ResourceLoad");
         int trulevel = LoopMapMgr.Instance.GetTrueLevel(level);
-        string fileData = Resources.Load<TextAsset>(string.Format("LevelConfig/Level{0}", trulevel)).text;
+        string fileData = Resources.Load<TextAsset>(string.Format("LevelConfig/Level{0}", trulevel))?.text;
         ProfilerSample.EndSample();
         if (fileData == null)
         {
@@ -214,6 +214,7 @@ public class MapDataGet
             if (mdata_Pile == null)
             {
                 IDebug.LogError("获取路点路径数为空:" + pileIndex);
+                return 0;
             }
             return mdata_Pile.Count;
         }

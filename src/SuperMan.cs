@@ -37,6 +37,8 @@ public class SuperMan
 
     private Animator animator;
     private IDisposable mEampObserve;
+    private IDisposable mExitObserve;
+    private IDisposable mCompleteObserve;
 
     public void Init(float time)
     {
@@ -48,11 +50,11 @@ public class SuperMan
 
         Observable.Timer(TimeSpan.FromSeconds(mEnterTime)).Subscribe(_ => { StartMoveBrick(); });
 
-        Observable.Timer(TimeSpan.FromSeconds(mEnterTime + mRunTime)).Subscribe(_ => { Exit(); });
+        mExitObserve = Observable.Timer(TimeSpan.FromSeconds(mEnterTime + mRunTime)).Subscribe(_ => { Exit(); });
 
-        // Completing the building also calls Exit, so Exit can be reached both from this and from
-        // the timer above.
-        MainGame.Instance.IsCompleteBuild.Subscribe(value =>
+        // Completing the building also calls Exit. Exit disposes both this and the timer above, so
+        // neither reaches the helper again after it has left or been reused.
+        mCompleteObserve = MainGame.Instance.IsCompleteBuild.Subscribe(value =>
         {
             if (value) Exit();
         });
@@ -202,6 +204,8 @@ public class SuperMan
 
     public void Exit()
     {
+        mExitObserve?.Dispose();
+        mCompleteObserve?.Dispose();
         if (animator == null) return;
         animator.speed = 1;
         animator.SetTrigger("back");

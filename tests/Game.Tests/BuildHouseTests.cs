@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Newtonsoft.Json.Linq;
 using UniRx;
 using UnityEngine;
@@ -129,5 +130,59 @@ public class BuildHouseTests : DataDirTest
         Assert.Equal((1, 1), (hundreds, completes));
         Assert.Equal(2, GameDataMgr.Simple.MakingLevel);
         Assert.True(new Complex().Data.mDic_BuildingInfo[1].IsCompleted);
+    }
+
+    [Fact]
+    public void EachSupermanLeavesOnceAndStopLogicSendsAllInUseBackToThePool()
+    {
+        GameDataMgr.Init();
+        new GameObject("BrickPilePoint1");
+        Singlton<MainGame>.SetInstance(null);
+        var game = MainGame.Instance;
+        int Flying() => UnityEngine.Object.FindObjectsOfType<Animator>().Count(a => a.transform.root.name == "Superman(Clone)" && a.gameObject.activeInHierarchy);
+        // A superman that left as the build completed, taken again from the pool, flies its whole new run.
+        game.VideoShowSuperMan(1, 1f);
+        game.IsCompleteBuild.Value = true;
+        game.IsCompleteBuild.Value = false;
+        Engine.Run(1.5f);
+        game.VideoShowSuperMan(1, 10f);
+        Engine.Run(2);
+        Assert.Equal(1, Flying());
+        game.CleanAllUsingSuperman();
+        // Stop logic sends off every superman in use, new or taken from the pool.
+        for (int round = 0; round < 2; round++)
+        {
+            game.VideoShowSuperMan(1, 10f);
+            game.VideoShowSuperMan(1, 10f);
+            Assert.Equal(2, Flying());
+            game.CleanAllUsingSuperman();
+            Assert.Equal(0, Flying());
+        }
+        // Their fly-off timers do not pool them a second time.
+        Engine.Run(1.5f);
+        for (int i = 0; i < 3; i++) game.VideoShowSuperMan(1, 10f);
+        Assert.Equal(3, Flying());
+        game.CleanAllUsingSuperman();
+    }
+
+    [Fact]
+    public void RestoringMoreBricksThanRemainGivesThoseThatRemain()
+    {
+        GameDataMgr.Init();
+        var bricks = new BrickMgr();
+        bricks.Init(1);
+        Assert.Equal(30, bricks.GetRecoverBuildingGetBrick(35).Count);
+        Assert.Equal(0, bricks.RemainAllBricks.Value);
+    }
+
+    [Fact]
+    public void APileThatTheLevelLacksHasNoPathsAndIgnoresSubtractShowAndReset()
+    {
+        GameDataMgr.Init();
+        Assert.Equal(0, MapDataGet.GetData(1).GetBrickPileMovePaths(2));
+        var pile = new BrickPile(2);
+        pile.Sub(1);
+        pile.Show();
+        pile.CheckPos();
     }
 }
