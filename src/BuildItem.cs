@@ -221,7 +221,7 @@ public class BuildItem : MonoBehaviour
                     Coin.gameObject.SetActive(true);
                 }
             }
-        });
+        }).AddTo(this);
     }
     public void Exit()
     {

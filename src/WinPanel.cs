@@ -83,15 +83,20 @@ public class WinPanel : BasePanel
         ShowPanel();
         Main.localScale = Vector3.one;
         GameAdControl.Instance.ShowBanner("banner");
+        if (meffect != null)
+        {
+            meffect.gameObject.SetActive(true);
+        }
     }
     public override void OnPause()
     {
         HidePanel();
         GameAdControl.Instance.HideBanner();
 
-        if (effectinfo != null && meffect != null)
+        // The effect is only hidden: OnSume shows it again and OnExit recycles it.
+        if (meffect != null)
         {
-            effectinfo.RecycleEffect(meffect);
+            meffect.gameObject.SetActive(false);
         }
     }
     public void ActiveRoatCamera()

@@ -25,13 +25,13 @@ public class Worker2 : Worker
         Singlton<MainGame>.Instance.UsingSkipType.Subscribe(vauleType =>
         {
             Singlton<MainGame>.Instance.UpdateUsingSkipType(this.transform, vauleType);
-        });
+        }).AddTo(this);
         SetEffect_jinbisan();
         SetEffect_Speedup();
         TalkSystemMgr.Instance.AddWorker(this.transform);
     }
 
-    protected static Quaternion GetQuaternion => mQuaternion;
+    protected static Quaternion GetQuaternion => Quaternion.Euler(mRotation);
     /// <summary>
     /// Static, so it is fetched once and shared by every Worker2.
     /// </summary>
@@ -215,10 +215,8 @@ public class Worker2 : Worker
             Vector3[] mMovePaths = Singlton<BrickMgr>.Instance.GetDoTweenPathByMovePath(
                 UsingBrickInfo[0].PathPointIndex,
                 mWorkerLevel);
-            // With true the distance from the last point back to the first is added, although the
-            // path is not closed. For points (0,0,0), (0,0,10), (0,0,20) that gives 40/4 = 10 s
-            // instead of 5 s.
-            float tTimer = GetOnceRunTime(mMovePaths, true);
+            // Only the distance walked counts, so the leg runs at the default speed.
+            float tTimer = GetOnceRunTime(mMovePaths, false);
             mUsingTweener = transform.DOPath(mMovePaths, tTimer, mDoPathType, PathMode.Full3D, 10).SetEase(Ease.Linear).OnWaypointChange(p =>
             {
                 transform.DOLookAt(mMovePaths[p], mRotationTime, AxisConstraint.Y).SetEase(mRotationType);

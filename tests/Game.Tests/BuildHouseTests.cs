@@ -185,4 +185,20 @@ public class BuildHouseTests : DataDirTest
         pile.Show();
         pile.CheckPos();
     }
+
+    [Fact]
+    public void ASkinChosenAfterAWorkerLeftMakesNoSkinForIt()
+    {
+        GameDataMgr.Init();
+        typeof(MainGame).GetMethod("InitWokerSpeedValue", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(MainGame.Instance, null);
+        MainGame.Instance.UpdateWorkerOnceMoveBricks(1);
+        var worker = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Worker/Worker"));
+        Engine.Frame();
+        UnityEngine.Object.Destroy(worker);
+        Engine.Frame();
+        int skins = UnityEngine.Object.FindObjectsOfType<SkinnedMeshRenderer>().Length;
+        MainGame.Instance.UsingSkipType.Value = SkipMgr.SkipType.DianWan;
+        MainGame.Instance.UsingSkipType.Value = SkipMgr.SkipType.Default;
+        Assert.Equal(skins, UnityEngine.Object.FindObjectsOfType<SkinnedMeshRenderer>().Length);
+    }
 }

@@ -40,6 +40,38 @@ public class PanelRuleTests : DataDirTest
     }
 
     [Fact]
+    public void AMapTileThatIsGoneNoLongerFollowsTheClock()
+    {
+        var info = GameDataMgr.Complex.Data.mDic_BuildingInfo[1];
+        info.IsCompleted = true;
+        info.buildCompletesTime = GameTime.GameClock.NowTimeListening.Value;
+        var item = new GameObject("Item");
+        new GameObject("point").transform.SetParent(item.transform);
+        var tile = item.AddComponent<BuildItem>();
+        tile.LevelIndex = 1;
+        var countdown = tile.cutDownCoin.gameObject.AddComponent<UnityEngine.UI.Text>();
+        Engine.Frame();
+        Assert.Equal("03:00", countdown.text);
+        UnityEngine.Object.Destroy(item);
+        Engine.Frame();
+        GameTime.GameClock.NowTimeListening.Value = info.buildCompletesTime.AddSeconds(10);
+        Assert.Equal("03:00", countdown.text);
+    }
+
+    [Fact]
+    public void TheWinPanelsFireworksComeBackWhenItResumes()
+    {
+        new GameObject("EffectPools").AddComponent<PathologicalGames.SpawnPool>();
+        typeof(MainGame).GetProperty("ShowingLevel").SetValue(MainGame.Instance, 1);
+        var panel = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UIPanel/WinPanel")).GetComponent<WinPanel>();
+        panel.OnEnter();
+        panel.OnPause();
+        panel.OnSume();
+        Assert.Contains(panel.GetComponentsInChildren<Transform>(), t => t.name.StartsWith("effect_shengliyanhua"));
+        panel.OnExit();
+    }
+
+    [Fact]
     public void SettingToggleIsSavedAndTurnsItsVolumeDown()
     {
         var panel = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UIPanel/SettingPanel")).GetComponent<SettingPanel>();
