@@ -59,6 +59,7 @@ public class BuildToop_M
 
     public void ActiveBackgroundBuild(float onceTime,int onceAddDebris)
     {
+        mBackgroundBuildObser?.Dispose();
         mBackgroundBuildObser = Observable.Interval(TimeSpan.FromSeconds(onceTime)).Subscribe(a => { });
     }
 

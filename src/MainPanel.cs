@@ -907,10 +907,13 @@ public class MainPanel : BasePanel
                   }));
 
               // 30 s matches mgoldBuffTime, so the sender returns to None when the gold brick buff
-              // ends.
+              // ends, unless another buff was offered meanwhile.
               Observable.Timer(TimeSpan.FromSeconds(mgoldBuffTime)).Subscribe(_ =>
               {
-                  Singlton<MainGame>.Instance.RandomVideoBuffSender.Value = VideoBuffType.None;
+                  if (Singlton<MainGame>.Instance.RandomVideoBuffSender.Value == VideoBuffType.GoldBrick)
+                  {
+                      Singlton<MainGame>.Instance.RandomVideoBuffSender.Value = VideoBuffType.None;
+                  }
               });
 
           }), new AndroidControl.Callback(() => { }));
@@ -994,7 +997,10 @@ public class MainPanel : BasePanel
             }));
         var mDis = Observable.Timer(TimeSpan.FromSeconds(mSupidermanBuffTime)).Subscribe(_ =>
         {
-            Singlton<MainGame>.Instance.RandomVideoBuffSender.Value = VideoBuffType.None;
+            if (Singlton<MainGame>.Instance.RandomVideoBuffSender.Value == VideoBuffType.SupremanIcon)
+            {
+                Singlton<MainGame>.Instance.RandomVideoBuffSender.Value = VideoBuffType.None;
+            }
         });
         AddDisposable(mDis);
     }
@@ -1059,6 +1065,7 @@ public class MainPanel : BasePanel
             // Kill(false) does not fire OnComplete, so the completion action is invoked by hand.
             // That way the buff panel still collapses when the countdown is cut short.
             mCountDownTween.Kill(false);
+            mCountDownTween = null;
             if (mEampCompleteActive != null)
             {
                 mEampCompleteActive();
@@ -1211,9 +1218,11 @@ public class MainPanel : BasePanel
         }
 
         // Drains linearly from full to empty over the buff time, e.g. 60 s for speed-up, 20 s for
-        // superman, 30 s for gold brick.
+        // superman, 30 s for gold brick. A countdown still running is replaced.
+        mCountDownTween?.Kill(false);
         mCountDownTween = VideBuffPublic_bg.DOFillAmount(0, time).SetEase(Ease.Linear).OnComplete(() =>
         {
+            mCountDownTween = null;
             if (mEampCompleteActive != null)
             {
                 mEampCompleteActive();

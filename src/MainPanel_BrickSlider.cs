@@ -117,7 +117,7 @@ public class MainPanel_BrickSlider : MonoBehaviour
 				var targer = (float)GetTipPointRectX(mShow * mRotio);
 				if (mRedIconRect.anchoredPosition.x != targer)
 				{
-					mRedIconRect.anchoredPosition = new Vector2(targer, mOrnametIconRect.anchoredPosition.y);
+					mRedIconRect.anchoredPosition = new Vector2(targer, mRedIconRect.anchoredPosition.y);
 				}
 			}
 			else

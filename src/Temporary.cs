@@ -185,7 +185,7 @@ public class Temporary : Worker2
                     mUsingTweener =
                         transform.DOPath(
                                 mv,
-                                GetOnceRunTime(mv, true, false),
+                                GetOnceRunTime(mv, false, false),
                                 mDoPathType,
                                 PathMode.Full3D,
                                 10)
