@@ -3,12 +3,9 @@ using UnityEngine;
 using DG.Tweening;
 using UniRx;
 using UnityEngine.UI;
-using UnityUI = UnityEngine.UI;
 
-// Token: 0x02000244 RID: 580
 public class BuildToolPanel : BasePanel
 {
-    // Token: 0x06001735 RID: 5941 RVA: 0x0005DA3F File Offset: 0x0005BC3F
     protected override void MAwake()
     {
         base.MAwake();
@@ -18,7 +15,6 @@ public class BuildToolPanel : BasePanel
         this.InitAni();
     }
 
-    // Token: 0x06001736 RID: 5942 RVA: 0x00067700 File Offset: 0x00065900
     private void Start()
     {
         this.onClickBtn.onClick.AddListener(delegate
@@ -110,7 +106,6 @@ public class BuildToolPanel : BasePanel
         });
         this.CheckRedsInfo();
     }
-    // Token: 0x06001737 RID: 5943 RVA: 0x000677F4 File Offset: 0x000659F4
     public void InitModeUI()
     {
         // From lockNum 4 only the current tool shows, centred, with the second slot and the
@@ -153,7 +148,6 @@ public class BuildToolPanel : BasePanel
         UnityEngine.Object.Destroy(this.uig2.GetChild(0).gameObject);
         UnityEngine.Object.Instantiate<GameObject>(Resources.Load<GameObject>("BuildScene/buildui" + GameDataMgr.Simple.Data.lockNum), this.uig2);
     }
-    // Token: 0x06001738 RID: 5944 RVA: 0x000679E8 File Offset: 0x00065BE8
     public override void OnEnter()
     {
         this.tenSpeedBtn.gameObject.SetActive(true);
@@ -173,25 +167,25 @@ public class BuildToolPanel : BasePanel
         // After 2 s, fragments forged while away are shown, popped, then added.
         Observable.Timer(UnRixTimeMgr.GetDelaySecondTime(2f)).Subscribe(delegate (long _)
         {
-            int num = Singlton<MainGame>.Instance.GetHadBuilds;
-            if (num > 0)
+            int awayDebris = Singlton<MainGame>.Instance.GetHadBuilds;
+            if (awayDebris > 0)
             {
                 this.BackAddDerisDir.transform.ShowCanvasGroup();
-                this.BackAddDerisDir.text = string.Format("后台锻造碎片数量:" + num, Array.Empty<object>());
+                this.BackAddDerisDir.text = "后台锻造碎片数量:" + awayDebris;
                 this.BackAddDerisDir.transform.DOScale(new Vector3(1.3f, 1.3f, 1.3f), 0.3f).OnComplete(delegate
                 {
                     this.BackAddDerisDir.transform.DOScale(Vector3.one, 0.3f).OnComplete(delegate
                     {
-                        Observable.Timer(TimeSpan.FromSeconds((double)1f)).Subscribe(delegate (long _1)
+                        Observable.Timer(TimeSpan.FromSeconds(1f)).Subscribe(delegate (long _1)
                         {
                             this.BackAddDerisDir.transform.HideCanvasGroup();
                         });
                         // The away count is added and animated only after the pop finishes, about
                         // 2.6 s after entering.
-                        this.AddDebris(num);
+                        this.AddDebris(awayDebris);
                         if (GameDataMgr.Simple.Data.lockNum < 4)
                         {
-                            this.SchduleAni(Math.Max(0, GameDataMgr.Simple.Data.nowDebris - num), GameDataMgr.Simple.Data.nowDebris, BuildToolPanel.targetDebrisNum[GameDataMgr.Simple.Data.lockNum]);
+                            this.SchduleAni(Math.Max(0, GameDataMgr.Simple.Data.nowDebris - awayDebris), GameDataMgr.Simple.Data.nowDebris, BuildToolPanel.targetDebrisNum[GameDataMgr.Simple.Data.lockNum]);
                         }
                         // Cleared so the same away count is not added again on the next entry.
                         Singlton<MainGame>.Instance.GetHadBuilds = 0;
@@ -319,7 +313,6 @@ public class BuildToolPanel : BasePanel
 
         this.CheckRedsInfo();
     }
-    // Token: 0x06001739 RID: 5945 RVA: 0x00067E8C File Offset: 0x0006608C
     private void InitBuildToolIsGiveFreeVideo()
     {
         // The icon shows only after the free boost in the SimpleDay data is used, marking that the
@@ -332,19 +325,17 @@ public class BuildToolPanel : BasePanel
         this.TenSpeedVideoIcon.SetActive(true);
     }
 
-    // Token: 0x0600173A RID: 5946 RVA: 0x00067EB3 File Offset: 0x000660B3
     private void InitAni()
     {
         this.mUpArea = base.transform.Find("Main/UpArea");
         this.mScrollView = base.transform.Find("Main/Scroll View");
         this.ExitAni();
     }
-    // Token: 0x0600173B RID: 5947 RVA: 0x00067EE4 File Offset: 0x000660E4
     private void EnterAni()
     {
         // Waits 0.3 s before sliding in. AddTo ties the timer to this object, so it is disposed
         // with it.
-        Observable.Timer(TimeSpan.FromSeconds((double)0.30000001f)).Subscribe(delegate (long _)
+        Observable.Timer(TimeSpan.FromSeconds(0.3f)).Subscribe(delegate (long _)
         {
             // Screens at least twice as tall as wide use their own Y positions; 2340 by 1080 gives
             // about 2.17.
@@ -357,9 +348,9 @@ public class BuildToolPanel : BasePanel
                 RectTransform onClickBtnParentRect = this.onClickBtn.transform.parent.GetComponent<RectTransform>();
                 onClickBtnParentRect.DOAnchorPosX(290, this.mAniMoveTime, false).SetEase(this.mAniEnterEase);
                 onClickBtnParentRect.DOAnchorPosY(-610, 0, false);
-                RectTransform OpenRedBtn = this.OpenRedBtn.GetComponent<RectTransform>();
-                OpenRedBtn.DOAnchorPosX(-305.5f, this.mAniMoveTime, false).SetEase(this.mAniEnterEase);
-                OpenRedBtn.DOAnchorPosY(-432.2f, 0, false);
+                RectTransform openRedBtnRect = this.OpenRedBtn.GetComponent<RectTransform>();
+                openRedBtnRect.DOAnchorPosX(-305.5f, this.mAniMoveTime, false).SetEase(this.mAniEnterEase);
+                openRedBtnRect.DOAnchorPosY(-432.2f, 0, false);
             }
             else
             {
@@ -373,7 +364,6 @@ public class BuildToolPanel : BasePanel
             this.UpdataUI();
         }).AddTo(this);
     }
-    // Token: 0x0600173C RID: 5948 RVA: 0x00068114 File Offset: 0x00066314
     private void ExitAni()
     {
         if (Screen.height / TryParseExtension.IntToFloat(Screen.width) >= 2f)
@@ -386,9 +376,9 @@ public class BuildToolPanel : BasePanel
             RectTransform onClickBtnParentRect = this.onClickBtn.transform.parent.GetComponent<RectTransform>();
             onClickBtnParentRect.DOAnchorPosX(458, 0, false).SetEase(this.mAniEnterEase);
             onClickBtnParentRect.DOAnchorPosY(-610, 0, false);
-            RectTransform OpenRedBtn = this.OpenRedBtn.GetComponent<RectTransform>();
-            OpenRedBtn.DOAnchorPosX(-451.2f, 0, false).SetEase(this.mAniEnterEase);
-            OpenRedBtn.DOAnchorPosY(-432.2f, 0, false);
+            RectTransform openRedBtnRect = this.OpenRedBtn.GetComponent<RectTransform>();
+            openRedBtnRect.DOAnchorPosX(-451.2f, 0, false).SetEase(this.mAniEnterEase);
+            openRedBtnRect.DOAnchorPosY(-432.2f, 0, false);
         }
         else
         {
@@ -401,19 +391,16 @@ public class BuildToolPanel : BasePanel
         Singlton<MainGame>.Instance.IsShowAirbubbleCanvas(true);
     }
 
-    // Token: 0x0600173D RID: 5949 RVA: 0x00068314 File Offset: 0x00066514
     public override void OnPause()
     {
         base.OnPause();
     }
 
-    // Token: 0x0600173E RID: 5950 RVA: 0x0006831C File Offset: 0x0006651C
     public override void OnSume()
     {
         base.OnSume();
     }
 
-    // Token: 0x0600173F RID: 5951 RVA: 0x00068324 File Offset: 0x00066524
     public void JudgeDebris()
     {
         if (GameDataMgr.Simple.Data.lockNum == 4)
@@ -437,7 +424,6 @@ public class BuildToolPanel : BasePanel
         }
     }
 
-    // Token: 0x06001740 RID: 5952 RVA: 0x00068488 File Offset: 0x00066688
     public void UpDateToolUI()
     {
         for (int i = 0; i < this.boxParent.childCount; i++)
@@ -450,7 +436,6 @@ public class BuildToolPanel : BasePanel
         BuildScene.useBtn.Value = GameDataMgr.Simple.Data.WorkerOnceBricks - 1;
     }
 
-    // Token: 0x06001741 RID: 5953 RVA: 0x000684F4 File Offset: 0x000666F4
     public void UpdataUI()
     {
         // No target exists past lockNum 3, so the bar is not animated for the final tool.
@@ -461,19 +446,18 @@ public class BuildToolPanel : BasePanel
         this.UpDateToolUI();
     }
 
-    // Token: 0x06001742 RID: 5954 RVA: 0x00068540 File Offset: 0x00066740
     private void SchduleAni(int startValue, int endValue, int targetValue)
     {
         // The duration in seconds equals the fraction filled, so a full bar animates in 1 s and
         // 300 of 600 takes 0.5 s.
-        float num = (float)endValue / (float)targetValue;
+        float duration = (float)endValue / (float)targetValue;
 
         // startValue is the captured parameter, so the getter, setter and OnUpdate all read the
         // same value as it counts up.
         DOTween.To(() => startValue, delegate (int x)
         {
             startValue = x;
-        }, endValue, num).SetEase(Ease.Linear).OnUpdate(delegate
+        }, endValue, duration).SetEase(Ease.Linear).OnUpdate(delegate
         {
             this.debrisText.text = string.Format("{0}/{1}", startValue, targetValue);
             this.debriProgress.fillAmount = (float)startValue / (float)targetValue;
@@ -484,7 +468,6 @@ public class BuildToolPanel : BasePanel
         });
     }
 
-    // Token: 0x06001743 RID: 5955 RVA: 0x00068610 File Offset: 0x00066810
     public void FlyTools()
     {
         this.tempTool.sprite = this.toolSprite[GameDataMgr.Simple.Data.lockNum];
@@ -492,10 +475,10 @@ public class BuildToolPanel : BasePanel
         this.tempTool.transform.localPosition = Vector3.zero;
         this.tempTool.gameObject.SetActive(true);
         // Three fragments per forge while the tap speed-up is on, otherwise one.
-        int num = BuildScene.changeSpeed ? 3 : 1;
+        int debris = BuildScene.changeSpeed ? 3 : 1;
         // Data is updated and saved before the flight; the bar only catches up when the tool lands
         // 1 s later.
-        this.AddDebris(num);
+        this.AddDebris(debris);
         // orgirVt2 is indexed by lockNum - 1, so lockNum must be at least 1.
         this.tempTool.transform.localPosition = this.orgirVt2[GameDataMgr.Simple.Data.lockNum - 1];
         this.tempTool.transform.GetComponent<RectTransform>().DOAnchorPos(this.debriProgress.transform.parent.parent.GetComponent<RectTransform>().anchoredPosition, 1f, false).OnComplete(delegate
@@ -506,13 +489,12 @@ public class BuildToolPanel : BasePanel
             
             if (GameDataMgr.Simple.Data.lockNum < 4)
             {
-                this.SchduleAni(Math.Max(0, GameDataMgr.Simple.Data.nowDebris - num), GameDataMgr.Simple.Data.nowDebris, BuildToolPanel.targetDebrisNum[GameDataMgr.Simple.Data.lockNum]);
+                this.SchduleAni(Math.Max(0, GameDataMgr.Simple.Data.nowDebris - debris), GameDataMgr.Simple.Data.nowDebris, BuildToolPanel.targetDebrisNum[GameDataMgr.Simple.Data.lockNum]);
             }
             Singlton<MainGame>.Instance.PlayEffect("effect_flyTool", this.debriProgress.transform.parent);
         });
     }
 
-    // Token: 0x06001744 RID: 5956 RVA: 0x00068720 File Offset: 0x00066920
     public void AddDebris(int addvalue = 1)
     {
         AudioController.Play("BuildReward");
@@ -552,13 +534,11 @@ public class BuildToolPanel : BasePanel
         }
     }
 
-    // Token: 0x06001745 RID: 5957 RVA: 0x000687BC File Offset: 0x000669BC
     public override void OnEnter(object data)
     {
         base.OnEnter(data);
     }
 
-    // Token: 0x06001746 RID: 5958 RVA: 0x000687C5 File Offset: 0x000669C5
     public override void OnExit()
     {
         base.OnExit();
@@ -645,67 +625,39 @@ public class BuildToolPanel : BasePanel
     }
     #endregion
 
-    // Token: 0x04001130 RID: 4400
     public static int[] targetDebrisNum = new int[]
     {
         0,600,800,1000
     };
     private static float mSliderMoveTime = 1f;
-    // Token: 0x04001131 RID: 4401
     public Vector2[] orgirVt2;
-    // Token: 0x04001132 RID: 4402
     public Button closeBtn;
-    // Token: 0x04001133 RID: 4403
     public BuildScene buildScene;
-    // Token: 0x04001134 RID: 4404
     public Image debriProgress;
-    // Token: 0x04001135 RID: 4405
     public Text debrisText;
-    // Token: 0x04001136 RID: 4406
     public Sprite[] toolSprite;
-    // Token: 0x04001137 RID: 4407
     public Button tenSpeedBtn;
-    // Token: 0x04001138 RID: 4408
     public GameObject TenSpeedVideoIcon;
-    // Token: 0x04001139 RID: 4409
     public Image tempTool;
-    // Token: 0x0400113B RID: 4411
     public Transform uig1;
-    // Token: 0x0400113C RID: 4412
     public Transform uig2;
-    // Token: 0x0400113D RID: 4413
     private bool VideoSpeedIsActive;
-    // Token: 0x0400113E RID: 4414
     public Transform getToolPanel;
-    // Token: 0x0400113F RID: 4415
     public Button getToolButton;
-    // Token: 0x04001140 RID: 4416
     public Transform boxParent;
-    // Token: 0x04001142 RID: 4418
     private DG.Tweening.Core.TweenerCore<float, float, DG.Tweening.Plugins.Options.FloatOptions> mTenTotween;
-    // Token: 0x04001143 RID: 4419
     public static BuildToolPanel Instance { get; private set; }
-    // Token: 0x04001144 RID: 4420
     private Image mTenSpeedBtnBg;
-    // Token: 0x04001145 RID: 4421
     public Button onClickBtn;
-    // Token: 0x04001146 RID: 4422
     public Image ClickSpeedBg;
-    // Token: 0x04001147 RID: 4423
     public Transform BrackMask;
-    // Token: 0x04001148 RID: 4424
     public Transform DirPoint;
-    // Token: 0x04001149 RID: 4425
     public Transform PeopleIcon;
-    // Token: 0x0400114A RID: 4426
     public Transform PeopleDir;
-    // Token: 0x0400114B RID: 4427
     [Tooltip("后台自动增长的碎片提示")]
     public Text BackAddDerisDir;
 
-    // Token: 0x04001150 RID: 4432
     private Transform mUpArea;
-    // Token: 0x04001151 RID: 4433
     private Transform mScrollView;
 
     #region 打造道具页面的碎片进度条和红包进度条
