@@ -1,9 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// Callers receive the string values, so those must stay unchanged. The constant names can be
-/// renamed freely.
-/// </summary>
 public class AudioNameInfo
 {
     /// <summary>

@@ -84,23 +84,23 @@ public class BuildToolRedCollector
     {
         int count = 0;
         int nowDebris = GameDataMgr.Simple.Data.nowDebris;//当前碎片
-        int index1 = BuildToolPanel.targetDebrisNum[nowLockIndex];//第几级锁
+        int targetDebris = BuildToolPanel.targetDebrisNum[nowLockIndex];//第几级锁
         // Milestones sit at 20/40/60/80 percent of the level target, and the comparison is strict.
         // Example: target 1000 and 650 fragments passes 200, 400 and 600, giving 3. Exactly 200
         // does not count.
-        if (nowDebris > (index1*0.2f))
+        if (nowDebris > (targetDebris*0.2f))
         {
             count++;
         }
-        if (nowDebris > (index1 * 0.4f))
+        if (nowDebris > (targetDebris * 0.4f))
         {
             count++;
         }  
-        if (nowDebris > (index1 * 0.6f))
+        if (nowDebris > (targetDebris * 0.6f))
         {
             count++;
         }
-        if (nowDebris > (index1 * 0.8f))
+        if (nowDebris > (targetDebris * 0.8f))
         {
             count++;
         }

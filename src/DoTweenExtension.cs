@@ -68,7 +68,7 @@ public static class DoTweenExtension
         mseq.SetAutoKill(true);
         mseq.Append(DOTween.To((value) =>
         {
-            callbackValue((float)value);
+            callbackValue(value);
         }, startNumber, targetNumber, durtion));
     }
     #endregion

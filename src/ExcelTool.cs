@@ -11,18 +11,17 @@ public class ExcelTool
     public static void SaveAsLocalFile(string key, string text)
     {
         string dir = string.Format("{0}\\{1}.txt", Application.dataPath + CREAT_PATH, key);
-        string file = text;
         if (!File.Exists(dir))
         {
             StreamWriter sw = File.CreateText(dir);
-            sw.Write(file);
+            sw.Write(text);
             sw.Close();
         }
         else
         {
             // Clearing and then appending amounts to a full overwrite.
             File.WriteAllText(dir, string.Empty);
-            File.AppendAllText(dir, file);
+            File.AppendAllText(dir, text);
         }
     }
 
@@ -30,17 +29,16 @@ public class ExcelTool
     {
         // Here fileName is a subfolder of FileData, and key names the file.
         string dir = string.Format("{0}\\{1}.txt", Application.dataPath + "/Resources/FileData/" + fileName, key);
-        string file = text;
         if (!File.Exists(dir))
         {
             StreamWriter sw = File.CreateText(dir);
-            sw.Write(file);
+            sw.Write(text);
             sw.Close();
         }
         else
         {
             File.WriteAllText(dir, string.Empty);
-            File.AppendAllText(dir, file);
+            File.AppendAllText(dir, text);
         }
     }
   

@@ -48,10 +48,9 @@ public class GuideView : MonoBehaviour, ICanvasRaycastFilter
         RectTransform canvas = UIPanelManager.Instance.mUIFrameCanvas.GetComponent<RectTransform>();
         Vector2 canvasSize = canvas.sizeDelta;
         //将屏幕左上角的坐标移到画布中心
-        Vector2 temp = pointPos;
         Vector2 posSize;
-        posSize.x = temp.x - Screen.width/2;
-        posSize.y = temp.y - Screen.height/2;
+        posSize.x = pointPos.x - Screen.width/2;
+        posSize.y = pointPos.y - Screen.height/2;
         Vector2 uiPos;//目标击点的固定坐标
         // Offset from screen centre, scaled to canvas units. Screen 1080, canvas 720, x=1080 gives
         // 360.

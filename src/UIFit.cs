@@ -17,9 +17,9 @@ public class UIFit : MonoBehaviour
     }
     public static void MUIFit(int moveDis, UnityEngine.GameObject[] Fitobjs)
     {
-        var draio = (UnityEngine.Screen.height / TryParseExtension.IntToFloat(UnityEngine.Screen.width));
+        var ratio = (UnityEngine.Screen.height / TryParseExtension.IntToFloat(UnityEngine.Screen.width));
         // Only screens at least twice as tall as wide are shifted, e.g. 2340 by 1080 gives 2.17.
-        if (draio >= 2.0f)
+        if (ratio >= 2.0f)
         {
             foreach (var item in Fitobjs)
             {

@@ -75,7 +75,6 @@ public static class UnitExtension
 
     private static float GetPowsValue(int pows)
     {
-        float value = Mathf.Pow(10, pows);
-        return value;
+        return Mathf.Pow(10, pows);
     }
 }
