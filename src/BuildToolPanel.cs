@@ -450,7 +450,7 @@ public class BuildToolPanel : BasePanel
     {
         // The duration in seconds equals the fraction filled, so a full bar animates in 1 s and
         // 300 of 600 takes 0.5 s.
-        float duration = (float)endValue / (float)targetValue;
+        float duration = (float)endValue / targetValue;
 
         // startValue is the captured parameter, so the getter, setter and OnUpdate all read the
         // same value as it counts up.
@@ -460,7 +460,7 @@ public class BuildToolPanel : BasePanel
         }, endValue, duration).SetEase(Ease.Linear).OnUpdate(delegate
         {
             this.debrisText.text = string.Format("{0}/{1}", startValue, targetValue);
-            this.debriProgress.fillAmount = (float)startValue / (float)targetValue;
+            this.debriProgress.fillAmount = (float)startValue / targetValue;
         }).OnComplete(delegate
         {
             // The red tip is placed only once the count reaches its end value.

@@ -53,7 +53,7 @@ public class MSliderControl : MonoBehaviour
         }
         else if (value < 0.8f)
         {
-            rect.anchoredPosition = mPointRec.anchoredPosition + new Vector2(00f, -27f);
+            rect.anchoredPosition = mPointRec.anchoredPosition + new Vector2(0f, -27f);
         }
         else
         {
