@@ -66,7 +66,7 @@ public class UI_CunqianguanPanel : MonoBehaviour
                     SetItemInfo(mWithdrawTrans, mUIShowInfo);
                     // Value is in yuan at 10000 coins per yuan, so a 0.3 tier subtracts 3000
                     // coins. This runs even when the success reply carries code 209.
-                    CunqianguanMgr.Instance.SubCoin((int)(mUIShowInfo.Value * 10000f));
+                    CunqianguanMgr.Instance.SubCoin((int)(mUIShowInfo.Value * CunqianguanMgr.CoinRatio));
                     RefreshUI_Coin();
                     // A successful reply with code 209 keeps the coin deduction but skips the
                     // success panel and the withdraw log.

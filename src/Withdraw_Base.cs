@@ -162,7 +162,7 @@ public class WithdrawBtnBase : MonoBehaviour
             {
                 // The condition area opens only when the red coins exceed the amount in coins and
                 // the order check passes. An amount of 0.3 needs more than 3 000 coins.
-                if (GameDataSender.MGameRedCoin.Value > value.WithdrawValue * 10_000 
+                if (GameDataSender.MGameRedCoin.Value > value.WithdrawValue * GameDataSender.GameRedCoinsToRmbRotaio 
                     && Withdraw_mgr.Instance.IsWithdrawValue(WithdrawValue)
                     && !ConditionShowing)
                 {

@@ -53,7 +53,7 @@ public class Withdraw_Get : MonoBehaviour
 
         // Amount in coins at 10 000 per unit: 0.3, 0.4 and 0.5 map to 3000, 4000 and 5000. Any
         // other amount sends "item1".
-        int mShowValue = (int)(Withdraw_mgr.Instance.ChangeVlaue.Value * 10_000);
+        int mShowValue = (int)(Withdraw_mgr.Instance.ChangeVlaue.Value * GameDataSender.GameRedCoinsToRmbRotaio);
         // Blocks repeat taps for 2 seconds. The button re-enables on the timer whatever the
         // result.
         WithdrawBtn.interactable = false;
