@@ -107,8 +107,7 @@ public class LottryPanel : BasePanel
         // Each sign-in child reads piecesNum by its index, so there can be at most 7 children.
         for (int i = 0; i < signParent.childCount; i++)
         {
-            int j = i;
-            signParent.GetChild(j).GetComponent<PhoneItem>().RefreshSelf(j, piecesNum[j]);
+            signParent.GetChild(i).GetComponent<PhoneItem>().RefreshSelf(i, piecesNum[i]);
         }
 
         // A spin is free while this counter is 0 or 1; each free spin adds one, so after two free

@@ -63,7 +63,7 @@ public class OnLine_M
         {
             if (GameTime.GameClock.NowTime.Date != mData.ResetTime)
             {
-                mData = new OnLineData(GameTime.GameClock.NowTime.GetTimeSpan_day(), mDic_GetState, 0); ;
+                mData = new OnLineData(GameTime.GameClock.NowTime.GetTimeSpan_day(), mDic_GetState, 0);
             }
             else
             {

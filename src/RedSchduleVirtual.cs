@@ -103,10 +103,9 @@ public class RedSchduleVirtual
 
     public static void ShareSchdule_VideoBtn(Action<bool> videoSuccess)
     {
-        var videoInstance = GameAdControl.Instance;
         // videoSuccess is only invoked, with true, from the first callback; the other two handlers
         // are null.
-        videoInstance.ShowRwAd("daily_award_video",
+        GameAdControl.Instance.ShowRwAd("daily_award_video",
         () =>
         {
             videoSuccess.Invoke(true);

@@ -494,13 +494,11 @@ public class ShareConfigInfoMgr
 {
     public static ShareRedSchdule GetInfo(int key)
     {
-        var mV = EasyExcelExtension.EffDataMgr.Get<ShareRedSchdule>(key);
-        return mV;
+        return EasyExcelExtension.EffDataMgr.Get<ShareRedSchdule>(key);
     }
     public static List<ShareRedSchdule> GetInfoList()
     {
-        var mV = EasyExcelExtension.EffDataMgr.GetList<ShareRedSchdule>();
-        return mV;
+        return EasyExcelExtension.EffDataMgr.GetList<ShareRedSchdule>();
     }
 
     /// <summary>

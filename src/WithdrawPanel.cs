@@ -342,7 +342,6 @@ public class WithdrawPanel : BasePanel
                 UmengDisMgr.Instance.CountOnPeoples("withdraw_suc", mkeyValue);
                 Singlton<MainGame>.Instance.UpdateGameRmb(-btninfo.WithdrawValue);
                 this.InitDefaultChange();
-                var mNowKey = Singlton<Withdraw_RedSchduleMgr>.Instance.GetNowWithrawKey;
                 WithdrawSuccessPanel.ShowValue = btninfo.WithdrawValue;
                 UIPanelManager.Instance.PushPanel(PanelType.WithdrawSuccessPanel, false);
                 // Red packet progress restarts at zero after each stage payout.
@@ -360,7 +359,6 @@ public class WithdrawPanel : BasePanel
                 UmengDisMgr.Instance.CountOnPeoples("withdraw_suc", mkeyValue);
                 Singlton<MainGame>.Instance.UpdateGameRmb(-btninfo.WithdrawValue);
                 this.InitDefaultChange();
-                var mNowKey = Singlton<Withdraw_RedSchduleMgr>.Instance.GetNowWithrawKey;
                 Singlton<Withdraw_RedSchduleMgr>.Instance.NowRedSchdule.Value = 0f;
             }
             switch (error.Code)

@@ -84,7 +84,7 @@ public class WithdrawSignPanel :BasePanel
             }
             else
             {
-                mItemShow = (UnityEngine.Object.Instantiate(mItem, mItem.parent, false) as Transform).GetComponent<WithdrawSignItem>();
+                mItemShow = UnityEngine.Object.Instantiate(mItem, mItem.parent, false).GetComponent<WithdrawSignItem>();
             }
             UpdateItemUI(mItemShow, mconfig);
             mDic_info_item.Add(mconfig, mItemShow);

@@ -289,10 +289,7 @@ namespace UIDayReward
 
         public Info GetInfo(string withdrawKey)
         {
-            
-            Info info = mDic_id_info.TryGet(withdrawKey);
-            
-            return info;
+            return mDic_id_info.TryGet(withdrawKey);
         }
 
         /// <summary>
