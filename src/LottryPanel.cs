@@ -299,12 +299,12 @@ public class LottryPanel : BasePanel
 
     public void StartTurn(int rangeNum, TweenCallback callback = null, params Sprite[] sprites)
     {
-        float num = 0;
+        float angle = 0;
 
         // Five full turns plus the slot angle, in integer math. With 6 slots, slot 2 gives 1800 +
         // 720/6 = 1920 degrees.
-        num += 1800 + rangeNum * 360 / probability.Length;
+        angle += 1800 + rangeNum * 360 / probability.Length;
 
-        transTurntableTrans.DOLocalRotate(new Vector3(0, 0, num), 2, RotateMode.FastBeyond360).OnComplete(callback);
+        transTurntableTrans.DOLocalRotate(new Vector3(0, 0, angle), 2, RotateMode.FastBeyond360).OnComplete(callback);
     }
 }

@@ -110,7 +110,7 @@ public class RedSchdulePanel : MonoBehaviour
         foreach (var item in mDic_key_redschduleItem)
         {
             // Looked up once per item and captured by that item's click handler.
-            RedSchduleTabel io = RedSchduleInfoMgr.RedSchdule.GetTabelInfo(item.Key);
+            RedSchduleTabel info = RedSchduleInfoMgr.RedSchdule.GetTabelInfo(item.Key);
             item.Value.SetClickTypeCall(mclickType =>
             {
                 switch (mclickType)
@@ -123,17 +123,17 @@ public class RedSchdulePanel : MonoBehaviour
                         break;
                     case RedSchduleItem.BtnType.Yes:
                         {
-                            RedSchduleVirtual.PushWithdraw(io.WithdrawKey, pushState =>
+                            RedSchduleVirtual.PushWithdraw(info.WithdrawKey, pushState =>
                             {
                                 // Counted for every reply, successful or not.
-                                UmengDisMgr.Instance.CountOnPeoples("mrjl_get", io.lines.ToString());
+                                UmengDisMgr.Instance.CountOnPeoples("mrjl_get", info.lines.ToString());
                                 if (pushState)
                                 {
                                     // A successful withdrawal is recorded first, so the refresh
                                     // then hides this row.
                                     RedSchduleInfoMgr.RedSchdule.UpdateWithdrawInfo(item.Key,true);
                                     //更新条目
-                                    SetListItenUIInfo(item.Value, io, RedSchduleInfoMgr.RedSchdule.MCommonData.Level);
+                                    SetListItenUIInfo(item.Value, info, RedSchduleInfoMgr.RedSchdule.MCommonData.Level);
                                 }
                             });
                         }
@@ -154,9 +154,9 @@ public class RedSchdulePanel : MonoBehaviour
     {
         foreach (var item in mDic_key_redschduleItem)
         {
-            RedSchduleTabel io = RedSchduleInfoMgr.RedSchdule.GetTabelInfo(item.Key);
+            RedSchduleTabel info = RedSchduleInfoMgr.RedSchdule.GetTabelInfo(item.Key);
             //更新界面数据===条目UI数据更新
-            SetListItenUIInfo(item.Value, io, RedSchduleInfoMgr.RedSchdule.MCommonData.Level);
+            SetListItenUIInfo(item.Value, info, RedSchduleInfoMgr.RedSchdule.MCommonData.Level);
         } 
     }
 }

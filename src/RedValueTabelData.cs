@@ -35,18 +35,18 @@ public class RedValueTabelData
 
     public float GetGameRedCoin(int nowRedCoin)
     {
-        int redRmb = 0;
+        int redCoin = 0;
         foreach (var item in mDic_GameRedCoin_Section)
         {
             if (item.Key[0] <= nowRedCoin && nowRedCoin < item.Key[1])
             {
                 // The int Range excludes Max, so Min 10 and Max 20 gives 10 to 19. The float Range
                 // above includes both ends.
-                redRmb = UnityEngine.Random.Range(item.Value[0], item.Value[1]);
+                redCoin = UnityEngine.Random.Range(item.Value[0], item.Value[1]);
                 break;
             }
         }
-        return redRmb;
+        return redCoin;
     }
 
     public RedValueTabelData()

@@ -60,13 +60,13 @@ public class ShareSchdulePanel : MonoBehaviour
 
             RedSchduleVirtual.ShareSchdule_VideoBtn((isSuccess)=>{
                 
-                // Count and remaining text change only after a successful video; mid is the value
+                // Count and remaining text change only after a successful video; videos is the value
                 // from AddVideoNumbers passed on to GameDayRewardVideoClicks.
                 if(isSuccess){
-                    int mid = 0;
-                    Singlton<ShareRedSchduleData>.Instance.AddVideoNumbers(1,out mid);
+                    int videos = 0;
+                    Singlton<ShareRedSchduleData>.Instance.AddVideoNumbers(1,out videos);
                     //Umeng上报
-                    Singlton<MainGame>.Instance.GameDayRewardVideoClicks.Value = mid;
+                    Singlton<MainGame>.Instance.GameDayRewardVideoClicks.Value = videos;
                     UmengDisMgr.Instance.CountOnPeoples("mrjl_video",Singlton<ShareRedSchduleData>.Instance.mCommonData.MDaydata.RemainVideos.ToString());
                     //更新视频UI
                     todayData = Singlton<ShareRedSchduleData>.Instance.mCommonData.MDaydata;
