@@ -65,20 +65,20 @@ public class OnLineControl : Singlton<OnLineControl>
         // gives (400-300)/(600-300) = 0.33. Any other node is measured from node index 2.
         if (timeNode == OnLineTimeNode[0])
         {
-            return Mathf.Clamp((float)mNowRuntime / (float)timeNode, 0, 1);
+            return Mathf.Clamp((float)mNowRuntime / timeNode, 0, 1);
 
         }
         else if (timeNode == OnLineTimeNode[1])
         {
-            return Mathf.Clamp((float)(mNowRuntime - OnLineTimeNode[0]) / (float)(timeNode - OnLineTimeNode[0]) ,0,1);
+            return Mathf.Clamp((float)(mNowRuntime - OnLineTimeNode[0]) / (timeNode - OnLineTimeNode[0]) ,0,1);
         }    
         else if (timeNode == OnLineTimeNode[2])
         {
-            return Mathf.Clamp((float)(mNowRuntime - OnLineTimeNode[1]) / (float)(timeNode - OnLineTimeNode[1]) , 0, 1);
+            return Mathf.Clamp((float)(mNowRuntime - OnLineTimeNode[1]) / (timeNode - OnLineTimeNode[1]) , 0, 1);
         }    
         else
         {
-            return Mathf.Clamp((float)(mNowRuntime - OnLineTimeNode[2]) / (float)(timeNode - OnLineTimeNode[2]) , 0, 1);
+            return Mathf.Clamp((float)(mNowRuntime - OnLineTimeNode[2]) / (timeNode - OnLineTimeNode[2]) , 0, 1);
         }
     }
 }

@@ -208,7 +208,7 @@ public class ShareSchdulePanel : MonoBehaviour
                 }
             }
             // Fill is out of 100: 37 completed gives 0.37, while the text shows the plain count.
-            SliderValue.fillAmount = (float)mCurrentComplexCount / (float)targetLevel;
+            SliderValue.fillAmount = (float)mCurrentComplexCount / targetLevel;
             SliderText.text = string.Format("已通过{0}关",mCurrentComplexCount);
         }).AddTo(this);
 

@@ -191,8 +191,7 @@ public class WithdrawSignDataMgr
         get {
             var mtimespan = GameTime.GameClock.NowTime.GetTimeSpan_day();
             var firstTime = mData.FristEnterTime;
-            int continuousDays = (int)(mtimespan - firstTime).TotalDays;
-            return continuousDays;
+            return (int)(mtimespan - firstTime).TotalDays;
         }
     }
     /// <summary>

@@ -223,7 +223,7 @@ public class WithdrawSignPanel :BasePanel
                     mstate = WithdrawSignItem.State.Runing;
                 }
 
-                mWithdrawSingItem.SetPanelInfo(mstate, minfo.Dir,(float)mdays/(float)minfo.targetValue, mdays + "/" + minfo.targetValue, minfo.WithdrawValue, delegate
+                mWithdrawSingItem.SetPanelInfo(mstate, minfo.Dir,(float)mdays/minfo.targetValue, mdays + "/" + minfo.targetValue, minfo.WithdrawValue, delegate
                 {
                     if (mstate == WithdrawSignItem.State.Runing)
                     {
