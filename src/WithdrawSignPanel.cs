@@ -84,7 +84,7 @@ public class WithdrawSignPanel :BasePanel
             }
             else
             {
-                mItemShow = (UnityEngine.Object.Instantiate(mItem, mItem.parent, false) as Transform).GetComponent<WithdrawSignItem>();
+                mItemShow = UnityEngine.Object.Instantiate(mItem, mItem.parent, false).GetComponent<WithdrawSignItem>();
             }
             UpdateItemUI(mItemShow, mconfig);
             mDic_info_item.Add(mconfig, mItemShow);
@@ -223,7 +223,7 @@ public class WithdrawSignPanel :BasePanel
                     mstate = WithdrawSignItem.State.Runing;
                 }
 
-                mWithdrawSingItem.SetPanelInfo(mstate, minfo.Dir,(float)mdays/(float)minfo.targetValue, mdays + "/" + minfo.targetValue, minfo.WithdrawValue, delegate
+                mWithdrawSingItem.SetPanelInfo(mstate, minfo.Dir,(float)mdays/minfo.targetValue, mdays + "/" + minfo.targetValue, minfo.WithdrawValue, delegate
                 {
                     if (mstate == WithdrawSignItem.State.Runing)
                     {
