@@ -12,7 +12,7 @@ public class BasePanel : MonoBehaviour
     private float mEnterAniTime = 0.3f;
     private float mExitAniTime = 0.1f;
     private IDisposable mExitTimer;
-    protected CanvasGroup yt;
+    protected CanvasGroup canvasGroup;
     [Tooltip("如果勾选,该面板不会被退出")]
     [Header("是否为基础面板")]
     public bool IsBasePanel;
@@ -31,10 +31,10 @@ public class BasePanel : MonoBehaviour
         }
 
         // The CanvasGroup is guaranteed before MAwake and OnExit use it.
-        yt = GetComponent<CanvasGroup>();
-        if (yt == null)
+        canvasGroup = GetComponent<CanvasGroup>();
+        if (canvasGroup == null)
         {
-            yt = gameObject.AddComponent<CanvasGroup>();
+            canvasGroup = gameObject.AddComponent<CanvasGroup>();
         }
 
         MAwake();
@@ -94,7 +94,7 @@ public class BasePanel : MonoBehaviour
     {
         // Input is disabled first so clicks during the close animation are ignored; the 0.25
         // second wait lets the Close clip play.
-        yt.interactable = false;
+        canvasGroup.interactable = false;
         if (Main.GetComponent<Animator>() != null)
         {
             Main.GetComponent<Animator>().Play("Close");

@@ -280,12 +280,12 @@ public class GameShareRed : BasePanel {
     /// <param name="isShow"></param>
 	void IsShowPanel(bool isShow)
 	{
-		if (yt == null)
+		if (canvasGroup == null)
 		{
-            yt = transform.GetComponent<CanvasGroup>();
-            if (yt == null)
+            canvasGroup = transform.GetComponent<CanvasGroup>();
+            if (canvasGroup == null)
             {
-                yt = gameObject.AddComponent<CanvasGroup>();
+                canvasGroup = gameObject.AddComponent<CanvasGroup>();
             }
         }
         // ExitAni leaves Main at scale 0, so it is restored before showing.
@@ -293,10 +293,10 @@ public class GameShareRed : BasePanel {
         {
             Main.localScale = Vector3.one;
         }
-        yt.DOFade(isShow ? 1 : 0, 0.2f);
+        canvasGroup.DOFade(isShow ? 1 : 0, 0.2f);
         // Input is switched at once, while the alpha fades over 0.2 s.
-        yt.interactable = isShow;
-        yt.blocksRaycasts = isShow;
+        canvasGroup.interactable = isShow;
+        canvasGroup.blocksRaycasts = isShow;
 	}
 
     /// <summary>

@@ -17,12 +17,12 @@ public class LoadScensePanel : BasePanel
     /// </summary>
     protected override void MAwake()
     {
-        yt = transform.GetComponent<CanvasGroup>();
-        if (yt== null)
+        canvasGroup = transform.GetComponent<CanvasGroup>();
+        if (canvasGroup== null)
         {
-            yt = gameObject.AddComponent<CanvasGroup>();
+            canvasGroup = gameObject.AddComponent<CanvasGroup>();
         }
-        yt.alpha = 0;
+        canvasGroup.alpha = 0;
     }
     /// <summary>
     /// The tween path cleanup is skipped on the first entry only. Later entries clear paths left
@@ -104,15 +104,15 @@ public class LoadScensePanel : BasePanel
     {
         if (isShow)
         {
-            yt.alpha = 1;
-            yt.interactable = true;
-            yt.blocksRaycasts = true;
+            canvasGroup.alpha = 1;
+            canvasGroup.interactable = true;
+            canvasGroup.blocksRaycasts = true;
         }
         else
         {
-            yt.alpha = 0;
-            yt.interactable = false;
-            yt.blocksRaycasts = false;
+            canvasGroup.alpha = 0;
+            canvasGroup.interactable = false;
+            canvasGroup.blocksRaycasts = false;
         }
     }
 }

@@ -321,12 +321,12 @@ public class WithdrawSignPanel :BasePanel
 
     private void IsShowPanel(bool isShow)
     {
-        if (yt == null)
+        if (canvasGroup == null)
         {
-            yt = transform.GetComponent<CanvasGroup>();
-            if (yt == null)
+            canvasGroup = transform.GetComponent<CanvasGroup>();
+            if (canvasGroup == null)
             {
-                yt = gameObject.AddComponent<CanvasGroup>();
+                canvasGroup = gameObject.AddComponent<CanvasGroup>();
             }
         }
         if (Main != null)
@@ -336,9 +336,9 @@ public class WithdrawSignPanel :BasePanel
                 Main.localScale = Vector3.one;
             }
         }
-        yt.DOFade(isShow ? 1 : 0, 0.2f);
-        yt.interactable = isShow;
-        yt.blocksRaycasts = isShow;
+        canvasGroup.DOFade(isShow ? 1 : 0, 0.2f);
+        canvasGroup.interactable = isShow;
+        canvasGroup.blocksRaycasts = isShow;
     }
 
     private Dictionary<RectTransform, float> mDic_chiitem_x = null;
