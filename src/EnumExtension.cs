@@ -1,0 +1,9 @@
+using System;
+
+public static class EnumExtension
+{
+    public static int GetEnumLength(Type e)
+    {
+        return Enum.GetNames(e).Length;
+    }
+}
