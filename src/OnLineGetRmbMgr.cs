@@ -71,7 +71,7 @@ public class OnLineGetRmbMgr
 		{
 			DateTime nowTime = GameTime.GameClock.NowTime;
 			// No saved entry yields null, which starts fresh data dated now.
-			mConditionData = SaveGame.Load<ConditioData>("OnLineGetRmbMgr_Condition2Info_key");
+			mConditionData = SaveGame.Load<ConditioData>(Key);
 			if (mConditionData == null)
 			{
 				mConditionData = new ConditioData(nowTime);
@@ -103,12 +103,12 @@ public class OnLineGetRmbMgr
 
 		public void SaveData()
 		{
-			SaveGame.Save("OnLineGetRmbMgr_Condition2Info_key", mConditionData);
+			SaveGame.Save(Key, mConditionData);
 		}
 
 		public void CleanData()
 		{
-			SaveGame.Delete("OnLineGetRmbMgr_Condition2Info_key");
+			SaveGame.Delete(Key);
 			LoadData();
 		}
 
@@ -171,7 +171,7 @@ public class OnLineGetRmbMgr
 	/// <summary>
 	/// Matches AllRunSeconds &gt;= 28800.
 	/// </summary>
-	public bool IsArriveTarget => mData.LastDayRunAllSeconds + mData.TodayRunSeconds >= 28800;
+	public bool IsArriveTarget => mData.LastDayRunAllSeconds + mData.TodayRunSeconds >= AllMaxSeconds;
 
 	public Condition2Info mCondition2Info { get; private set; }
 
@@ -190,7 +190,7 @@ public class OnLineGetRmbMgr
 	private void LoadData()
 	{
 		DateTime nowTime = GameTime.GameClock.NowTime;
-		mData = SaveGame.Load<Data>("OnlineGetRmbMgr_key");
+		mData = SaveGame.Load<Data>(DataKey);
 		if (mData == null)
 		{
 			mData = new Data();
@@ -209,12 +209,12 @@ public class OnLineGetRmbMgr
 
 	public void SaveData()
 	{
-		SaveGame.Save("OnlineGetRmbMgr_key", mData);
+		SaveGame.Save(DataKey, mData);
 	}
 
 	public static void CleanData()
 	{
-		SaveGame.Delete("OnlineGetRmbMgr_key");
+		SaveGame.Delete(DataKey);
 		Instance.mCondition2Info.CleanData();
 		// Saved data is only reloaded while playing. Accessing Instance may create the manager
 		// first.
@@ -235,7 +235,7 @@ public class OnLineGetRmbMgr
 		{
 			// Once today's time is clamped to exactly 3600, this tick stops recomputing and
 			// saving, so the day stays full.
-			if (mData.TodayRunSeconds != 3600)
+			if (mData.TodayRunSeconds != ToDayMaxSeconds)
 			{
 				// Today's total is the value saved when this session started plus real seconds
 				// elapsed since then. For example, 1000 saved, offset 20 and realtimeSinceStartup
@@ -251,8 +251,8 @@ public class OnLineGetRmbMgr
 	{
 		// Each day adds at most one hour, so the 28800-second total needs at least eight days of
 		// play.
-		mData.TodayRunSeconds = Mathf.Clamp(mData.TodayRunSeconds, 0, 3600);
-		if (mData.LastDayRunAllSeconds + mData.TodayRunSeconds >= 28800)
+		mData.TodayRunSeconds = Mathf.Clamp(mData.TodayRunSeconds, 0, ToDayMaxSeconds);
+		if (mData.LastDayRunAllSeconds + mData.TodayRunSeconds >= AllMaxSeconds)
 		{
 			RunTimeStr.Value = TargetStr;
 		}
