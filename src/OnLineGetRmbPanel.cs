@@ -44,11 +44,11 @@ public class OnLineGetRmbPanel : BasePanel
 		{
 			OnLineTime.text = value;
 			// Fill is the total seconds over 28800. For example, 14400 gives 0.5.
-			SliderValue.fillAmount = (float)OnLineGetRmbMgr.Instance.AllRunSeconds / 28800f;
+			SliderValue.fillAmount = (float)OnLineGetRmbMgr.Instance.AllRunSeconds / OnLineGetRmbMgr.AllMaxSeconds;
 			int nowHourse = OnLineGetRmbMgr.Instance.AllRunSeconds / 3600;
-			int num = OnLineGetRmbMgr.Instance.AllRunSeconds % 3600;
+			int secondsIntoHour = OnLineGetRmbMgr.Instance.AllRunSeconds % 3600;
 			// This fires when the total is an exact multiple of an hour, including zero.
-			if (num == 0)
+			if (secondsIntoHour == 0)
 			{
 				UmengDisMgr.Instance.CountOnPeoples("level_online", nowHourse.ToString());
 			}
