@@ -97,17 +97,17 @@ public class MapPanel : BasePanel
 		base.OnEnter();
 		RefreshMap();
 		UIMapMgr.Instance.MakeIndex.Value = GameDataMgr.Simple.MakingLevel;
-		int num = Singlton<MainGame>.Instance.MakingLevel.Value;
-		// The level is capped at 29, so Points[num - 1] reaches index 28 at most. A level below 1
+		int level = Singlton<MainGame>.Instance.MakingLevel.Value;
+		// The level is capped at 29, so Points[level - 1] reaches index 28 at most. A level below 1
 		// would give a negative index.
-		if (num >= 30)
+		if (level >= 30)
 		{
-			num = 29;
+			level = 29;
 		}
 		// Setting null first makes the property emit even when the same point is assigned again.
 		// The subscriber ignores null.
 		ViewChangeHourse.Value = null;
-		ViewChangeHourse.Value = MAutoMoveView.Points[num - 1];
+		ViewChangeHourse.Value = MAutoMoveView.Points[level - 1];
 		AudioController.Stop("BGM2");
 		AudioPlay.Play("MapBgm");
 		Singlton<MainGame>.Instance.IsShowAirbubbleCanvas(isShow: false);
@@ -163,7 +163,7 @@ public class MapPanel : BasePanel
 	{
 		foreach (GameObject mShowEffect in mShowEffectList)
 		{
-			mShowEffect.gameObject.SetActive(value: true);
+			mShowEffect.SetActive(value: true);
 		}
 		mShowEffectList.Clear();
 	}
@@ -171,28 +171,28 @@ public class MapPanel : BasePanel
 	private void InitView()
 	{
 		int width = Screen.width;
-		int num = MAutoMoveView.Points.Length;
-		mDic_Hourse_Pos = new Dictionary<Transform, float>(num);
-		for (int i = 0; i < num; i++)
+		int pointCount = MAutoMoveView.Points.Length;
+		mDic_Hourse_Pos = new Dictionary<Transform, float>(pointCount);
+		for (int i = 0; i < pointCount; i++)
 		{
-			Transform transform = MAutoMoveView.Points[i];
+			Transform point = MAutoMoveView.Points[i];
 			float value = 0f;
-			RectTransform component = transform.GetComponent<RectTransform>();
+			RectTransform rect = point.GetComponent<RectTransform>();
 			// The content is shifted so the point sits half a screen further from centre. For
 			// example, width 1080 and x 600 give -1140, and x -300 gives 840.
-			if (component.anchoredPosition.x > 0f)
+			if (rect.anchoredPosition.x > 0f)
 			{
-				value = (component.anchoredPosition.x + (float)width * 0.5f) * -1f;
+				value = (rect.anchoredPosition.x + width * 0.5f) * -1f;
 			}
 			else
 			{
-				value = (component.anchoredPosition.x - (float)width * 0.5f) * -1f;
+				value = (rect.anchoredPosition.x - width * 0.5f) * -1f;
 			}
-			mDic_Hourse_Pos.Add(transform, value);
+			mDic_Hourse_Pos.Add(point, value);
 		}
 		ViewChangeHourse.Subscribe(delegate(Transform value)
 		{
-			if (!(value == null))
+			if (value != null)
 			{
 				AutoMoveView(value);
 			}

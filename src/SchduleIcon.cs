@@ -100,19 +100,19 @@ public class SchduleIcon : MonoBehaviour
 
 	private void UpdateWithdrawValue()
 	{
-		float num = 0f;
+		float targetValue = 0f;
 		// This shows the first entry not yet withdrawn, in dictionary order, or 0 if every entry
 		// is withdrawn.
-		foreach (KeyValuePair<string, WithdrawInfo> mDic_WithdrawInfoDatum in GameDataMgr.Complex.Data.mDic_WithdrawInfoData)
+		foreach (KeyValuePair<string, WithdrawInfo> item in GameDataMgr.Complex.Data.mDic_WithdrawInfoData)
 		{
-			if (!mDic_WithdrawInfoDatum.Value.IsWithdrawed)
+			if (!item.Value.IsWithdrawed)
 			{
-				num = mDic_WithdrawInfoDatum.Value.value;
+				targetValue = item.Value.value;
 				break;
 			}
 		}
-		mTargetValue = num;
-		TargetValue.text = $"{num.ToString("0.00")}元";
+		mTargetValue = targetValue;
+		TargetValue.text = $"{targetValue.ToString("0.00")}元";
 		CompleteText.text = "可提现:" + mTargetValue + "元";
 	}
 }
