@@ -33,8 +33,8 @@ public class UIStackMgr<T>  {
         mCanvas = canvas;
         // Expects a JSON array of {Type, Path}. A Type that is not a name in T makes Enum.Parse
         // throw, and a repeated Type makes Add throw, so the constructor fails on either.
-        var jsonD = (JsonMapper.ToObject<List<JsonAttribute>>(pathJson));
-        foreach (var item in jsonD)
+        var entries = JsonMapper.ToObject<List<JsonAttribute>>(pathJson);
+        foreach (var item in entries)
         {
             var t = (T)System.Enum.Parse(typeof(T), item.Type);
             mDic_panelPath.Add(t, item.Path);
@@ -68,11 +68,11 @@ public class UIStackMgr<T>  {
         if (mStack.Count == 0)
         {
             // t must be listed in the path JSON, because GetPanel returns null otherwise.
-            var _p = GetPanel(t);
-            mStack.Push(_p);
-            _p.Enter();
+            var firstPanel = GetPanel(t);
+            mStack.Push(firstPanel);
+            firstPanel.Enter();
             // Draws the entered panel above its siblings under the canvas.
-            _p.transform.SetAsLastSibling();
+            firstPanel.transform.SetAsLastSibling();
 
             //加入点击事件
             UIStackExit.AddDicPop(() => {
@@ -83,15 +83,15 @@ public class UIStackMgr<T>  {
 
         //如果已经存在界面 关闭
         mStack.Peek().Pause(isShowLastPanel);
-        UIStackBasePanel uiStack_ClickExit = null;
+        UIStackBasePanel cachedPanel = null;
 
         // A cached panel is reused instead of being instantiated again.
-        mDic_Stack.TryGetValue(t, out uiStack_ClickExit);
-        if (uiStack_ClickExit != null)
+        mDic_Stack.TryGetValue(t, out cachedPanel);
+        if (cachedPanel != null)
         {
-            mStack.Push(uiStack_ClickExit);
-            uiStack_ClickExit.Enter();
-            uiStack_ClickExit.transform.SetAsLastSibling();
+            mStack.Push(cachedPanel);
+            cachedPanel.Enter();
+            cachedPanel.transform.SetAsLastSibling();
 
             //加入点击事件
             UIStackExit.AddDicPop(() => {
@@ -100,10 +100,10 @@ public class UIStackMgr<T>  {
             return;
         }
 
-        var _p_ = GetPanel(t);
-        mStack.Push(_p_);
-        _p_.Enter();
-        _p_.transform.SetAsLastSibling();
+        var newPanel = GetPanel(t);
+        mStack.Push(newPanel);
+        newPanel.Enter();
+        newPanel.transform.SetAsLastSibling();
 
         //加入点击事件
         UIStackExit.AddDicPop(() => {
@@ -127,46 +127,46 @@ public class UIStackMgr<T>  {
         //如果堆栈为空，
         if (mStack.Count == 0)
         {
-            var _p = GetPanel(t);
-            mStack.Push(_p);
-            _p.Enter();
-            _p.transform.SetAsLastSibling();
+            var firstPanel = GetPanel(t);
+            mStack.Push(firstPanel);
+            firstPanel.Enter();
+            firstPanel.transform.SetAsLastSibling();
 
             //加入点击事件
             UIStackExit.AddDicPop(() => {
                 mInstance.Pop();
             });
 
-            return _p.transform;
+            return firstPanel.transform;
         }
 
         //如果已经存在界面 关闭
         mStack.Peek().Pause(isShowLastPanel);
-        UIStackBasePanel _p__2 = null;
-        mDic_Stack.TryGetValue(t, out _p__2);
-        if (_p__2 != null)
+        UIStackBasePanel cachedPanel = null;
+        mDic_Stack.TryGetValue(t, out cachedPanel);
+        if (cachedPanel != null)
         {
-            mStack.Push(_p__2);
-            _p__2.Enter();
-            _p__2.transform.SetAsLastSibling();
+            mStack.Push(cachedPanel);
+            cachedPanel.Enter();
+            cachedPanel.transform.SetAsLastSibling();
 
             //加入点击事件
             UIStackExit.AddDicPop(() => {
                 mInstance.Pop();
             });
-            return _p__2.transform;
+            return cachedPanel.transform;
         }
 
-        var _p_ = GetPanel(t);
-        mStack.Push(_p_);
-        _p_.Enter();
-        _p_.transform.SetAsLastSibling();
+        var newPanel = GetPanel(t);
+        mStack.Push(newPanel);
+        newPanel.Enter();
+        newPanel.transform.SetAsLastSibling();
 
         //加入点击事件
         UIStackExit.AddDicPop(() => {
             mInstance.Pop();
         });
-        return _p_.transform;
+        return newPanel.transform;
     }
     /// <summary>
     /// 出栈
@@ -203,29 +203,29 @@ public class UIStackMgr<T>  {
     UIStackBasePanel GetPanel(T t)
     {
         // A panel is instantiated at most once per type and is then served from the cache.
-        UIStackBasePanel _p = null;
-        mDic_Stack.TryGetValue(t, out _p);
-        if (_p != null)
+        UIStackBasePanel cached = null;
+        mDic_Stack.TryGetValue(t, out cached);
+        if (cached != null)
         {
-            return _p;
+            return cached;
         }
 
-        string _path = null;
-        mDic_panelPath.TryGetValue(t, out _path);
-        if (_path != null)
+        string path = null;
+        mDic_panelPath.TryGetValue(t, out path);
+        if (path != null)
         {
             // The path is relative to a Resources folder and has no extension. The instance is
             // parented to mCanvas.
-            var g = MonoBehaviour.Instantiate(Resources.Load<GameObject>(_path), mCanvas);
-            var x = g.GetComponent<UIStackBasePanel>();
+            var go = MonoBehaviour.Instantiate(Resources.Load<GameObject>(path), mCanvas);
+            var panel = go.GetComponent<UIStackBasePanel>();
             // A prefab without a UIStackBasePanel gets a plain one added, so every cached entry
             // has the component.
-            if (x == null)
+            if (panel == null)
             {
-                x = g.AddComponent<UIStackBasePanel>();
+                panel = go.AddComponent<UIStackBasePanel>();
             }
-            mDic_Stack.Add(t, x);
-            return x;
+            mDic_Stack.Add(t, panel);
+            return panel;
         }
         IDebug.LogWarning("路径为空,请检查...");
         return null;
