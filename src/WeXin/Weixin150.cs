@@ -144,13 +144,13 @@ namespace WeXin
 
         public void GetGameInfo(Action<Root> callback, Action<ErrorCode> faildCallback)
         {
-            WeChat_AndroidHelps.Callback CallbackCallback = delegate (string message)
+            WeChat_AndroidHelps.Callback onComplete = delegate (string message)
             {
                 // LitJson maps the reply onto Root by member name, so the property names of the
                 // classes above must match the JSON keys exactly.
                 callback(LitJson.JsonMapper.ToObject<Root>(message));
             };
-            WeChat_AndroidHelps.Callback CallbackFaild = delegate (string message)
+            WeChat_AndroidHelps.Callback onFail = delegate (string message)
             {
                 //0:获取数据失败
                 string[] ss = message.Split(':');
@@ -159,8 +159,8 @@ namespace WeXin
                 errorCode.Info = ss[1];
                 faildCallback(errorCode);
             };
-            WeChat_AndroidHelps.Instance.CompleteCallback = CallbackCallback;
-            WeChat_AndroidHelps.Instance.FaildCallback = CallbackFaild;
+            WeChat_AndroidHelps.Instance.CompleteCallback = onComplete;
+            WeChat_AndroidHelps.Instance.FaildCallback = onFail;
             Wechat.Instance.CallAndroidFunc("GetGameInfo");
         }
 
@@ -192,13 +192,13 @@ namespace WeXin
 
         public void IsWeixinLogin(Action<bool> callback)
         {
-            WeChat_AndroidHelps.Callback Callback = delegate (string message)
+            WeChat_AndroidHelps.Callback onComplete = delegate (string message)
             {
                 // Only the exact reply "1" means signed in. Any other text, including an empty
                 // one, gives false.
                 callback(message == "1");
             };
-            WeChat_AndroidHelps.Instance.CompleteCallback = Callback;
+            WeChat_AndroidHelps.Instance.CompleteCallback = onComplete;
             Wechat.Instance.CallAndroidFunc("IsWeixinLogin");
         }
 
@@ -213,7 +213,7 @@ namespace WeXin
         public void PushGameInfo(PushGameInfoType PushType, int typeVaue, string gamedata, Action<bool> pushState, Action<string> faildMessage = null)
         {
             gamedata = null;
-            WeChat_AndroidHelps.Callback Callback = delegate (string message)
+            WeChat_AndroidHelps.Callback onComplete = delegate (string message)
             {
                 // "1" is the only success reply. Any other text is passed on as the failure
                 // message, when a listener is given.
@@ -232,7 +232,7 @@ namespace WeXin
                 }
             };
 
-            WeChat_AndroidHelps.Instance.CompleteCallback = Callback;
+            WeChat_AndroidHelps.Instance.CompleteCallback = onComplete;
             switch (PushType)
             {
                 case PushGameInfoType.None:
@@ -258,7 +258,7 @@ namespace WeXin
 
         public void SubmitGameInfo(int logdays, int logtype, int playerlevel, int redCoins, int videos, int gameLevels,string withdrawKey, float schduleValue, Action<bool> pushState, Action<string> faildMessage = null)
         {
-            WeChat_AndroidHelps.Callback Callback = delegate (string message)
+            WeChat_AndroidHelps.Callback onComplete = delegate (string message)
             {
                 if (message == "1")
                 {
@@ -276,7 +276,7 @@ namespace WeXin
                 }
             };
 
-            WeChat_AndroidHelps.Instance.CompleteCallback = Callback;
+            WeChat_AndroidHelps.Instance.CompleteCallback = onComplete;
             Wechat.Instance.CallAndroidFunc2("SubmitGameInfoAll", withdrawKey, schduleValue);
         }
 
@@ -294,7 +294,7 @@ namespace WeXin
                 ShowPublicTip.Instance.Show(_errorCode.Info);
                 return;
             }
-            WeChat_AndroidHelps.Callback CallbackCallback = delegate (string message)
+            WeChat_AndroidHelps.Callback onComplete = delegate (string message)
             {
                 State(true);
                 // The remaining count drops only on a success reply and is saved at once, so a
@@ -302,7 +302,7 @@ namespace WeXin
                 GameDataMgr.SimpleDay.Data.RemainsWtidraw--;
                 GameDataMgr.SimpleDay.SaveData();
             };
-            WeChat_AndroidHelps.Callback CallbackFaild = delegate (string message)
+            WeChat_AndroidHelps.Callback onFail = delegate (string message)
             {
                 //0:获取数据失败
                 State(false);
@@ -312,8 +312,8 @@ namespace WeXin
                 errorCode.Info = ss[1];
                 errorcode(errorCode);
             };
-            WeChat_AndroidHelps.Instance.CompleteCallback = CallbackCallback;
-            WeChat_AndroidHelps.Instance.FaildCallback = CallbackFaild;
+            WeChat_AndroidHelps.Instance.CompleteCallback = onComplete;
+            WeChat_AndroidHelps.Instance.FaildCallback = onFail;
             // In the Windows editor the key argument is not sent.
             if (Application.platform == RuntimePlatform.WindowsEditor)
             {
@@ -327,12 +327,12 @@ namespace WeXin
 
         public void WeixinTixianHistory(Action<Root_Hisotry> succCallback, Action<string> faildInfo)
         {
-            WeChat_AndroidHelps.Callback CallbackCallback = delegate (string message)
+            WeChat_AndroidHelps.Callback onComplete = delegate (string message)
             {
                 succCallback(LitJson.JsonMapper.ToObject<Root_Hisotry>(message));
             };
 
-            WeChat_AndroidHelps.Instance.CompleteCallback = CallbackCallback;
+            WeChat_AndroidHelps.Instance.CompleteCallback = onComplete;
 
             if (Application.platform == RuntimePlatform.WindowsEditor)
             {
