@@ -120,9 +120,7 @@ public class GameAdControl
     public void CountOnLineTime(int seconds)
     {
         // The backend takes milliseconds: 90 seconds is sent as 90000.
-        int sd = seconds * 1000;
-
-        mADControlBase.CountOnLineTime(sd);
+        mADControlBase.CountOnLineTime(seconds * 1000);
     }
 
     public void GetSDKInfo(AndroidControl.Message message)

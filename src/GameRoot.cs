@@ -135,7 +135,7 @@ public class GameRoot : MonoBehaviour
             {
                 // Any value other than "1" hides the button. A response that parses to null leaves
                 // the current value.
-                mIsShowStartBtn = mStartBtn.paramValue == "1" ? true : false;
+                mIsShowStartBtn = mStartBtn.paramValue == "1";
                 IDebug.Log("获取启动开关数据:" + mIsShowStartBtn);
             }
         }

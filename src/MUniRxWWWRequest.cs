@@ -45,8 +45,7 @@ public class MUniRxWWWRequest : MonoBehaviour
     {
         UnityWebRequest request = UnityWebRequest.Get(url);
         yield return request.SendWebRequest();
-        bool IsNetRequestError = request.isNetworkError;
-        if (IsNetRequestError || request.isHttpError)
+        if (request.isNetworkError || request.isHttpError)
         {
             IDebug.Log(request.error);
             callback(request.error, false);

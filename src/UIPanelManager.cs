@@ -32,7 +32,7 @@ public class UIPanelManager {
     }
     public void Init() {
         // Reading the property builds the path table now rather than on the first GetPanel.
-        var m_path = mGetDic_PanelPath;
+        _ = mGetDic_PanelPath;
     }
     /// <summary>
     /// Get UI all panel Root Transform
@@ -134,8 +134,7 @@ public class UIPanelManager {
             var topPanel = this.GetPanel(topType);
             if (type == topType) {
                 topPanel.OnQuickExit();
-            } else if            
-             (isHidePeek){
+            } else if (isHidePeek) {
                 topPanel.OnPause();
             }
         }

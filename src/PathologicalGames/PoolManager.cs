@@ -26,7 +26,7 @@ namespace PathologicalGames
             if (InstantiateDelegates != null)
                 return InstantiateDelegates(prefab, pos, rot);
             else
-                return (GameObject)Object.Instantiate(prefab, pos, rot);
+                return Object.Instantiate(prefab, pos, rot);
         }
 
         //销毁实例代理    
