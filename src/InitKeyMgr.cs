@@ -89,8 +89,7 @@ public class InitKeyMgr
 
         if (Activate_Play.LV > playingLv)//达到当前播放此插屏的关卡没有
         {
-            result
-                = false;
+            result = false;
         }
         else
         {// lv到了

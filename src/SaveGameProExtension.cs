@@ -1,6 +1,6 @@
 using UnityEngine;
 /// <summary>
-/// Declares no members; it only references the SaveGamePro namespace.
+/// Declares no members.
 /// </summary>
 public class SaveGameProExtension
 {
