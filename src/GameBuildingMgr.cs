@@ -192,8 +192,7 @@ public class GameBuildingMgr : Singlton<GameBuildingMgr>, IGameBuildingMgr
     /// <param name="buildingLevel"></param>
     public void UpdateBuildSchdule(int buildingLevel)
     {
-        int brickIndex = GameDataMgr.Simple.MakingBrickIndex;
-            brickIndex = LastMakedIndex;
+        int brickIndex = LastMakedIndex;
         int allBrickCount = MapDataGet.GetData(buildingLevel).BrickCounts;
         // Progress is computed from LastMakedIndex. For 37 of 120: 0.308 is truncated to 30, and
         // the label reads "37/120".

@@ -109,7 +109,7 @@ public class Worker : MonoBehaviour, IWorker
 
     public virtual void SetActionState( WorkerActionState state )
     {
-        switch ( ( WorkerActionState ) state )
+        switch ( state )
         {
             case WorkerActionState.Null:
                 {

@@ -411,8 +411,7 @@ public class Worker2 : Worker
         get
         {
             var mDefaultValue = Singlton<MainGame>.Instance.WorkerSpeedDefaultValue;
-            var mValues = Singlton<MainGame>.Instance.WorkerSpeedControl.WorkerNowSpeed.Value / mDefaultValue;
-            return mValues;
+            return Singlton<MainGame>.Instance.WorkerSpeedControl.WorkerNowSpeed.Value / mDefaultValue;
         }
     }
 }

@@ -76,8 +76,7 @@ public class WorkerCreatControl : Singlton<WorkerCreatControl>, IWorkCreatContro
 
         GameObject bus = WorkerCar.Instance.GetBus(WorkerCar.Instance.mBusPath);
         var busInfo = MapDataGet.GetData(GameDataMgr.Simple.MakingLevel).BusMovePosInfo;
-        var mResultBus =  bus.GetComponent<Bus>();
-        var mbus_s = mResultBus;
+        var mbus_s = bus.GetComponent<Bus>();
 
         // The bus starts 30% of the way from busInfo[1] back toward busInfo[0], so it is not at
         // the far end. E.g. [0]=(10,0,0) and [1]=(0,0,0) give a start of (3,0,0). BusMovePosInfo

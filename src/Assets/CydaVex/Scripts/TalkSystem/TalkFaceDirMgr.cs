@@ -73,8 +73,7 @@ namespace Assets.CydaVex.Scripts.TalkSystem
                 }
                 start++;
             }
-            TalkInfo info = GetNoUseTalkinfo(key, outDic[key]);
-            return info;
+            return GetNoUseTalkinfo(key, outDic[key]);
         }
         #endregion
 
