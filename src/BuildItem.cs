@@ -209,10 +209,10 @@ public class BuildItem : MonoBehaviour
 
                 // Remaining seconds are truncated. For example, 45.7 s elapsed gives 134. At zero
                 // or below, the coin becomes claimable.
-                int value2 = (int)(mRewardTime - mTotalSeconds);
-                if (value2 > 0)
+                int remainSeconds = (int)(mRewardTime - mTotalSeconds);
+                if (remainSeconds > 0)
                 {
-                    cutDownCoin.GetComponentInChildren<Text>(true).text = value2.Second_TransFrom_Math(2);
+                    cutDownCoin.GetComponentInChildren<Text>(true).text = remainSeconds.Second_TransFrom_Math(2);
                 }
                 else
                 {

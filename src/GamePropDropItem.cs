@@ -10,14 +10,14 @@ public class GamePropDropItem : MonoBehaviour
 
     Transform mUIBG;
     Camera mTargetCamera;
-    private System.Action IsBeClick;
+    private System.Action mBeClickAction;
     const float CheckTimeDis = 0.1f;
     public float camerPosT = 3.0f;
     /// <summary>
     /// The callback runs at most once, because OnMouseUp clears it after the first call.
     /// </summary>
     public void Init(System.Action beClickAction) {
-        IsBeClick = beClickAction;
+        mBeClickAction = beClickAction;
     }
 
     ReactiveProperty<Vector3> mCamerPos = new ReactiveProperty<Vector3>();
@@ -34,9 +34,9 @@ public class GamePropDropItem : MonoBehaviour
         {
             return;
         }
-        if (IsBeClick != null) {
-            IsBeClick();
-            IsBeClick = null;
+        if (mBeClickAction != null) {
+            mBeClickAction();
+            mBeClickAction = null;
         }
     }
 

@@ -1340,7 +1340,7 @@ public class MainGame : Singlton<MainGame>
         OrnamentName = name;
 
 
-        AwardData MAto = new AwardData(null, OranmentSprite, mClickType =>
+        AwardData mAwardData = new AwardData(null, OranmentSprite, mClickType =>
         {
             System.Action mShowRedPanel = () =>
             {
@@ -1432,7 +1432,7 @@ public class MainGame : Singlton<MainGame>
         {
             AwardPanel.IsShowAdIcon = false;
         }
-        UIPanelManager.Instance.PushPanel(PanelType.AwardPanel, false, MAto);
+        UIPanelManager.Instance.PushPanel(PanelType.AwardPanel, false, mAwardData);
         IDebug.Log("建筑装饰");
     }
 

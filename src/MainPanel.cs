@@ -286,8 +286,8 @@ public class MainPanel : BasePanel
                     Observable.Timer(
                     TimeSpan.FromSeconds(.35f)).Subscribe(_ =>
                     {
-                        float tttt;
-                        EnterAni(out tttt);
+                        float enterTime;
+                        EnterAni(out enterTime);
                     });
                     // Advancing the step pushes the value past 12 straight away, so this reveal
                     // and re-slide run once per guide run. Later values fall through to the

@@ -72,11 +72,11 @@ public class TemporaryUIBtn : MonoBehaviour
                 }
                 else
                 {
-                    var mEndTime = mCoolingData.EnterCoolingTime;
+                    var mEnterCoolingTime = mCoolingData.EnterCoolingTime;
 
                     // Remaining cooldown = 180 - seconds elapsed since the last dispatch, e.g. 50
                     // s ago leaves 130 s.
-                    int mOffsetTime = (int)(mNowTime - mEndTime).TotalSeconds - mDefaultCoolingTime;
+                    int mOffsetTime = (int)(mNowTime - mEnterCoolingTime).TotalSeconds - mDefaultCoolingTime;
                     if (mOffsetTime < 0)
                     {
                         CoolingEndTime.Value = -mOffsetTime;
@@ -115,9 +115,9 @@ public class TemporaryUIBtn : MonoBehaviour
                 return;
 
             var mNowTime = GameTime.GameClock.NowTime;
-            var mEndTime = mCoolingData.EnterCoolingTime;
+            var mEnterCoolingTime = mCoolingData.EnterCoolingTime;
 
-            CoolingEndTime.Value = mDefaultCoolingTime - (int)(mNowTime - mEndTime).TotalSeconds;
+            CoolingEndTime.Value = mDefaultCoolingTime - (int)(mNowTime - mEnterCoolingTime).TotalSeconds;
         }).AddTo(this);
     }
 

@@ -310,25 +310,25 @@ public class Worker2 : Worker
             {
                 Transform mbrick = mobj.transform;
                 mbrick.position = transform.position;
-                Vector3 mEndPo0 = UnitTrans.ToPosition(mbrickinfo.MPosition);
+                Vector3 mEnd = UnitTrans.ToPosition(mbrickinfo.MPosition);
                 // The brick flies from the worker through a point raised by mAddPos and lands on
                 // its placement.
-                Vector3 mPo = mEndPo0 + mAddPos;
-                Vector3 mEndPo = transform.position;
-                Vector3[] mv = new Vector3[] { mEndPo, mPo, mEndPo0 };
+                Vector3 mAddPosition = mEnd + mAddPos;
+                Vector3 mStart = transform.position;
+                Vector3[] mv = new Vector3[] { mStart, mAddPosition, mEnd };
                 mbrick.DOPath(mv, Singlton<BrickMgr>.Instance.BrickFlayTargetTime, PathType.Linear, PathMode.Full3D, 10).SetEase(Ease.Linear).OnComplete(() =>
                 {
                     Singlton<MainGame>.Instance.ShowCoinUIAni(UnitTrans.ToPosition(mbrickinfo.MPosition), mOnceCoinLimit);
-                    var mef = EffectMgr.GetEffect("effect_zhuanya");
+                    var meffectInfo = EffectMgr.GetEffect("effect_zhuanya");
 
-                    var mmeef = mef.GetEffect();
-                    mmeef.position = mbrick.position + mEffectOffset;
-                    mmeef.SetParent(mbrick);
+                    var meffect = meffectInfo.GetEffect();
+                    meffect.position = mbrick.position + mEffectOffset;
+                    meffect.SetParent(mbrick);
 
                     Observable.Timer(TimeSpan.FromSeconds(1))
                         .Subscribe(_1 =>
                         {
-                            mef.RecycleEffect(mmeef);
+                            meffectInfo.RecycleEffect(meffect);
                         });
 
                     Singlton<GameAutoCombin>.Instance.Add(mbrick.gameObject);

@@ -93,10 +93,10 @@ public class WorkerCreatControl : Singlton<WorkerCreatControl>, IWorkCreatContro
         // All workers are instantiated and hidden up front. Only placement waits for the bus.
         for (int i = 0; i < workers; i++)
         {
-            var wIndex = GetWorker(1);
-            wIndex.gameObject.SetActive(false);
+            var worker = GetWorker(1);
+            worker.gameObject.SetActive(false);
 
-            mList.Add(wIndex);
+            mList.Add(worker);
         }
 
         Observable.Timer(TimeSpan.FromSeconds(times+0.5f)).Subscribe(_ =>//等他去到炼钢炉门口
