@@ -284,7 +284,7 @@ public class MainPanel : BasePanel
                     // slide has finished. Starting both at once would make the two tweens fight
                     // over the same anchored positions.
                     Observable.Timer(
-                    TimeSpan.FromSeconds(.35f)).Subscribe(_ =>
+                    TimeSpan.FromSeconds(AniDurTime)).Subscribe(_ =>
                     {
                         float enterTime;
                         EnterAni(out enterTime);

@@ -203,11 +203,11 @@ public class MapSchduelListen : MonoBehaviour
         {
             if (ObjsShowType == ShowType.Scale)
             {
-                item.Key.DOScale(item.Value, 0.5f).SetEase(Ease.OutBack);
+                item.Key.DOScale(item.Value, ShowTime).SetEase(Ease.OutBack);
             }
             else
             {
-                item.Key.DOLocalMove(item.Value, 0.5f).SetEase(Ease.OutBack);
+                item.Key.DOLocalMove(item.Value, ShowTime).SetEase(Ease.OutBack);
             }
         }
         Observable.Timer(TimeSpan.FromSeconds(ShowTime)).Subscribe(_ =>
