@@ -24,7 +24,7 @@ public class AwardPanel : BasePanel
         AnimationOnScripts.PlayAni_Huxi(adGetBtn.transform, Vector3.one, 1f);
         // With a callback set, the callback alone decides whether the panel closes. Without one,
         // close just pops this panel.
-        closeBtn.ButtonAddListener(() => { if(awardData.mClickAction!=null) { awardData.mClickAction(AwardData.ClickType.CloseBtn); } else { UIPanelManager.Instance.PopPanel(); }; });
+        closeBtn.ButtonAddListener(() => { if(awardData.mClickAction!=null) { awardData.mClickAction(AwardData.ClickType.CloseBtn); } else { UIPanelManager.Instance.PopPanel(); } });
         knowBtn.ButtonAddListener(() => {
             // The confirm button reuses the close handler, so both behave the same.
             closeBtn.onClick.Invoke();

@@ -40,7 +40,7 @@ public class GamePrefabsData
     static Dictionary<int, BuildingInfo> mDic_level_buildingInfo = new Dictionary<int, BuildingInfo>(20);
     public static BuildingInfo GetBuildingInfo(int level)
     {
-        GameBuildingSchduleInfo.LevelSchduleInfo(level, out int brickIndex, out int brickAllcounts, out bool isComplete); ;
+        GameBuildingSchduleInfo.LevelSchduleInfo(level, out int brickIndex, out int brickAllcounts, out bool isComplete);
         var tem = mDic_level_buildingInfo.TryGet(level);
         if (tem==null)
         {

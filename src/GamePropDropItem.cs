@@ -56,7 +56,7 @@ public class GamePropDropItem : MonoBehaviour
                     mCamerPos.Value = mUIBG.eulerAngles;
                 }
             }
-        }).AddTo(this); ;
+        }).AddTo(this);
 
         // The subscription fires once immediately, so the tilt timer starts from 0.
         mCamerPos.Subscribe(_ => {

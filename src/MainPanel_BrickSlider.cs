@@ -41,7 +41,7 @@ public class MainPanel_BrickSlider : MonoBehaviour
 		{
 			return;
 		}
-		mSliderTipPointRect.DOAnchorPosX(targer,UpdateTime).SetEase(Ease.Linear); ;
+		mSliderTipPointRect.DOAnchorPosX(targer,UpdateTime).SetEase(Ease.Linear);
 	}
 
     const float mRotio = 0.01f;
