@@ -284,10 +284,10 @@ public class MainPanel : BasePanel
                     // slide has finished. Starting both at once would make the two tweens fight
                     // over the same anchored positions.
                     Observable.Timer(
-                    TimeSpan.FromSeconds(.35f)).Subscribe(_ =>
+                    TimeSpan.FromSeconds(AniDurTime)).Subscribe(_ =>
                     {
-                        float tttt;
-                        EnterAni(out tttt);
+                        float enterTime;
+                        EnterAni(out enterTime);
                     });
                     // Advancing the step pushes the value past 12 straight away, so this reveal
                     // and re-slide run once per guide run. Later values fall through to the
