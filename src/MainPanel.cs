@@ -280,7 +280,7 @@ public class MainPanel : BasePanel
                     float mTime;
 
                     ExitAni(out mTime);
-                    // 0.35 s equals AniDurTime, so the enter slide starts only after the exit
+                    // Waiting AniDurTime lets the enter slide start only after the exit
                     // slide has finished. Starting both at once would make the two tweens fight
                     // over the same anchored positions.
                     Observable.Timer(

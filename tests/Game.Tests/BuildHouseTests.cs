@@ -6,7 +6,7 @@ using UniRx;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Building a house (issue 8): played through the host to WinPanel and the next level, and its rules in-process.</summary>
+/// <summary>Building a house: played through the host to WinPanel and the next level, and its rules in-process.</summary>
 public class BuildHouseTests : DataDirTest
 {
     const string Main = "UICanvas/Canvas/MainPanel(Clone)/";

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Rules under the panels of issue 10: the guide's step order, the map's open and locked levels, a settings toggle kept; the back key on the panel stacks, the loading bar's marks.</summary>
+/// <summary>Rules under the panels: the guide's step order, the map's open and locked levels, a settings toggle kept; the back key on the panel stacks, the loading bar's marks.</summary>
 public class PanelRuleTests : DataDirTest
 {
     public PanelRuleTests()
@@ -135,7 +135,7 @@ public class PanelRuleTests : DataDirTest
     }
 }
 
-/// <summary>The panels of issue 10 played through the host from the main screen.</summary>
+/// <summary>The panels played through the host from the main screen.</summary>
 public class PanelHostTests : IDisposable
 {
     const string Ui = "UICanvas/Canvas/", Main = Ui + "MainPanel(Clone)/", Guide = Ui + "GuidePanel(Clone)/", Red = Ui + "RedPanel(Clone)/";
