@@ -92,7 +92,7 @@ public class RedSchdulePanel : MonoBehaviour
         // isUnlock == 1 unlocks regardless of level. Otherwise the row stays locked while
         // conditions, parsed as an int, is above the level: with conditions 5 it is locked at
         // level 3 and open at level 5.
-        bool isLock = info.isUnlock == 1 ? false : true;
+        bool isLock = info.isUnlock != 1;
         if (isLock)
         {
             isLock = info.conditions.TryParseInt() > nowLevel;

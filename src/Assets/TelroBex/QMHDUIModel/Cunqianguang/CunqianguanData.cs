@@ -94,7 +94,7 @@ namespace Assets.TelroBex.QMHDUIModel.Cunqianguang
             foreach (var item in mDic)
             {
                 config_cunqianguang firstInfo = item.Value[0];
-                AddDataInfo(firstInfo.Jiner, firstInfo.index, firstInfo.IsTrue == 1 ? true : false, firstInfo.Withdrawkey);
+                AddDataInfo(firstInfo.Jiner, firstInfo.index, firstInfo.IsTrue == 1, firstInfo.Withdrawkey);
             }
 
 
