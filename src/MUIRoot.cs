@@ -16,7 +16,8 @@ public class MUIRoot : MonoBehaviour
         Observable.EveryUpdate().Where(_ => Input.GetKeyUp(KeyCode.Escape)).Subscribe(_ =>
         {
             //是否为启动界面,如果是,不被退出
-            if (UIPanelManager.Instance.GetPeekPanel() != null && UIPanelManager.Instance.GetPeekPanel().GetComponent<LoadScensePanel>() == null)
+            var peekPanel = UIPanelManager.Instance.GetPeekPanel();
+            if (peekPanel != null && peekPanel.GetComponent<LoadScensePanel>() == null)
             {
                 UIPanelManager.Instance.PopPanel();
             }

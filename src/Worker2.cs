@@ -14,7 +14,6 @@ public class Worker2 : Worker
     protected ParticleSystem mEffect_jinbisan;
     protected static MEffectInfo mEffectInfo;
     protected static Vector3 mEffectJinbisanOffset = new Vector3(0, 1f, 0);
-    protected static Quaternion mQuaternion;
     protected static Vector3 mRotation = new Vector3(-90, 0, 0);
     protected const int mEffectJinbiSanRecycleTime = 1;
     protected IDisposable mObservable;
