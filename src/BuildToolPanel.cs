@@ -183,10 +183,7 @@ public class BuildToolPanel : BasePanel
                         // The away count is added and animated only after the pop finishes, about
                         // 2.6 s after entering.
                         this.AddDebris(awayDebris);
-                        if (GameDataMgr.Simple.Data.lockNum < 4)
-                        {
-                            this.SchduleAni(Math.Max(0, GameDataMgr.Simple.Data.nowDebris - awayDebris), GameDataMgr.Simple.Data.nowDebris, BuildToolPanel.targetDebrisNum[GameDataMgr.Simple.Data.lockNum]);
-                        }
+                        this.SchduleAniAdded(awayDebris);
                         // Cleared so the same away count is not added again on the next entry.
                         Singlton<MainGame>.Instance.GetHadBuilds = 0;
                     });
@@ -468,6 +465,18 @@ public class BuildToolPanel : BasePanel
         });
     }
 
+    /// <summary>
+    /// Counts the bar up to the fragments now held from before the addedDebris just added, never
+    /// from below zero. No target exists past lockNum 3, so the final tool's bar is not animated.
+    /// </summary>
+    private void SchduleAniAdded(int addedDebris)
+    {
+        if (GameDataMgr.Simple.Data.lockNum < 4)
+        {
+            this.SchduleAni(Math.Max(0, GameDataMgr.Simple.Data.nowDebris - addedDebris), GameDataMgr.Simple.Data.nowDebris, BuildToolPanel.targetDebrisNum[GameDataMgr.Simple.Data.lockNum]);
+        }
+    }
+
     public void FlyTools()
     {
         this.tempTool.sprite = this.toolSprite[GameDataMgr.Simple.Data.lockNum];
@@ -487,10 +496,7 @@ public class BuildToolPanel : BasePanel
             this.debriProgress.transform.parent.DOBlendableScaleBy(Vector3.one * 0.1f, 0.1f).SetLoops(2, LoopType.Yoyo);
             this.tempTool.gameObject.SetActive(false);
             
-            if (GameDataMgr.Simple.Data.lockNum < 4)
-            {
-                this.SchduleAni(Math.Max(0, GameDataMgr.Simple.Data.nowDebris - debris), GameDataMgr.Simple.Data.nowDebris, BuildToolPanel.targetDebrisNum[GameDataMgr.Simple.Data.lockNum]);
-            }
+            this.SchduleAniAdded(debris);
             Singlton<MainGame>.Instance.PlayEffect("effect_flyTool", this.debriProgress.transform.parent);
         });
     }
